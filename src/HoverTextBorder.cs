@@ -1,0 +1,7 @@
+using UnityEngine;
+
+// The border around the hover text.
+public class HoverTextBorder : MonoBehaviour
+{
+
+}

@@ -1,0 +1,9 @@
+using UnityEngine;
+using UnityEngine.UI;
+
+/// <summary>
+/// Holds no fields or methods.
+/// </summary>
+public class IngameGUI : MonoBehaviour {
+
+}

@@ -1,0 +1,17 @@
+using UnityEngine;
+
+/// <summary>
+/// Currently has no behaviour.
+/// </summary>
+public class MainCamera : MonoBehaviour
+{
+	void Start()
+	{
+	
+	}
+
+	void Update()
+	{
+	
+	}
+}

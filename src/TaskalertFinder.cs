@@ -1,0 +1,15 @@
+using UnityEngine;
+
+/// <summary>
+/// Holds no logic; only its presence on an object matters.
+/// </summary>
+public class TaskAlertFinder : MonoBehaviour {
+
+	void Start () {
+		
+	}
+	
+	void Update () {
+		
+	}
+}
