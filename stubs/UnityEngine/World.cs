@@ -1,0 +1,355 @@
+// Stand-in for the Unity engine (not Unity): colliders, rays, triggers, the camera, renderers, animators,
+// audio sources, the screen, the cursor and quality settings. Nothing is drawn and no sound is played.
+using System;
+using System.Collections.Generic;
+using System.Linq;
+
+namespace UnityEngine
+{
+    public struct RaycastHit
+    {
+        public Vector3 point, normal;
+        public float distance;
+        public Collider collider;
+        public Transform transform => collider?.transform;
+        public Rigidbody rigidbody => collider?.attachedRigidbody;
+    }
+
+    public struct Bounds
+    {
+        public Vector3 center, size;
+        public Bounds(Vector3 center, Vector3 size) { this.center = center; this.size = size; }
+        public Vector3 extents => size * 0.5f;
+        public Vector3 min => center - extents;
+        public Vector3 max => center + extents;
+        public bool Contains(Vector3 p) => p.x >= min.x && p.x <= max.x && p.y >= min.y && p.y <= max.y && p.z >= min.z && p.z <= max.z;
+        public bool Intersects(Bounds b) => min.x <= b.max.x && max.x >= b.min.x && min.y <= b.max.y && max.y >= b.min.y && min.z <= b.max.z && max.z >= b.min.z;
+        public bool IntersectRay(Ray r, out float distance)
+        {
+            float tmin = 0, tmax = float.MaxValue; distance = 0;
+            for (int i = 0; i < 3; i++)
+            {
+                if (Math.Abs(r.direction[i]) < 1e-8f) { if (r.origin[i] < min[i] || r.origin[i] > max[i]) return false; continue; }
+                float a = (min[i] - r.origin[i]) / r.direction[i], b = (max[i] - r.origin[i]) / r.direction[i];
+                if (a > b) { float t = a; a = b; b = t; }
+                tmin = Math.Max(tmin, a); tmax = Math.Min(tmax, b);
+                if (tmin > tmax) return false;
+            }
+            distance = tmin; return true;
+        }
+    }
+
+    /// <summary>Every collider is an axis-aligned box here: its size, scaled by its transform.</summary>
+    public class Collider : Component
+    {
+        bool enabledFlag = true;
+        public bool enabled { get => enabledFlag; set => enabledFlag = value; }
+        public bool isTrigger;
+        public Vector3 center = Vector3.zero;
+        public Vector3 size = Vector3.one;
+        public Rigidbody attachedRigidbody => GetComponentInParent<Rigidbody>();
+        public Bounds bounds => new Bounds(transform.TransformPoint(center), Vector3.Scale(transform.lossyScale, size));
+        public Vector3 ClosestPoint(Vector3 p) { Bounds b = bounds; return Vector3.Max(b.min, Vector3.Min(b.max, p)); }
+        internal bool Live => enabledFlag && !destroyed && gameObject.activeInHierarchy;
+    }
+    public class BoxCollider : Collider { }
+    public class SphereCollider : Collider { public float radius { get => size.x / 2; set => size = Vector3.one * value * 2; } }
+    public class CapsuleCollider : Collider { public float radius { get => size.x / 2; set { size.x = size.z = value * 2; } } public float height { get => size.y; set => size.y = value; } }
+    public class MeshCollider : Collider { }
+
+    public class Rigidbody : Component
+    {
+        public bool isKinematic, useGravity = true;
+        public Vector3 velocity;
+        public RigidbodyConstraints constraints;
+        public void AddForce(Vector3 f) { velocity += f; }
+    }
+    public enum RigidbodyConstraints { None = 0, FreezeAll = 126 }
+
+    public class Collision
+    {
+        public Collider collider;
+        public GameObject gameObject => collider?.gameObject;
+        public Transform transform => collider?.transform;
+    }
+
+    public struct LayerMask
+    {
+        public int value;
+        public static implicit operator int(LayerMask m) => m.value;
+        public static implicit operator LayerMask(int v) => new LayerMask { value = v };
+        public static int GetMask(params string[] names) => -1;
+        public static int NameToLayer(string n) => 0;
+    }
+
+    public enum QueryTriggerInteraction { UseGlobal, Ignore, Collide }
+
+    public static class Physics
+    {
+        public const int DefaultRaycastLayers = -5;
+        public const int AllLayers = -1;
+        static readonly HashSet<(Collider, Collider)> touching = new HashSet<(Collider, Collider)>();
+
+        static IEnumerable<Collider> Live() =>
+            Engine.LiveObjects().Where(g => g.activeInHierarchy).SelectMany(g => g.components.OfType<Collider>()).Where(c => c.Live).ToList();
+
+        public static RaycastHit[] RaycastAll(Ray ray, float maxDistance = float.MaxValue, int layerMask = DefaultRaycastLayers)
+        {
+            List<RaycastHit> hits = new List<RaycastHit>();
+            foreach (Collider c in Live())
+            {
+                if (layerMask != -1 && layerMask != DefaultRaycastLayers && (layerMask & (1 << c.gameObject.layer)) == 0) continue;
+                if (c.gameObject.layer == 2 && layerMask == DefaultRaycastLayers) continue;
+                if (c.bounds.IntersectRay(ray, out float d) && d <= maxDistance)
+                    hits.Add(new RaycastHit { collider = c, distance = d, point = ray.GetPoint(d), normal = Vector3.up });
+            }
+            return hits.OrderBy(h => h.distance).ToArray();
+        }
+        public static bool Raycast(Ray ray, out RaycastHit hit) => Raycast(ray, out hit, float.MaxValue);
+        public static bool Raycast(Ray ray, out RaycastHit hit, float maxDistance) => Raycast(ray, out hit, maxDistance, DefaultRaycastLayers);
+        public static bool Raycast(Ray ray, out RaycastHit hit, float maxDistance, int layerMask)
+        {
+            RaycastHit[] all = RaycastAll(ray, maxDistance, layerMask);
+            hit = all.FirstOrDefault();
+            return all.Length > 0;
+        }
+        public static bool Raycast(Vector3 origin, Vector3 direction, out RaycastHit hit, float maxDistance) => Raycast(new Ray(origin, direction), out hit, maxDistance);
+        public static bool Raycast(Vector3 origin, Vector3 direction, float maxDistance) => Raycast(new Ray(origin, direction), out _, maxDistance);
+        public static Collider[] OverlapSphere(Vector3 p, float r) =>
+            Live().Where(c => (c.ClosestPoint(p) - p).magnitude <= r).ToArray();
+
+        /// <summary>Trigger enter/stay/exit between a collider with a Rigidbody and a trigger collider.</summary>
+        internal static void Step()
+        {
+            List<Collider> live = Live().ToList();
+            HashSet<(Collider, Collider)> now = new HashSet<(Collider, Collider)>();
+            foreach (Collider a in live.Where(c => c.isTrigger))
+                foreach (Collider b in live)
+                {
+                    if (a == b || a.gameObject == b.gameObject) continue;
+                    if (a.attachedRigidbody == null && b.attachedRigidbody == null) continue;
+                    if (b.isTrigger && b.attachedRigidbody == null) continue;
+                    if (a.bounds.Intersects(b.bounds)) now.Add((a, b));
+                }
+            foreach ((Collider a, Collider b) p in now)
+            {
+                string msg = touching.Contains(p) ? "OnTriggerStay" : "OnTriggerEnter";
+                Tell(p.a, msg, p.b); Tell(p.b, msg, p.a);
+            }
+            foreach ((Collider a, Collider b) p in touching.Where(p => !now.Contains(p)).ToList())
+            {
+                Tell(p.a, "OnTriggerExit", p.b); Tell(p.b, "OnTriggerExit", p.a);
+            }
+            touching.Clear();
+            foreach ((Collider, Collider) p in now) touching.Add(p);
+        }
+
+        static void Tell(Collider c, string msg, Collider other)
+        {
+            if (c.destroyed || other.destroyed) return;
+            foreach (MonoBehaviour mb in c.gameObject.components.OfType<MonoBehaviour>().ToList())
+                if (mb.isActiveAndEnabled) Engine.Call(mb, msg, other);
+        }
+    }
+
+    public class Renderer : Component
+    {
+        public bool enabled = true;
+        public Material material = new Material();
+        public Material sharedMaterial { get => material; set => material = value; }
+        public Material[] materials = new Material[] { new Material() };
+        public Material[] sharedMaterials { get => materials; set => materials = value; }
+        public Bounds bounds => new Bounds(transform.position, transform.lossyScale);
+        public bool isVisible => enabled && gameObject.activeInHierarchy;
+    }
+    public class MeshRenderer : Renderer { }
+    public class SpriteRenderer : Renderer { public Sprite sprite; public Color color = Color.white; }
+    public class SkinnedMeshRenderer : Renderer
+    {
+        public Mesh sharedMesh;
+        readonly Dictionary<int, float> shapes = new Dictionary<int, float>();
+        public void SetBlendShapeWeight(int i, float w) { shapes[i] = w; }
+        public float GetBlendShapeWeight(int i) => shapes.TryGetValue(i, out float w) ? w : 0;
+    }
+    public class Mesh : Object { }
+    public class MeshFilter : Component { public Mesh mesh; public Mesh sharedMesh; }
+    public class Light : Behaviour { public float intensity = 1; public Color color = Color.white; }
+    public class TextMesh : Component { public string text; public Color color = Color.white; public int fontSize; }
+    public class LineRenderer : Renderer { }
+
+    public class ParticleSystem : Component
+    {
+        public bool isPlaying { get; private set; }
+        public void Play() { isPlaying = true; }
+        public void Stop() { isPlaying = false; }
+        public void Pause() { isPlaying = false; }
+        public MainModule main => new MainModule();
+        public EmissionModule emission => new EmissionModule();
+        public struct MainModule { public bool loop { get; set; } public float startSpeedMultiplier { get; set; } }
+        public struct EmissionModule { public bool enabled { get; set; } }
+    }
+
+    public enum CameraClearFlags { Skybox = 1, SolidColor = 2, Depth = 3, Nothing = 4 }
+
+    /// <summary>A perspective camera on a 1920x1080 screen; ScreenPointToRay and WorldToScreenPoint agree.</summary>
+    public class Camera : Behaviour
+    {
+        public float fieldOfView = 60f, nearClipPlane = 0.3f, farClipPlane = 1000f, orthographicSize = 5f, depth;
+        public bool orthographic;
+        public Color backgroundColor = Color.black;
+        public CameraClearFlags clearFlags = CameraClearFlags.Skybox;
+        public int cullingMask = -1;
+        public RenderTexture targetTexture;
+        public Rect rect = new Rect(0, 0, 1, 1);
+        public static Camera main => Engine.LiveObjects().Where(g => g.tag == "MainCamera" && g.activeInHierarchy)
+            .Select(g => g.GetComponent<Camera>()).FirstOrDefault(c => c != null && c.enabled);
+        public int pixelWidth => Screen.width;
+        public int pixelHeight => Screen.height;
+        float TanHalf => (float)Math.Tan(fieldOfView * Mathf.Deg2Rad / 2);
+        float Aspect => (float)Screen.width / Screen.height;
+
+        public Ray ScreenPointToRay(Vector3 p)
+        {
+            float nx = p.x / Screen.width * 2 - 1, ny = p.y / Screen.height * 2 - 1;
+            Vector3 dir = new Vector3(nx * TanHalf * Aspect, ny * TanHalf, 1);
+            return new Ray(transform.position, transform.rotation * dir);
+        }
+        public Vector3 WorldToScreenPoint(Vector3 w)
+        {
+            Vector3 l = Quaternion.Inverse(transform.rotation) * (w - transform.position);
+            if (Math.Abs(l.z) < 1e-6f) l.z = 1e-6f;
+            float nx = l.x / l.z / (TanHalf * Aspect), ny = l.y / l.z / TanHalf;
+            return new Vector3((nx + 1) / 2 * Screen.width, (ny + 1) / 2 * Screen.height, l.z);
+        }
+        public Vector3 ScreenToWorldPoint(Vector3 p) => ScreenPointToRay(p).GetPoint(p.z);
+        public Vector3 WorldToViewportPoint(Vector3 w) { Vector3 s = WorldToScreenPoint(w); return new Vector3(s.x / Screen.width, s.y / Screen.height, s.z); }
+        public Ray ViewportPointToRay(Vector3 p) => ScreenPointToRay(new Vector3(p.x * Screen.width, p.y * Screen.height, p.z));
+    }
+    public class RenderTexture : Texture { public RenderTexture(int w, int h, int d) { } }
+
+    public struct Resolution
+    {
+        public int width, height, refreshRate;
+        public override string ToString() => width + " x " + height + " @ " + refreshRate + "Hz";
+    }
+    public enum FullScreenMode { ExclusiveFullScreen, FullScreenWindow, MaximizedWindow, Windowed }
+
+    public static class Screen
+    {
+        public static int width { get; private set; } = 1920;
+        public static int height { get; private set; } = 1080;
+        public static bool fullScreen { get; set; } = true;
+        public static float dpi => 96f;
+        public static Resolution currentResolution => new Resolution { width = width, height = height, refreshRate = 60 };
+        public static Resolution[] resolutions => new[]
+        {
+            new Resolution { width = 1280, height = 720, refreshRate = 60 },
+            new Resolution { width = 1600, height = 900, refreshRate = 60 },
+            new Resolution { width = 1920, height = 1080, refreshRate = 60 },
+        };
+        public static void SetResolution(int w, int h, bool full) { width = w; height = h; fullScreen = full; }
+        public static void SetResolution(int w, int h, bool full, int rate) => SetResolution(w, h, full);
+        public static int sleepTimeout { get; set; }
+    }
+
+    public static class QualitySettings
+    {
+        public static string[] names => new[] { "Very Low", "Low", "Medium", "High", "Very High", "Ultra" };
+        static int level = 3;
+        public static int GetQualityLevel() => level;
+        public static void SetQualityLevel(int i) { level = i; }
+        public static void SetQualityLevel(int i, bool applyExpensive) { level = i; }
+        public static int vSyncCount { get; set; } = 1;
+        public static int antiAliasing { get; set; }
+    }
+
+    public enum CursorMode { Auto, ForceSoftware }
+    public enum CursorLockMode { None, Locked, Confined }
+    public static class Cursor
+    {
+        public static bool visible { get; set; } = true;
+        public static CursorLockMode lockState { get; set; }
+        /// <summary>The name of the cursor texture last set (null for the default cursor).</summary>
+        public static string current { get; private set; }
+        public static void SetCursor(Texture2D texture, Vector2 hotspot, CursorMode mode) { current = texture?.name; }
+    }
+
+    public sealed class AnimatorStateInfo
+    {
+        internal string state;
+        public bool IsName(string n) => state == n;
+        public float normalizedTime => 1f;
+        public float length => 1f;
+    }
+
+    /// <summary>Keeps its parameters and the last state played.</summary>
+    public class Animator : Behaviour
+    {
+        readonly Dictionary<string, object> values = new Dictionary<string, object>();
+        /// <summary>The parameters the controller declares (a rig's parameter set), as the host builds it.</summary>
+        public AnimatorControllerParameter[] parameters = new AnimatorControllerParameter[0];
+        public object this[string n] => values.TryGetValue(n, out object v) ? v : null;
+        public string lastState;
+        public float speed = 1f;
+        public RuntimeAnimatorController runtimeAnimatorController;
+        public bool applyRootMotion;
+        public void SetBool(string n, bool v) => values[n] = v;
+        public void SetFloat(string n, float v) => values[n] = v;
+        public void SetFloat(string n, float v, float damp, float dt) => values[n] = v;
+        public void SetInteger(string n, int v) => values[n] = v;
+        public void SetTrigger(string n) => values[n] = true;
+        public void ResetTrigger(string n) => values.Remove(n);
+        public bool GetBool(string n) => values.TryGetValue(n, out object v) && v is bool b && b;
+        public float GetFloat(string n) => values.TryGetValue(n, out object v) && v is float f ? f : 0;
+        public int GetInteger(string n) => values.TryGetValue(n, out object v) && v is int i ? i : 0;
+        public void Play(string state) => lastState = state;
+        public void Play(string state, int layer) => lastState = state;
+        public void Play(string state, int layer, float time) => lastState = state;
+        public void CrossFade(string state, float t) => lastState = state;
+        public AnimatorStateInfo GetCurrentAnimatorStateInfo(int layer) => new AnimatorStateInfo { state = lastState };
+    }
+    public class RuntimeAnimatorController : Object { }
+    public enum AnimatorControllerParameterType { Float = 1, Int = 3, Bool = 4, Trigger = 9 }
+    public class AnimatorControllerParameter { public string name; public AnimatorControllerParameterType type; }
+    public class Animation : Behaviour
+    {
+        public string lastPlayed;
+        public bool isPlaying => false;
+        public bool Play() => true;
+        public bool Play(string n) { lastPlayed = n; return true; }
+    }
+    public class AnimationState { public float speed = 1f; public float time; public string name; }
+
+    /// <summary>Keeps its clip, volume and playing state; no sound is made.</summary>
+    public class AudioSource : Behaviour
+    {
+        public AudioClip clip;
+        public float volume = 1f, pitch = 1f, time, spatialBlend;
+        public bool loop, mute, playOnAwake = true;
+        public Audio.AudioMixerGroup outputAudioMixerGroup;
+        public bool isPlaying { get; private set; }
+        /// <summary>The last clip played with PlayOneShot, and the volume it was played at.</summary>
+        public AudioClip lastOneShot;
+        public float lastOneShotVolume;
+        public void Play() { isPlaying = clip != null; }
+        public void Play(ulong delay) => Play();
+        public void PlayDelayed(float d) => Play();
+        public void Stop() { isPlaying = false; }
+        public void Pause() { isPlaying = false; }
+        public void UnPause() { isPlaying = clip != null; }
+        public void PlayOneShot(AudioClip c) => PlayOneShot(c, 1f);
+        public void PlayOneShot(AudioClip c, float scale) { lastOneShot = c; lastOneShotVolume = volume * scale; }
+    }
+    public class AudioListener : Behaviour { public static float volume { get; set; } = 1f; }
+}
+
+namespace UnityEngine.Audio
+{
+    public class AudioMixerGroup : Object { }
+    public class AudioMixer : Object
+    {
+        readonly System.Collections.Generic.Dictionary<string, float> values = new System.Collections.Generic.Dictionary<string, float>();
+        public bool SetFloat(string n, float v) { values[n] = v; return true; }
+        public bool GetFloat(string n, out float v) => values.TryGetValue(n, out v);
+    }
+}
