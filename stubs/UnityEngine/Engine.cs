@@ -30,6 +30,8 @@ namespace UnityEngine
         public static bool QuitRequested;
 
         internal static void Register(GameObject g) { if (g.sceneRef != null) all.Add(g); }
+        /// <summary>The active objects at the top of the hierarchy, in the order they were made.</summary>
+        public static IEnumerable<GameObject> Roots() => LiveObjects().Where(g => g.transform.parent == null && g.activeSelf);
         internal static IEnumerable<GameObject> LiveObjects() => all.Where(g => !g.destroyed).ToList();
 
         // ---- building prefabs and scenes (host side) ----
@@ -328,6 +330,20 @@ namespace UnityEngine
             foreach (Transform child in src.transform.children.ToList())
                 if (!child.destroyed) CopyTree(child.gameObject, g.transform, map, created);
             return g;
+        }
+
+        /// <summary>As Unity's serializer leaves them: a script's serialized strings, lists and arrays are never null.</summary>
+        internal static void SerializedDefaults(Component c)
+        {
+            for (Type t = c.GetType(); t != null && t.Assembly != typeof(Engine).Assembly; t = t.BaseType)
+                foreach (FieldInfo f in t.GetFields(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly))
+                {
+                    if (!Serialized(f) || f.GetValue(c) != null) continue;
+                    Type ft = f.FieldType;
+                    if (ft == typeof(string)) f.SetValue(c, "");
+                    else if (ft.IsArray) f.SetValue(c, Array.CreateInstance(ft.GetElementType(), 0));
+                    else if (ft.IsGenericType && ft.GetGenericTypeDefinition() == typeof(List<>)) f.SetValue(c, Activator.CreateInstance(ft));
+                }
         }
 
         static bool Serialized(FieldInfo f) =>

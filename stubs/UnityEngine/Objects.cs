@@ -90,6 +90,7 @@ namespace UnityEngine
         {
             Component c = AddInternal((Component)Activator.CreateInstance(t));
             c.name = name;
+            Engine.SerializedDefaults(c);
             Engine.OnComponentAdded(c);
             return c;
         }

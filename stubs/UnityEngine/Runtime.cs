@@ -96,7 +96,12 @@ namespace UnityEngine
         public static void Log(object m, Object context) => Log(m);
         public static void LogWarning(object m) => Write("warning: ", m, LogType.Warning);
         public static void LogError(object m) => Write("error: ", m, LogType.Error);
-        public static void LogException(Exception e) { ExceptionCount++; Write("exception: ", e, LogType.Exception); }
+        public static void LogException(Exception e)
+        {
+            ExceptionCount++;
+            string at = string.Join(" <- ", (e.StackTrace ?? "").Split('\n').Select(l => l.Trim()).Where(l => l.StartsWith("at ") && !l.Contains("System.Reflection")).Take(4));
+            Write("exception: ", e.GetType().Name + ": " + e.Message + " " + at, LogType.Exception);
+        }
         public static void DrawRay(Vector3 start, Vector3 dir) { }
         public static void DrawRay(Vector3 start, Vector3 dir, Color c) { }
         public static void DrawLine(Vector3 a, Vector3 b) { }

@@ -211,12 +211,16 @@ namespace UnityEngine
         public Ray ScreenPointToRay(Vector3 p)
         {
             float nx = p.x / Screen.width * 2 - 1, ny = p.y / Screen.height * 2 - 1;
+            if (orthographic)
+                return new Ray(transform.position + transform.rotation * new Vector3(nx * orthographicSize * Aspect, ny * orthographicSize, 0), transform.forward);
             Vector3 dir = new Vector3(nx * TanHalf * Aspect, ny * TanHalf, 1);
             return new Ray(transform.position, transform.rotation * dir);
         }
         public Vector3 WorldToScreenPoint(Vector3 w)
         {
             Vector3 l = Quaternion.Inverse(transform.rotation) * (w - transform.position);
+            if (orthographic)
+                return new Vector3((l.x / (orthographicSize * Aspect) + 1) / 2 * Screen.width, (l.y / orthographicSize + 1) / 2 * Screen.height, l.z);
             if (Math.Abs(l.z) < 1e-6f) l.z = 1e-6f;
             float nx = l.x / l.z / (TanHalf * Aspect), ny = l.y / l.z / TanHalf;
             return new Vector3((nx + 1) / 2 * Screen.width, (ny + 1) / 2 * Screen.height, l.z);

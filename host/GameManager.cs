@@ -1,0 +1,112 @@
+// The game manager prefab (tag trueGM, instantiated by PlayerSpawnLocation): the managers, the player,
+// the main camera and the GUI with the panels, texts and buttons the scripts wire; and the other prefabs
+// the scripts instantiate.
+using System;
+using UnityEngine;
+using UnityEngine.AI;
+using UnityEngine.PostProcessing;
+using UnityEngine.UI;
+using static Host.Build;
+
+namespace Host
+{
+    public static class GameManager
+    {
+        public static GameObject Prefab, EpisodePanel;
+
+        public static void Register()
+        {
+            Prefab = Engine.BuildPrefab(BuildGameManager);
+            EpisodePanel = Engine.BuildPrefab(() => Obj("EpisodeStore"));
+        }
+
+        /// <summary>The settings menu, as a panel under the given parent (the main menu holds one).</summary>
+        public static GameObject SettingsMenu(Transform parent)
+        {
+            GameObject g = Obj("SettingsMenu", parent);
+            SettingsMenuScript s = g.Add<SettingsMenuScript>();
+            Fill(s, g.transform);
+            return g;
+        }
+
+        static T Part<T>(GameObject root) where T : Component => root.Add<T>();
+
+        static GameObject BuildGameManager()
+        {
+            GameObject gm = Obj("GameManager", null, "trueGM");
+            GameObject gui = Obj("GUI", gm.transform);
+            gui.Add<Canvas>();
+
+            // The player and the camera.
+            GameObject player = Obj("Player", gm.transform, "Player");
+            player.Add<PlayerFinder>();
+            player.Add<NavMeshAgent>();
+            player.Add<Animator>();
+            player.Box(0.6f, 1.8f, 0.6f);
+            player.Add<Rigidbody>().isKinematic = true;
+            player.Add<AudioSource>();
+            Obj("DrunkBubbles", player.transform).Add<ParticleSystem>().gameObject.SetActive(false);
+            GameObject cam = Obj("Main Camera", gm.transform, "MainCamera");
+            cam.Add<Camera>().orthographic = true;
+            cam.Add<MainCamera>();
+            cam.Add<PostProcessingBehaviour>().profile = new PostProcessingProfile();
+            cam.Add<AudioListener>();
+            CameraScript follow = Obj("CameraRig", gm.transform).Add<CameraScript>();
+            follow.bufferx = follow.buffery = follow.bufferz = follow.standardBuffer = 10;
+            follow.closeCameraSize = 3; follow.midCameraSize = 5; follow.farCameraSize = 8;
+            Obj("AntiCamera", gm.transform).Add<AntiCamera>();
+
+            // The managers.
+            MoveScript move = Part<MoveScript>(gm);
+            SettingsScript settings = Part<SettingsScript>(gm);
+            settings.currentLanguage = "en";
+            Part<SaveScript>(gm);
+            AudioManager audio = Part<AudioManager>(gm);
+            audio.generalMusicSource = Obj("MusicSource", gm.transform).Add<AudioSource>();
+            audio.generalSFXSource = Obj("SFXSource", gm.transform).Add<AudioSource>();
+            audio.specSFXSource = Obj("SpecSFXSource", gm.transform).Add<AudioSource>();
+            GUIScript guiScript = Part<GUIScript>(gm);
+            InventoryScript inventory = Part<InventoryScript>(gm);
+            Part<KnownFacts>(gm);
+            JournalManager journal = Part<JournalManager>(gm);
+            Part<EssentialItems>(gm);
+            DialogScript dialog = Part<DialogScript>(gm);
+            CharacterCustomization looks = Part<CharacterCustomization>(gm);
+            Part<CompanionTracker>(gm);
+            PuzzleScript puzzle = Part<PuzzleScript>(gm);
+            InteractScript interact = Part<InteractScript>(gm);
+            HintSystem hints = Part<HintSystem>(gm);
+            TravelMapScript map = Part<TravelMapScript>(gm);
+            Part<AreaInventory>(gm);
+            VoiceOver voice = Part<VoiceOver>(gm);
+            Part<AchievementScript>(gm);
+            DLCTracker dlc = Part<DLCTracker>(gm);
+            Part<AnalyticsScript>(gm);
+            Console console = Part<Console>(gm);
+            Part<ConsoleOpener>(gm);
+
+            // The GUI.
+            guiScript.allGUI = gui;
+            guiScript.ingameGUI = Obj("IngameGUI", gui.transform);
+            guiScript.ingameGUI.Add<IngameGUI>();
+            GameObject fade = Obj("Fade", gui.transform);
+            StateChanger fader = fade.Add<StateChanger>();
+            fader.fadeToBlack = true;
+            fade.Add<Animator>();
+            console.logText = Label(gui.transform, "ConsoleLog");
+
+            Fill(guiScript, gui.transform);
+            Fill(inventory, gui.transform);
+            Fill(journal, gui.transform);
+            Fill(dialog, gui.transform, "currentNPCTracker");
+            Fill(looks, gm.transform);
+            Fill(puzzle, gui.transform);
+            Fill(interact, gui.transform);
+            Fill(map, gui.transform);
+            Fill(voice, gm.transform);
+            Fill(dlc, gui.transform);
+            Fill(move, gm.transform, "mainCamera", "agent", "playerAnimator", "currentMoveToObject");
+            return gm;
+        }
+    }
+}

@@ -1,0 +1,59 @@
+// The scenes the game loads by name: each gets only the objects that the game's code looks up in it.
+using UnityEngine;
+using UnityEngine.EventSystems;
+using UnityEngine.UI;
+using static Host.Build;
+
+namespace Host
+{
+    public static partial class Scenes
+    {
+        public static void Register()
+        {
+            GameManager.Register();
+            Engine.SceneBuilders["boot"] = () => Obj("Init").Add<InitScript>();
+            Engine.SceneBuilders["main-menu"] = MainMenu;
+        }
+
+        /// <summary>What every scene holds: the event system and the spawn location that brings the game manager.</summary>
+        static PlayerSpawnLocation Common()
+        {
+            Obj("EventSystem").Add<EventSystem>();
+            return Spawn(1, 0, 0, 0);
+        }
+
+        static PlayerSpawnLocation Spawn(int number, float x, float y, float z)
+        {
+            PlayerSpawnLocation s = Obj("Spawn" + number).At(x, y, z).Add<PlayerSpawnLocation>();
+            s.myNumber = number;
+            s.gameManagerPrefab = GameManager.Prefab;
+            return s;
+        }
+
+        static void MainMenu()
+        {
+            Common();
+            GameObject canvas = Obj("MainMenu");
+            MainMenuScript menu = canvas.Add<MainMenuScript>();
+            menu.buildVersion = Label(canvas.transform, "BuildVersion");
+            Transform buttons = (menu.buttonsPanel = Obj("ButtonsPanel", canvas.transform)).transform;
+            menu.continueButton = Btn(buttons, "Continue", menu, "Continue").gameObject;
+            Btn(buttons, "NewGame", menu, "StartNewGame");
+            Btn(buttons, "Settings", menu, "Settings");
+            Btn(buttons, "Episodes", menu, "Episode");
+            Btn(buttons, "Credits", menu, "Credits");
+            Btn(buttons, "Quit", menu, "QuitGame");
+            Btn(buttons, "Facebook", menu, "SocialClick", "FB");
+            Btn(buttons, "Twitter", menu, "SocialClick", "TW");
+            Btn(buttons, "Publisher", menu, "SocialClick", "PS");
+            menu.overWriteSavePanel = Obj("OverwriteSavePanel", canvas.transform);
+            Label(menu.overWriteSavePanel.transform, "OverwriteText", "A saved game exists. Start a new game anyway?");
+            Btn(menu.overWriteSavePanel.transform, "OverwriteYes", menu, "StartNewGame");
+            Btn(menu.overWriteSavePanel.transform, "OverwriteNo", menu, "SetOverWritePanelOnOff", false);
+            menu.settingsMenu = GameManager.SettingsMenu(canvas.transform);
+            Btn(menu.settingsMenu.transform, "SettingsBack", menu, "SettingsClose");
+            menu.episodePanelPrefab = GameManager.EpisodePanel;
+            Obj("Main Camera", null, "MainCamera").At(0, 5, -10).Add<Camera>();
+        }
+    }
+}
