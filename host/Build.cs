@@ -50,7 +50,7 @@ namespace Host
         public static void Wire(this Button b, UnityEngine.Object target, string method, object arg = null) => b.onClick.AddPersistentListener(target, method, arg);
 
         /// <summary>
-        /// Gives each public field of the component that is still empty what the prefab would hold: a
+        /// Gives each public field (objects made for GameObject fields start inactive) of the component that is still empty what the prefab would hold: a
         /// child object named after the field (with the field's component), or the script of that type
         /// on the same root. Arrays and lists are left to the caller.
         /// </summary>
@@ -61,7 +61,13 @@ namespace Host
                 if (skip.Contains(f.Name) || f.Name.StartsWith("current") || f.GetValue(c) != null) continue;
                 Type t = f.FieldType;
                 if (t.IsArray && typeof(Component).IsAssignableFrom(t.GetElementType())) f.SetValue(c, Array.CreateInstance(t.GetElementType(), 0));
-                else if (t == typeof(GameObject)) f.SetValue(c, Obj(f.Name, under));
+                else if (t == typeof(GameObject))
+                {
+                    // Panels, popups and the like stand closed in the prefab until the scripts open them.
+                    GameObject g = Obj(f.Name, under);
+                    g.SetActive(false);
+                    f.SetValue(c, g);
+                }
                 else if (typeof(MonoBehaviour).IsAssignableFrom(t) && t.Assembly != typeof(Component).Assembly)
                 {
                     Component mine = c.transform.root.GetComponentsInChildren<Component>(true).FirstOrDefault(t.IsInstanceOfType);

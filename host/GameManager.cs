@@ -10,8 +10,19 @@ using static Host.Build;
 
 namespace Host
 {
-    public static class GameManager
+    public static partial class GameManager
     {
+        // Each part of the GUI and the managers' wiring, in a file of its own (GameManager.<Part>.cs);
+        // what a part leaves empty, Fill gives a plain object below.
+        static partial void BuildMenus(GameObject gm, GameObject gui);
+        static partial void BuildSave(GameObject gm, GameObject gui);
+        static partial void BuildSettings(GameObject gm, GameObject gui);
+        static partial void BuildMoving(GameObject gm, GameObject gui);
+        static partial void BuildInventory(GameObject gm, GameObject gui);
+        static partial void BuildDialog(GameObject gm, GameObject gui);
+        static partial void BuildJournal(GameObject gm, GameObject gui);
+        static partial void BuildLooks(GameObject gm, GameObject gui);
+
         public static GameObject Prefab, EpisodePanel;
 
         public static void Register()
@@ -94,6 +105,15 @@ namespace Host
             fader.fadeToBlack = true;
             fade.Add<Animator>();
             console.logText = Label(gui.transform, "ConsoleLog");
+
+            BuildMenus(gm, gui);
+            BuildSave(gm, gui);
+            BuildSettings(gm, gui);
+            BuildMoving(gm, gui);
+            BuildInventory(gm, gui);
+            BuildDialog(gm, gui);
+            BuildJournal(gm, gui);
+            BuildLooks(gm, gui);
 
             Fill(guiScript, gui.transform);
             Fill(inventory, gui.transform);

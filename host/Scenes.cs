@@ -13,6 +13,10 @@ namespace Host
             GameManager.Register();
             Engine.SceneBuilders["boot"] = () => Obj("Init").Add<InitScript>();
             Engine.SceneBuilders["main-menu"] = MainMenu;
+            Engine.SceneBuilders["intro-cinematic"] = () => Cinematic("Intro", 10);
+            Engine.SceneBuilders["credits"] = () => Cinematic("Credits", 20);
+            Engine.SceneBuilders["loading-screen"] = Loading;
+            Areas.Register();
         }
 
         /// <summary>What every scene holds: the event system and the spawn location that brings the game manager.</summary>
@@ -28,6 +32,32 @@ namespace Host
             s.myNumber = number;
             s.gameManagerPrefab = GameManager.Prefab;
             return s;
+        }
+
+        /// <summary>A cinematic: its animation sets switchScene when it has played for its length.</summary>
+        static void Cinematic(string name, float length)
+        {
+            Common();
+            GameObject g = Obj(name);
+            g.Add<Animator>();
+            CinematicScript c = g.Add<CinematicScript>();
+            ClipEvent clip = g.Add<ClipEvent>();
+            clip.length = length; clip.target = c; clip.member = "switchScene";
+            Label(g.transform, name + "Text", name == "Intro" ? "Long ago, in a town by the sea..." : "Thank you for playing.");
+        }
+
+        static void Loading()
+        {
+            Common();
+            GameObject g = Obj("LoadingScreen");
+            LoadingScreen l = g.Add<LoadingScreen>();
+            l.sceneImage = Obj("SceneImage", g.transform).Add<Image>();
+            l.triviaText = Label(g.transform, "Trivia");
+            l.pressAnyKey = Label(g.transform, "PressAnyKey").gameObject;
+            l.holdOn = Label(g.transform, "HoldOn", "Hold on...").gameObject;
+            l.loadingAnimator = g.Add<Animator>();
+            l.progressBar = Obj("ProgressBar", g.transform).Add<Image>();
+            l.progressBar.fillAmount = 0;
         }
 
         static void MainMenu()

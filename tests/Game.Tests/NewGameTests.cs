@@ -1,0 +1,16 @@
+using Xunit;
+
+namespace Game.Tests
+{
+    public class NewGameTests
+    {
+        [Fact]
+        public void NewGameEndsInTheFirstArea()
+        {
+            using Play play = new Play();
+            string look = Play.LastLook(play.Run("wait 1", "click NewGame", "wait 12", "key Space", "wait 3", "look"));
+            Assert.Contains("scene: home-bedroom", look);
+            Assert.Contains("player: (0.0, 0.0, 0.0)", look);
+        }
+    }
+}
