@@ -27,17 +27,8 @@ namespace Host
 
         public static void Register()
         {
+            EpisodePanel = Engine.BuildPrefab(EpisodeStorePanel);
             Prefab = Engine.BuildPrefab(BuildGameManager);
-            EpisodePanel = Engine.BuildPrefab(() => Obj("EpisodeStore"));
-        }
-
-        /// <summary>The settings menu, as a panel under the given parent (the main menu holds one).</summary>
-        public static GameObject SettingsMenu(Transform parent)
-        {
-            GameObject g = Obj("SettingsMenu", parent);
-            SettingsMenuScript s = g.Add<SettingsMenuScript>();
-            Fill(s, g.transform);
-            return g;
         }
 
         static T Part<T>(GameObject root) where T : Component => root.Add<T>();
@@ -111,8 +102,9 @@ namespace Host
             BuildSettings(gm, gui);
             BuildMoving(gm, gui);
             BuildInventory(gm, gui);
-            BuildDialog(gm, gui);
             BuildJournal(gm, gui);
+            // After the journal: the puzzle sits on the journal's quiz page.
+            BuildDialog(gm, gui);
             BuildLooks(gm, gui);
 
             Fill(guiScript, gui.transform);

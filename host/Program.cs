@@ -78,14 +78,14 @@ namespace Host
 
         static void Click(string name)
         {
-            Button b = UnityEngine.Object.FindObjectsOfType<Button>().LastOrDefault(c => c.name == name && c.isActiveAndEnabled);
+            Button b = UnityEngine.Object.FindObjectsOfType<Button>().LastOrDefault(c => c.name == name && c.isActiveAndEnabled) ?? Labelled(name);
             Toggle t = UnityEngine.Object.FindObjectsOfType<Toggle>().LastOrDefault(c => c.name == name && c.isActiveAndEnabled);
             if (b != null || t != null)
             {
-                EventSystem.PointerOver = (b != null ? (Component)b : t).gameObject;
+                PointAt((b != null ? (Component)b : t).gameObject);
                 if (b != null) b.Press(); else t.isOn = !t.isOn;
                 Engine.Frame();
-                EventSystem.PointerOver = null;
+                PointAt(null);
                 return;
             }
             Hover(name);
@@ -93,12 +93,53 @@ namespace Host
             Engine.Frame();
         }
 
-        /// <summary>Moves the mouse over a world object: to where its collider's centre shows on screen.</summary>
+        /// <summary>
+        /// Moves the mouse onto a UI element (null: off it), a frame for each move, so that the element
+        /// left has its pointer-exit before the next one has its pointer-enter.
+        /// </summary>
+        static void PointAt(GameObject g)
+        {
+            if (EventSystem.PointerOver == g) return;
+            if (EventSystem.PointerOver != null) { EventSystem.PointerOver = null; Engine.Frame(); }
+            EventSystem.PointerOver = g;
+            if (g != null) Engine.Frame();
+        }
+
+        /// <summary>
+        /// A button the game made from a prefab (all of the same name), found by the label it shows, as a
+        /// player picks it: "Bread roll", or "Panel/Bread roll" for the one inside the panel of that name.
+        /// </summary>
+        static Button Labelled(string name)
+        {
+            int i = name.LastIndexOf('/');
+            string label = name.Substring(i + 1), panel = i < 0 ? null : name.Substring(0, i);
+            return UnityEngine.Object.FindObjectsOfType<Button>().LastOrDefault(b => b.isActiveAndEnabled
+                && b.GetComponentInChildren<Text>()?.text.Trim() == label
+                && (panel == null || Under(b.transform, panel)));
+        }
+
+        static bool Under(Transform t, string panel)
+        {
+            for (Transform p = t.parent; p != null; p = p.parent) if (p.name == panel) return true;
+            return false;
+        }
+
+        /// <summary>
+        /// Moves the mouse over a world object: to where its collider's centre shows on screen; or, for
+        /// "NAME X Z", to the point at X, Z on its top (a spot on the ground).
+        /// </summary>
         static void Hover(string name)
         {
-            GameObject g = GameObject.Find(name) ?? throw new Exception("no active object named " + name);
+            string[] w = name.Split(' ');
+            float sx = 0, sz = 0;
+            bool spot = w.Length == 3 && float.TryParse(w[1], out sx) && float.TryParse(w[2], out sz);
+            if (spot) name = w[0];
+            GameObject g = GameObject.Find(name) ?? Labelled(name)?.gameObject ?? throw new Exception("no active object named " + name);
             Collider c = g.GetComponentInChildren<Collider>();
+            // A UI element (no collider): the pointer is over it.
+            if (c == null && g.GetComponent<Graphic>() != null) { PointAt(g); return; }
             Vector3 at = c != null ? c.bounds.center : g.transform.position;
+            if (spot) at = new Vector3(sx, c != null ? c.bounds.max.y : at.y, sz);
             Camera cam = Camera.main ?? throw new Exception("no main camera");
             Input.mousePosition = cam.WorldToScreenPoint(at);
             EventSystem.PointerOver = null;
@@ -108,17 +149,33 @@ namespace Host
         {
             System.Console.WriteLine("scene: " + UnityEngine.SceneManagement.SceneManager.GetActiveScene().name);
             PlayerFinder p = UnityEngine.Object.FindObjectOfType<PlayerFinder>();
-            if (p != null) System.Console.WriteLine("player: " + p.transform.position);
+            if (p != null) System.Console.WriteLine("player: " + p.transform.position + " facing " + Math.Round(p.transform.eulerAngles.y) % 360);
+            // What shows on the player (the outfit worn, the bubbles of being drunk), and the screen effect the camera shows.
+            string shows = p == null ? "" : string.Join(", ", p.GetComponentsInChildren<Component>().Where(c => c is Renderer || c is ParticleSystem).Select(c => c.name));
+            if (shows.Length > 0) System.Console.WriteLine("player shows: " + shows);
+            string effect = Camera.main?.GetComponent<UnityEngine.PostProcessing.PostProcessingBehaviour>()?.profile?.name;
+            if (Camera.main != null) System.Console.WriteLine("camera: " + Camera.main.transform.position + (string.IsNullOrEmpty(effect) ? "" : " seeing " + effect));
+            // Who walks about (people, pets and animals), and where.
+            foreach (UnityEngine.AI.NavMeshAgent a in UnityEngine.Object.FindObjectsOfType<UnityEngine.AI.NavMeshAgent>().Where(a => a.GetComponent<PlayerFinder>() == null))
+                System.Console.WriteLine("figure " + a.name + ": " + a.transform.position);
             foreach (GameObject root in Engine.Roots())
                 foreach (Component c in root.GetComponentsInChildren<Component>())
                 {
                     if (c is Text t && t.enabled && t.text.Trim().Length > 0) System.Console.WriteLine("text " + t.name + ": " + t.text.Trim().Replace("\n", " / "));
-                    else if (c is Button b && b.enabled) System.Console.WriteLine("button " + b.name);
+                    else if (c is Button b && b.enabled) System.Console.WriteLine("button " + b.name + (b.interactable ? "" : " (disabled)"));
                     else if (c is Toggle tg && tg.enabled) System.Console.WriteLine("toggle " + tg.name + ": " + (tg.isOn ? "on" : "off"));
                     else if (c is Slider s && s.enabled) System.Console.WriteLine("slider " + s.name + ": " + s.value.ToString("0.##"));
                     else if (c is InputField f && f.enabled) System.Console.WriteLine("input " + f.name + ": " + f.text);
+                    else if (c is TextMesh m && !string.IsNullOrEmpty(m.text)) System.Console.WriteLine("text3d " + m.name + ": " + m.text);
                 }
             if (Cursor.current != null) System.Console.WriteLine("cursor: " + Cursor.current);
+            // What is heard, and the size of the texts that follow the font size setting.
+            foreach (AudioSource a in UnityEngine.Object.FindObjectsOfType<AudioSource>().Where(a => a.isPlaying && a.enabled))
+                System.Console.WriteLine("audio " + a.name + ": " + a.clip.name + " at " + a.volume.ToString("0.##"));
+            foreach (AudioSource a in UnityEngine.Object.FindObjectsOfType<AudioSource>().Where(a => a.lastOneShot != null))
+                System.Console.WriteLine("audio " + a.name + ": last effect " + a.lastOneShot.name + " at " + a.lastOneShotVolume.ToString("0.##"));
+            string sizes = string.Join(", ", UnityEngine.Object.FindObjectsOfType<Text>().Where(t => t.tag == "fontSizeAffected").Select(t => t.fontSize).Distinct());
+            if (sizes.Length > 0) System.Console.WriteLine("font size: " + sizes);
         }
     }
 }

@@ -38,12 +38,15 @@ namespace Host
         static void Cinematic(string name, float length)
         {
             Common();
+            // The support link in the credits: the pointer over it keeps a click on it from skipping them.
+            PointerHover link = name != "Credits" ? null : Btn(null, "SupportLink", Object.FindObjectOfType<GUIScript>(), "Support").gameObject.Add<PointerHover>();
             GameObject g = Obj(name);
             g.Add<Animator>();
             CinematicScript c = g.Add<CinematicScript>();
             ClipEvent clip = g.Add<ClipEvent>();
             clip.length = length; clip.target = c; clip.member = "switchScene";
             Label(g.transform, name + "Text", name == "Intro" ? "Long ago, in a town by the sea..." : "Thank you for playing.");
+            if (link != null) { link.target = c; link.method = "HoverLink"; }
         }
 
         static void Loading()
@@ -81,9 +84,18 @@ namespace Host
             Btn(menu.overWriteSavePanel.transform, "OverwriteYes", menu, "StartNewGame");
             Btn(menu.overWriteSavePanel.transform, "OverwriteNo", menu, "SetOverWritePanelOnOff", false);
             menu.settingsMenu = GameManager.SettingsMenu(canvas.transform);
-            Btn(menu.settingsMenu.transform, "SettingsBack", menu, "SettingsClose");
             menu.episodePanelPrefab = GameManager.EpisodePanel;
             Obj("Main Camera", null, "MainCamera").At(0, 5, -10).Add<Camera>();
+            MainMenuBlur blur = Obj("Background", canvas.transform).Add<MainMenuBlur>();
+            blur.blur = Resources.Load<Material>("MainMenuBlur");
+            blur.blurMin = 0; blur.blurMax = 3; blur.blurSpeed = 0.05f;
+            // Clouds drift to and fro over the menu (CloudScript).
+            for (int i = 0; i < 2; i++)
+            {
+                GameObject cloud = Obj("Cloud" + (i + 1), canvas.transform).At(-300 + 600 * i, 350, 0);
+                cloud.Add<Image>();
+                cloud.Add<CloudScript>().movementSize = 150;
+            }
         }
     }
 }

@@ -52,7 +52,7 @@ public class AudioManager : MonoBehaviour
         {
             // Each frame adds the elapsed fade time to the volume, so the steps grow: at 60 fps
             // they are 0, 0.017, 0.033 and so on. The fade ends once a second has passed or the
-            // target volume is reached.
+            // target volume is reached, where the volume is then held.
             generalMusicSource.volume += fadeInTime;
             fadeInTime += Time.deltaTime;
 
@@ -63,6 +63,7 @@ public class AudioManager : MonoBehaviour
             }
             else if (generalMusicSource.volume >= musicVolume * masterVolume)
             {
+                generalMusicSource.volume = musicVolume * masterVolume;
                 fadeInMusic = false;
                 fadeInTime = 0;
             }

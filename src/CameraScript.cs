@@ -107,10 +107,10 @@ public class CameraScript : MonoBehaviour
         }
 
         player = FindObjectOfType<PlayerFinder>().gameObject;
-        mainCamera.transform.position = new Vector3(player.transform.position.x - bufferx, player.transform.position.y + buffery, player.transform.position.z - buffery);
+        mainCamera.transform.position = new Vector3(player.transform.position.x - bufferx, player.transform.position.y + buffery, player.transform.position.z - bufferz);
 
         antiCamera = FindObjectOfType<AntiCamera>();
-        antiCamera.transform.position = new Vector3(player.transform.position.x + bufferx, player.transform.position.y + buffery, player.transform.position.z + buffery);
+        antiCamera.transform.position = new Vector3(player.transform.position.x + bufferx, player.transform.position.y + buffery, player.transform.position.z + bufferz);
 
         // The camera starts out facing the player.
         defaultRot = Quaternion.LookRotation(player.transform.position - mainCamera.transform.position);

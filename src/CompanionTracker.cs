@@ -49,13 +49,13 @@ public class CompanionTracker : MonoBehaviour
 			}
 		} 
 
-		if (newCompanion != string.Empty && newCompanion != null) { //if I need a companion...
-			currentCompanionObject = Instantiate (Resources.Load ("Items/Companions/" + newCompanion) as GameObject); 
+		if (currentCompanion != string.Empty && currentCompanion != null) { //if I need a companion...
+			currentCompanionObject = Instantiate (Resources.Load ("Items/Companions/" + currentCompanion) as GameObject); 
 
 			if (currentCompanionObject != null) {
 				currentCompanionObject.GetComponent<NPCtracker> ().nameKnown = true;
 				currentPetScript = currentCompanionObject.GetComponent<PetScript> ();
-				currentCompanionObject.name = newCompanion;
+				currentCompanionObject.name = currentCompanion;
 				currentPetScript.Appear (); 
 			}
 		}

@@ -217,7 +217,7 @@ public class ContainerScript : MonoBehaviour
 						break;
 					}
 				} else {
-					this.myContent [row2] = containerSaveData.Substring (row, 3);
+					this.myContent [row2] = containerSaveData.Substring (row, 3).Trim ();
 					row += 3;
 					row2++;
 				}
@@ -283,7 +283,7 @@ public class ContainerScript : MonoBehaviour
 	{
 		string thisCombo = String.Empty; //save container content
 		foreach (string thisContent in this.myContent) {
-			thisCombo += thisContent;
+			thisCombo += (thisContent ?? String.Empty).PadRight (3);
 		}
 		thisCombo += "-";
 		foreach (int thisNo in this.currentItemStacks) {

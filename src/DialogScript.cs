@@ -520,6 +520,8 @@ public class DialogScript : MonoBehaviour
 			//establish current NPC
             currentNPC = whichNPC;
             currentNPCTracker = currentNPC.GetComponent<NPCtracker>();
+            // The dialogue UI is turned on before the greeting and its topics are put in it.
+            HideDialogItems(false);
 			//establish dialogue to use
             InitializeDialog(whichNPC);
 			//animate NPC
@@ -530,7 +532,6 @@ public class DialogScript : MonoBehaviour
             walkStopper.SetActive(true);
             player.transform.LookAt(new Vector3(currentNPC.transform.position.x, player.transform.position.y, currentNPC.transform.position.z));
             dialogWalkStopperArt.SetBool("InDialogue", true);
-            HideDialogItems(false);
             didJustClothesComment = false;
             setEndPopupOn = false;
             goToOppLine = false;

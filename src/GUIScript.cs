@@ -670,14 +670,13 @@ public class GUIScript : MonoBehaviour {
             }
 
             
-            container.SetActive(false);
-            vendor.SetActive(false);
-            // Container was deactivated just above, so this check is false here and
-            // ContainerClosing is not reached on this path.
+            // An open container is closed (and its content saved) before it is hidden.
             if (container.activeSelf) {
                 container.SetActive(false);
                 inventoryScript.ContainerClosing();
             }
+            container.SetActive(false);
+            vendor.SetActive(false);
 
         }
         else
@@ -1365,8 +1364,8 @@ public class GUIScript : MonoBehaviour {
 
         essentials.TurnOnOff();
 
-        mirrorViewPanel.GetComponentInChildren<Text>().text = myString;
-        mirrorViewPanel.GetComponentInChildren<Text>().fontSize = settingsScript.fontSize;
+        mirrorViewPanel.GetComponentInChildren<Text>(true).text = myString;
+        mirrorViewPanel.GetComponentInChildren<Text>(true).fontSize = settingsScript.fontSize;
 
         mirrorViewPanel.SetActive(true);
 

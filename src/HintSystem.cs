@@ -146,11 +146,21 @@ public class HintSystem : MonoBehaviour {
         listeningToHints = false;
     }
 
-    /// <summary>
-    /// Body is empty, so allHints stays empty unless filled elsewhere.
-    /// </summary>
+    // Reads the hints of the language in use into allHints. Each entry starts with "+", then the
+    // 3-character quest id ("000" is the opening line and "999" the closing line), a space and the
+    // hint, which keeps its last character (the line break) for GiveHints to drop.
     void ReadQuestHints()
     {
+        allHints.Clear();
+        TextAsset _hintsFile = Resources.Load("Localization/questhints_" + FindObjectOfType<SettingsScript>().currentLanguage) as TextAsset;
+        foreach (string _thisEntry in _hintsFile.text.Split('+'))
+        {
+            // The text before the first "+" is no entry.
+            if (_thisEntry.Length > 4)
+            {
+                allHints[_thisEntry.Substring(0, 3)] = _thisEntry.Substring(4);
+            }
+        }
     }
 
     // Phonebooth lets the system know that it is the current phonebooth that is interacting.

@@ -252,7 +252,7 @@ public class InventoryScript : MonoBehaviour
             currentVendor.selectedAmountInStack[slotID] = 0;
             markedInventoryItems.Remove(thisItem);
             thisItem.GetComponent<Image>().color = inventoryItemRestColor;
-            totalPrice += -1 * (priceToSell * currentVendor.currentItemStacks[slotID]);
+            totalPrice += -1 * (priceToSell * currentItemStacks[slotID]);
             Text[] texts = thisItem.GetComponentsInChildren<Text>();
             foreach(Text text in texts)
             {
@@ -477,11 +477,11 @@ public class InventoryScript : MonoBehaviour
                     } 
                 }
 
-                // Two indexes are in use: counter is the position in the marked list, and slotID
-                // is the position in the vendor's stock.
-                if((currentVendor.selectedAmountInStack[counter] > 1 && totalMoney - (priceToBuy * currentVendor.selectedAmountInStack[counter]) >= 0) || (currentVendor.selectedAmountInStack[counter] <= 1 && totalMoney - (priceToBuy) >= 0))
+                // counter is the position in the marked list; slotID is the position in the
+                // vendor's stock, which selectedAmountInStack is kept by.
+                if((currentVendor.selectedAmountInStack[slotID] > 1 && totalMoney - (priceToBuy * currentVendor.selectedAmountInStack[slotID]) >= 0) || (currentVendor.selectedAmountInStack[slotID] <= 1 && totalMoney - (priceToBuy) >= 0))
                 {
-                    if(currentVendor.selectedAmountInStack[counter] > 1)
+                    if(currentVendor.selectedAmountInStack[slotID] > 1)
                     {
                         totalMoney -= priceToBuy * currentVendor.selectedAmountInStack[slotID];
                     }
@@ -555,15 +555,6 @@ public class InventoryScript : MonoBehaviour
             {                
                 currentVendor.sellPrices.TryGetValue(thisObject.GetComponent<InventoryButton>().myKey, out int priceToSell);
                 
-                if(currentVendor.selectedAmountInStack[counter] > 1)
-                {
-                    totalMoney += priceToSell * currentVendor.selectedAmountInStack[counter];
-                }
-                else
-                {
-                    totalMoney += priceToSell;
-                }                
-                
                 int slotID = 0;
                 foreach(string slot in currentInventoryItems)
                 {
@@ -576,6 +567,15 @@ public class InventoryScript : MonoBehaviour
                         slotID++;
                     } 
                 }
+
+                if(currentVendor.selectedAmountInStack[slotID] > 1)
+                {
+                    totalMoney += priceToSell * currentVendor.selectedAmountInStack[slotID];
+                }
+                else
+                {
+                    totalMoney += priceToSell;
+                }                
 
                 // Removing an amount equal to or larger than the stack clears the slot, as
                 // RemoveItemInSlot does.
@@ -1071,6 +1071,7 @@ public class InventoryScript : MonoBehaviour
                     {
                         currentInventoryItems[counter] = whatItem;
                         currentItemStacks[counter] = amount;
+                        freeInventorySlots--;
                         break;
                     }
                     

@@ -103,10 +103,11 @@ public class ItemTracker : MonoBehaviour
 
         if (canBeConsumed || canBePickedUp || isAClue || endTaskOnPickup || endTaskOnInspect || startTaskOnPickup || startTaskOnInspect)
         {
-            // Money without a wallet, or a pickable non-essential without a backpack, shows
-            // nothing here; PickUp gives the refusal message instead.
+            // Money without a wallet, a pickable non-essential without a backpack, or one left
+            // lying for a full backpack, shows nothing here; PickUp gives the refusal message instead.
             if (iAmMoney && numberOfCoinsInStack != 0 && essentials.hasWallet == false || (canBePickedUp && !iAmMoney
-                && essentials.hasBackpack == false && essentialObject == null))
+                && essentials.hasBackpack == false && essentialObject == null)
+                || (canBePickedUp && essentialObject == null && inventoryScript.freeInventorySlots <= 0 && this.gameObject.activeSelf))
             {
 
             }

@@ -350,9 +350,9 @@ public class JournalManager : MonoBehaviour
     }
 
     /// <summary>
-    /// Draws current tasks over a pair of pages. Left takes indices from (p-1)*n to p*n inclusive,
-    /// and right takes the range above that up to (p+1)*n+1. With n=2 and p=1, left shows 0 to 2
-    /// and right shows 3 to 5. thereAreMoreTasks feeds the right flip button.
+    /// Draws current tasks over a pair of pages. Left takes indices from (p-1)*n up to p*n
+    /// exclusive, and right takes the next n, up to (p+1)*n exclusive. With n=2 and p=1, left
+    /// shows 0 to 1 and right shows 2 to 3. thereAreMoreTasks feeds the right flip button.
     /// </summary>
     public void WriteCurrentTaskLog()
     {
@@ -381,7 +381,7 @@ public class JournalManager : MonoBehaviour
                 // up slots.
                 if (allQuests.ContainsKey(displayedTask))
                 {
-                    if (count >= (currentCurrentTaskPage - 1) * entriesPerPage && count <= currentCurrentTaskPage * entriesPerPage)
+                    if (count >= (currentCurrentTaskPage - 1) * entriesPerPage && count < currentCurrentTaskPage * entriesPerPage)
                     {
                         if (settingsScript.hintLevel == 0)
                         {
@@ -410,7 +410,7 @@ public class JournalManager : MonoBehaviour
                             }
                         }
                     }
-                    else if (count > currentCurrentTaskPage * entriesPerPage && count <= (currentCurrentTaskPage + 1) * entriesPerPage + 1)
+                    else if (count >= currentCurrentTaskPage * entriesPerPage && count < (currentCurrentTaskPage + 1) * entriesPerPage)
                     {
                         if (settingsScript.hintLevel == 0)
                         {
@@ -436,7 +436,7 @@ public class JournalManager : MonoBehaviour
                             }
                         }
                     }
-                    else if (count > (currentCurrentTaskPage + 1) * entriesPerPage)
+                    else if (count >= (currentCurrentTaskPage + 1) * entriesPerPage)
                     {
                         thereAreMoreTasks = true;
                     }
@@ -475,7 +475,7 @@ public class JournalManager : MonoBehaviour
             {
                 if (allQuests.ContainsKey(displayedTask))
                 {
-                    if (count >= (currentDoneTaskPage - 1) * entriesPerPage && count <= currentDoneTaskPage * entriesPerPage)
+                    if (count >= (currentDoneTaskPage - 1) * entriesPerPage && count < currentDoneTaskPage * entriesPerPage)
                     {
                         if (displayedTask == "CLU")
                         {
@@ -490,7 +490,7 @@ public class JournalManager : MonoBehaviour
                             taskLogLeft.text += "\n ✓ " + allQuests[displayedTask].Substring(0, allQuests[displayedTask].Length - 2);
                         }
                     }
-                    else if (count > currentDoneTaskPage * entriesPerPage && count <= (currentDoneTaskPage + 1) * entriesPerPage + 1)
+                    else if (count >= currentDoneTaskPage * entriesPerPage && count < (currentDoneTaskPage + 1) * entriesPerPage)
                     {
                         if (displayedTask == "CLU")
                         {
@@ -505,7 +505,7 @@ public class JournalManager : MonoBehaviour
                             taskLogRight.text += "\n ✓ " + allQuests[displayedTask].Substring(0, allQuests[displayedTask].Length - 2);
                         }
                     }
-                    else if (count > (currentDoneTaskPage + 1) * entriesPerPage)
+                    else if (count >= (currentDoneTaskPage + 1) * entriesPerPage)
                     {
                         thereAreMoreTasks = true;
                     }

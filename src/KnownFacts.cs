@@ -73,8 +73,15 @@ public class KnownFacts : MonoBehaviour
         }
         else
         {
-            // if it's not been set to true, remove from list
-            knownFacts.Remove(whichFact.Substring(0, 3));
+            // if it's not been set to true, remove from list (npc, key and com facts are stored in full)
+            if (whichFact.Substring(0, 3) == "npc" || whichFact.Substring(0, 3) == "key" || whichFact.Substring(0, 3) == "com")
+            {
+                knownFacts.Remove(whichFact);
+            }
+            else
+            {
+                knownFacts.Remove(whichFact.Substring(0, 3));
+            }
         }
     }
 

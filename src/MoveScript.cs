@@ -717,7 +717,7 @@ public class MoveScript : MonoBehaviour
     /// </summary>
     private void TurnTowards(GameObject turnObject)
     {
-        if (interactObject.GetComponentInChildren<LookAtMe>() != null && interactObject.GetComponentInChildren<LookAtMe>().gameObject.activeSelf)
+        if (turnObject.GetComponentInChildren<LookAtMe>() != null && turnObject.GetComponentInChildren<LookAtMe>().gameObject.activeSelf)
         {
             agent.gameObject.transform.LookAt(new Vector3(turnObject.GetComponentInChildren<LookAtMe>().gameObject.transform.position.x, agent.gameObject.transform.position.y, turnObject.GetComponentInChildren<LookAtMe>().gameObject.transform.position.z));
         }

@@ -89,12 +89,13 @@ public class PuzzleScript : MonoBehaviour {
 
         puzzleText.text = string.Empty;
 
+        // The labels are found even while the journal page that holds the buttons is closed.
         foreach (Button button in allAnswerButtonsPC) {
-            button.GetComponentInChildren<Text>().text = string.Empty;
+            button.GetComponentInChildren<Text>(true).text = string.Empty;
         }
 
         foreach (Button button in allAnswerButtonsMobile) {
-            button.GetComponentInChildren<Text>().text = string.Empty;
+            button.GetComponentInChildren<Text>(true).text = string.Empty;
         }
 
         isInPuzzle=false;
@@ -144,7 +145,7 @@ public class PuzzleScript : MonoBehaviour {
         InitiatePuzzle();
 
         if (dialogScript.isInDialog) {
-            dialogScript.ExitDialog();
+            StartCoroutine(dialogScript.ExitDialog());
         }
     }
 
@@ -184,7 +185,7 @@ public class PuzzleScript : MonoBehaviour {
                 }
                 PCbutton.gameObject.SetActive(true);
                 if (currentPuzzleAnswers != null) {
-                    PCbutton.GetComponentInChildren<Text>().text = currentPuzzleAnswers[answerCounter];
+                    PCbutton.GetComponentInChildren<Text>(true).text = currentPuzzleAnswers[answerCounter];
                 }
                 answerCounter++;
             }
@@ -195,7 +196,7 @@ public class PuzzleScript : MonoBehaviour {
             foreach (Button MobileButton in allAnswerButtonsMobile) {
                 MobileButton.gameObject.SetActive(true);
                 if (currentPuzzleAnswers != null) {
-                    MobileButton.GetComponentInChildren<Text>().text = currentPuzzleAnswers[answerCounter];
+                    MobileButton.GetComponentInChildren<Text>(true).text = currentPuzzleAnswers[answerCounter];
                 }
                 answerCounter++;
             }

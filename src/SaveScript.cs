@@ -542,7 +542,7 @@ public class SaveScript : MonoBehaviour {
             File.WriteAllText(Application.persistentDataPath + "Saves/it.txt", string.Empty);
             foreach (string item in inventoryScript.currentInventoryItems) {
                 string oldText = File.ReadAllText(Application.persistentDataPath + "Saves/it.txt");
-                File.WriteAllText(Application.persistentDataPath + "Saves/it.txt", oldText + item);
+                File.WriteAllText(Application.persistentDataPath + "Saves/it.txt", oldText + (item ?? string.Empty).PadRight(3));
             }
             // The "-" separates the item ids from the stack counts that LoadInventoryItems reads.
             string oldItemText = File.ReadAllText(Application.persistentDataPath + "Saves/it.txt");
@@ -586,7 +586,7 @@ public class SaveScript : MonoBehaviour {
             File.WriteAllText("Saves/it.txt", string.Empty);
             foreach (string item in inventoryScript.currentInventoryItems) {
                 string oldText = File.ReadAllText("Saves/it.txt");
-                File.WriteAllText("Saves/it.txt", oldText + item);
+                File.WriteAllText("Saves/it.txt", oldText + (item ?? string.Empty).PadRight(3));
             }
             string oldItemText = File.ReadAllText("Saves/it.txt");
             File.WriteAllText("Saves/it.txt", oldItemText + "-");
@@ -625,7 +625,7 @@ public class SaveScript : MonoBehaviour {
             File.WriteAllText("Saves\\it.txt", string.Empty);
             foreach (string item in inventoryScript.currentInventoryItems) {
                 string oldText = File.ReadAllText("Saves\\it.txt");
-                File.WriteAllText("Saves\\it.txt", oldText + item);
+                File.WriteAllText("Saves\\it.txt", oldText + (item ?? string.Empty).PadRight(3));
             }
             string oldItemText = File.ReadAllText("Saves\\it.txt");
             File.WriteAllText("Saves\\it.txt", oldItemText + "-");
@@ -944,7 +944,7 @@ public class SaveScript : MonoBehaviour {
         }
         int i = 0;
         string thisString = string.Empty;
-        // lo.txt is split on "\n" into log entries. Text after the final newline is not added.
+        // lo.txt is split on "\n" into log entries, and the text after the final newline is the last one.
         for (i = 0; i < thisText.Length; i++) {
             if (thisText.Substring(i,1) == "\n") {
                 questLog.AddToLog(thisString);
@@ -953,6 +953,7 @@ public class SaveScript : MonoBehaviour {
                 thisString += thisText.Substring(i,1);
             }
         }
+        questLog.AddToLog(thisString);
     }
 
     void LoadPlayerPosition () {
@@ -1054,7 +1055,7 @@ public class SaveScript : MonoBehaviour {
         // kf.txt is a run of fact ids written with no separator. Plain ids are three characters
         // long. Ids that start with "com", "npc" or "key" followed by "_" are seven characters
         // long. For example "abccom_xyzdef" yields "abc", "com_xyz" and "def".
-        while (i < thisText.Length - 3) {
+        while (i <= thisText.Length - 3) {
             // A newline, "!" or "?" at the cursor is skipped as a three-character block instead of
             // being stored as a fact.
             if (thisText.Substring(i, 1) == "\n" || thisText.Substring(i, 1) == "!"|| thisText.Substring(i, 1) == "?" || thisText.Substring(i, 2) == "\n" || thisText.Substring(i, 2) == "!"|| thisText.Substring(i, 2) == "?" || thisText.Substring(i, 3) == "\n" || thisText.Substring(i, 3) == "!"|| thisText.Substring(i, 3) == "?") {
@@ -1074,10 +1075,8 @@ public class SaveScript : MonoBehaviour {
                 } else {
                     i = i + 3;
                 }
-            } else if (thisText.Substring(i, 3) == "nam" && thisText.Substring(4, 1) != null) {
-                if (thisText.Substring(i + 3, 1) == "e") {
-                    i = i + 4;
-                }
+            } else if (thisText.Substring(i, 3) == "nam" && i + 3 < thisText.Length && thisText.Substring(i + 3, 1) == "e") {
+                i = i + 4;
             } else {
                 knownFacts.knownFacts.Add(thisText.Substring(i, 3));
                 i = i + 3;
@@ -1100,9 +1099,9 @@ public class SaveScript : MonoBehaviour {
         int stackJ = 0;
         int stackInt;
         bool isStacks = false;
-        // it.txt holds fixed three-character item ids written end to end, then a single "-", then
-        // one stack count per item, each followed by "+". For example "abcdef-1+12+" loads items
-        // "abc" and "def" with stacks 1 and 12.
+        // it.txt holds fixed three-character item ids written end to end (an empty slot as three
+        // spaces), then a single "-", then one stack count per slot, each followed by "+". For
+        // example "abcdef-1+12+" loads items "abc" and "def" with stacks 1 and 12.
         while (i < thisText.Length) {
             if (thisText.Substring(i, 1) == "-") {
                 isStacks = true;
@@ -1130,7 +1129,7 @@ public class SaveScript : MonoBehaviour {
             } else {
                 // Items are read as fixed three-character slices into the existing array by index,
                 // so each saved id must be exactly three characters long.
-                inventoryScript.currentInventoryItems[j] = thisText.Substring(i, 3);
+                inventoryScript.currentInventoryItems[j] = thisText.Substring(i, 3).Trim();
                 i = i + 3;
                 j++;
             }
@@ -1785,9 +1784,9 @@ public class SaveScript : MonoBehaviour {
     }
 
     public void SaveFontSizeAndClick () {
-        string clickText = "0";
+        string clickText = "1";
         if (settingsScript.clickToWalkOff) {
-            clickText = "1";
+            clickText = "0";
         }
         if (settingsScript.isMobileBuild) {
             // The font size is written with no padding, so a one-digit size would shift the click

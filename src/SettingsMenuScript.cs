@@ -276,19 +276,19 @@ public class SettingsMenuScript : MonoBehaviour {
 		saveScript.SaveTC ();
 	}
 
-	/// <summary>
-	/// Only makes sure the references exist. The toggle is neither read nor written here.
-	/// </summary>
 	public void GetClickToWalkOff(){
 		if(settingsScript == null){
 			FindScripts ();
 		}
+		clickToWalkOff.isOn = settingsScript.clickToWalkOff;
 	}
 
 	public void SetClickToWalkOff(){
 		if(settingsScript == null){
 			FindScripts ();
 		}
+		settingsScript.SetClickToWalkOff (clickToWalkOff.isOn);
+		saveScript.SaveFontSizeAndClick ();
 	}
 
 	public void GetFontSize(){
@@ -434,8 +434,8 @@ public class SettingsMenuScript : MonoBehaviour {
 		GetResolutions ();
 	}
 	void GetGraphicsSettings(){
-		GetResolutions ();
 		fullscreenToggle.isOn = Screen.fullScreen;
+		GetResolutions ();
 		// Mobile forces quality level 1 and leaves the slider and label untouched.
 		if(!settingsScript.isMobileBuild){
 			qualitySlider.value = (float)QualitySettings.GetQualityLevel ();

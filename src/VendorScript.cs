@@ -221,9 +221,8 @@ public class VendorScript : MonoBehaviour {
 						break;
 					}
 				} else {
-					// Item keys are exactly 3 characters; an empty slot adds nothing to the saved
-					// string.
-					myItems[itemCheck] = containerOutput.Substring(totalCheck, 3);
+					// Item keys are exactly 3 characters; an empty slot is saved as 3 spaces.
+					myItems[itemCheck] = containerOutput.Substring(totalCheck, 3).Trim();
 					totalCheck = totalCheck + 3;
 					itemCheck++;
 				}
@@ -375,7 +374,7 @@ public class VendorScript : MonoBehaviour {
 	public void CloseVendor(){
 		string containerContent = string.Empty;
 		foreach (string item in myItems){
-			containerContent = containerContent + item;
+			containerContent = containerContent + (item ?? string.Empty).PadRight(3);
 		}
 		containerContent = containerContent + "-";
 		foreach (int stack in currentItemStacks){

@@ -161,7 +161,8 @@ namespace UnityEngine
             foreach (MonoBehaviour mb in LiveObjects().SelectMany(g => g.components.OfType<MonoBehaviour>()).ToList())
             {
                 mb.routines.RemoveAll(r => r.stopped);
-                foreach (Routine r in mb.routines.ToList()) if (!mb.destroyed) r.Step();
+                // As in Unity, the coroutine whose wait began first is looked at first.
+                foreach (Routine r in mb.routines.OrderBy(r => r.since).ToList()) if (!mb.destroyed) r.Step();
                 mb.routines.RemoveAll(r => r.stopped);
                 if (!mb.isActiveAndEnabled) continue;
                 foreach (Invocation inv in mb.invokes.Where(i => i.at <= Time.time).ToList())
@@ -183,10 +184,13 @@ namespace UnityEngine
             internal readonly Stack<IEnumerator> stack = new Stack<IEnumerator>();
             internal MonoBehaviour owner;
             internal string method;
-            internal bool stopped, started;
+            internal bool stopped;
             internal float waitUntil = -1;
             internal Routine waitFor;
             internal AsyncOperation waitOp;
+            /// <summary>When its current wait began (a count of waits), so that earlier waits are looked at first.</summary>
+            internal long since;
+            static long waits;
 
             internal void Step()
             {
@@ -203,6 +207,8 @@ namespace UnityEngine
                     if (stopped) return;
                     if (!more) { stack.Pop(); continue; }
                     object y = top.Current;
+                    // A WaitUntil still waiting is the same wait; anything else the routine yields is a new one.
+                    if (!(top is CustomYieldInstruction)) since = ++waits;
                     switch (y)
                     {
                         case WaitForSeconds w: waitUntil = Time.time + w.seconds; return;
@@ -267,8 +273,9 @@ namespace UnityEngine
         }
 
         // ---- finding ----
-        internal static IEnumerable<Object> FindObjects(Type t) =>
-            LiveObjects().Where(g => g.activeInHierarchy).SelectMany(g => g.components).Where(c => !c.destroyed && t.IsInstanceOfType(c)).Cast<Object>();
+        internal static IEnumerable<Object> FindObjects(Type t) => t == typeof(GameObject)
+            ? LiveObjects().Where(g => g.activeInHierarchy).Cast<Object>()
+            : LiveObjects().Where(g => g.activeInHierarchy).SelectMany(g => g.components).Where(c => !c.destroyed && t.IsInstanceOfType(c)).Cast<Object>();
 
         internal static GameObject FindGameObject(string path)
         {
@@ -347,7 +354,7 @@ namespace UnityEngine
         }
 
         static bool Serialized(FieldInfo f) =>
-            !f.IsStatic && !f.IsInitOnly && !f.IsNotSerialized && (f.IsPublic || f.GetCustomAttribute<SerializeField>() != null);
+            !f.IsStatic && !f.IsInitOnly && (f.Attributes & FieldAttributes.NotSerialized) == 0 && (f.IsPublic || f.GetCustomAttribute<SerializeField>() != null);
 
         static void CopyFields(Component from, Component to, Dictionary<Object, Object> map)
         {

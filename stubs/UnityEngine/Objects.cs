@@ -274,7 +274,12 @@ namespace UnityEngine
         public bool useGUILayout { get; set; }
 
         public Coroutine StartCoroutine(IEnumerator routine) => Engine.StartRoutine(this, routine);
-        public Coroutine StartCoroutine(string method) => Engine.StartRoutine(this, (IEnumerator)Engine.FindMethod(GetType(), method).Invoke(this, null));
+        public Coroutine StartCoroutine(string method)
+        {
+            Coroutine c = Engine.StartRoutine(this, (IEnumerator)Engine.FindMethod(GetType(), method).Invoke(this, null));
+            c.routine.method = method;
+            return c;
+        }
         public void StopCoroutine(Coroutine c) { if (c != null) c.routine.stopped = true; }
         public void StopCoroutine(IEnumerator e) { foreach (Engine.Routine r in routines) if (r.stack.Count > 0 && r.stack.First() == e) r.stopped = true; }
         public void StopCoroutine(string method) { foreach (Engine.Routine r in routines) if (r.method == method) r.stopped = true; }

@@ -194,7 +194,10 @@ namespace UnityEngine
         public Texture mainTexture;
         public Material() { }
         public Material(Material m) { color = m.color; }
-        public void SetFloat(string n, float v) { }
+        readonly Dictionary<string, float> floats = new Dictionary<string, float>();
+        /// <summary>Keeps the shader's float values (the main menu's blur size, for one).</summary>
+        public void SetFloat(string n, float v) => floats[n] = v;
+        public float GetFloat(string n) => floats.TryGetValue(n, out float v) ? v : 0;
         public void SetColor(string n, Color c) { }
     }
     public class Shader : Object { public static Shader Find(string n) => new Shader { name = n }; }

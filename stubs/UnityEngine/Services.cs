@@ -16,8 +16,9 @@ namespace UnityEngine.AI
         public const int AllAreas = -1;
         public static bool SamplePosition(Vector3 p, out NavMeshHit hit, float maxDistance, int areaMask)
         {
-            hit = new NavMeshHit { position = p, hit = true };
-            return true;
+            // The walkable ground of every area is the plane y = 0: the nearest point on it, if near enough.
+            hit = new NavMeshHit { position = new Vector3(p.x, 0, p.z), distance = Math.Abs(p.y), hit = Math.Abs(p.y) <= maxDistance };
+            return hit.hit;
         }
         public static bool CalculatePath(Vector3 a, Vector3 b, int mask, NavMeshPath path)
         {

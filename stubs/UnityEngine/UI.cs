@@ -17,7 +17,7 @@ namespace UnityEngine.Events
         internal UnityEventBase CloneFor(Dictionary<Object, Object> map)
         {
             UnityEventBase copy = (UnityEventBase)Activator.CreateInstance(GetType());
-            foreach (var p in persistent) copy.persistent.Add((map.TryGetValue(p.target, out Object t) ? t : p.target, p.method, p.arg));
+            foreach (var p in persistent) copy.persistent.Add((map.TryGetValue(p.target, out Object t) ? t : p.target, p.method, p.arg is Object a && map.TryGetValue(a, out Object m) ? m : p.arg));
             return copy;
         }
         protected void InvokePersistent(object value)

@@ -100,6 +100,8 @@ namespace UnityEngine
             {
                 if (layerMask != -1 && layerMask != DefaultRaycastLayers && (layerMask & (1 << c.gameObject.layer)) == 0) continue;
                 if (c.gameObject.layer == 2 && layerMask == DefaultRaycastLayers) continue;
+                // As in Unity, a ray that starts inside a collider does not hit it.
+                if (c.bounds.Contains(ray.origin)) continue;
                 if (c.bounds.IntersectRay(ray, out float d) && d <= maxDistance)
                     hits.Add(new RaycastHit { collider = c, distance = d, point = ray.GetPoint(d), normal = Vector3.up });
             }
@@ -238,11 +240,13 @@ namespace UnityEngine
     }
     public enum FullScreenMode { ExclusiveFullScreen, FullScreenWindow, MaximizedWindow, Windowed }
 
+    /// <summary>As the engine does, the player's resolution, screen mode and quality level are kept in PlayerPrefs for the next run.</summary>
     public static class Screen
     {
-        public static int width { get; private set; } = 1920;
-        public static int height { get; private set; } = 1080;
-        public static bool fullScreen { get; set; } = true;
+        public static int width { get; private set; } = PlayerPrefs.GetInt("Screenmanager Resolution Width", 1920);
+        public static int height { get; private set; } = PlayerPrefs.GetInt("Screenmanager Resolution Height", 1080);
+        static bool full = PlayerPrefs.GetInt("Screenmanager Is Fullscreen mode", 1) == 1;
+        public static bool fullScreen { get => full; set { full = value; PlayerPrefs.SetInt("Screenmanager Is Fullscreen mode", value ? 1 : 0); } }
         public static float dpi => 96f;
         public static Resolution currentResolution => new Resolution { width = width, height = height, refreshRate = 60 };
         public static Resolution[] resolutions => new[]
@@ -251,7 +255,12 @@ namespace UnityEngine
             new Resolution { width = 1600, height = 900, refreshRate = 60 },
             new Resolution { width = 1920, height = 1080, refreshRate = 60 },
         };
-        public static void SetResolution(int w, int h, bool full) { width = w; height = h; fullScreen = full; }
+        public static void SetResolution(int w, int h, bool full)
+        {
+            width = w; height = h; fullScreen = full;
+            PlayerPrefs.SetInt("Screenmanager Resolution Width", w);
+            PlayerPrefs.SetInt("Screenmanager Resolution Height", h);
+        }
         public static void SetResolution(int w, int h, bool full, int rate) => SetResolution(w, h, full);
         public static int sleepTimeout { get; set; }
     }
@@ -259,10 +268,10 @@ namespace UnityEngine
     public static class QualitySettings
     {
         public static string[] names => new[] { "Very Low", "Low", "Medium", "High", "Very High", "Ultra" };
-        static int level = 3;
+        static int level = PlayerPrefs.GetInt("UnityGraphicsQuality", 3);
         public static int GetQualityLevel() => level;
-        public static void SetQualityLevel(int i) { level = i; }
-        public static void SetQualityLevel(int i, bool applyExpensive) { level = i; }
+        public static void SetQualityLevel(int i) { level = i; PlayerPrefs.SetInt("UnityGraphicsQuality", i); }
+        public static void SetQualityLevel(int i, bool applyExpensive) => SetQualityLevel(i);
         public static int vSyncCount { get; set; } = 1;
         public static int antiAliasing { get; set; }
     }
@@ -328,7 +337,10 @@ namespace UnityEngine
     public class AudioSource : Behaviour
     {
         public AudioClip clip;
-        public float volume = 1f, pitch = 1f, time, spatialBlend;
+        float vol = 1f;
+        /// <summary>Kept between 0 and 1, as the engine does.</summary>
+        public float volume { get => vol; set => vol = Mathf.Clamp01(value); }
+        public float pitch = 1f, time, spatialBlend;
         public bool loop, mute, playOnAwake = true;
         public Audio.AudioMixerGroup outputAudioMixerGroup;
         public bool isPlaying { get; private set; }

@@ -1,0 +1,117 @@
+// A rose on the bedroom sill that a fact from a dialog puts there; and the living room: the family at
+// breakfast (an event with two people talking, and a door that stands open while the player is near), the
+// small brother shouting (an event whose fact puts his toy train on the rug), a trigger that sets the task
+// of greeting them, a family photo and two books on the table.
+using UnityEngine;
+using UnityEngine.UI;
+using static Host.Build;
+
+namespace Host
+{
+    public static partial class Areas
+    {
+        static GameObject speechBubble;
+
+        static partial void PlaceJournal()
+        {
+            Add("home-bedroom", PlaceRose);
+            Add("home-livingroom", () =>
+            {
+                // By the garden door, across the room from the kitchen door (spawn 2 at -8, 10).
+                SetTaskTrigger greeting = Obj("TaskTrigger", null, "trigger").At(2, 1, 8).Box(2, 2, 2, true).Add<SetTaskTrigger>();
+                greeting.whichTask = "HEL";
+
+                Book("Cookbook", "CBK", -2, 6, "CB1", "CB2");
+                Book("Leaflet", "LEA", 0, 6, "LF1", "");
+                // Each look at the photo finds another detail.
+                ItemTracker photo = Obj("FamilyPhoto", null, "item").At(0, 1.5f, -8).Box(1, 0.8f, 0.1f).Add<ItemTracker>();
+                photo.whatAmI = "PHO"; photo.alternativeDescription = new[] { "PHO", "PH2" };
+
+                // Mum and Dad talk by the porch door; the door stands open while the player is with them.
+                NPCtracker mum = Person("npc_010", 4, 2, 90, NPCtracker.RaceAndGender.human_F, new Color(0.8f, 0.4f, 0.3f));
+                mum.talkIsDialogue = true;
+                NPCtracker dad = Person("npc_011", 6, 2, -90, NPCtracker.RaceAndGender.human_M, new Color(0.3f, 0.5f, 0.8f));
+                GameObject door = Obj("PorchDoor").At(9.5f, 1, 2);
+                EventItem porch = door.Add<EventItem>();
+                porch.itemKey = "DOR"; porch.soundEffect = "dooropen"; porch.reverseSoundEffect = "doorclose";
+                AnimatorShows.Add(door.Add<Animator>(), "open", Label(door.transform, "PorchDoorOpen", "The porch door stands open.").gameObject);
+                GameObject family = Obj("FamilyEvent", null, "trigger").At(5, 1, 2).Box(6, 2, 4, true);
+                EventScript breakfast = Event(family, mum, dad);
+                breakfast.typeOfEvent = EventScript.EventEnum.Looping;
+                breakfast.reverseWhenLeaving = true;
+                breakfast.shouldReact = true;
+                breakfast.Reactions = EventScript.ReactionEnum.Remark;
+                breakfast.reactKey = "RE3";
+                breakfast.items = new[] { porch };
+                // Walking up to them is the greeting.
+                SetTaskTrigger greeted = family.Add<SetTaskTrigger>();
+                greeted.whichTask = "HEL"; greeted.endsTask = true;
+
+                // The brother shouts once; after that (fact BRO) his toy train lies on the rug.
+                NPCtracker boy = Person("npc_012", -5, -4, 90, NPCtracker.RaceAndGender.human_M, new Color(0.9f, 0.8f, 0.2f));
+                boy.talkIsMonologue = true;
+                GameObject train = Obj("ToyTrain", null, "item").At(-4, 0.2f, -7).Box(0.8f, 0.4f, 0.4f);
+                train.Add<ItemTracker>().whatAmI = "TOY";
+                OnOffAtScenelaunch onRug = train.Add<OnOffAtScenelaunch>();
+                onRug.setStateDependingOn = OnOffAtScenelaunch.TypeOfOnOff.onWhenKnownFact; onRug.primaryTag = "BRO";
+                GameObject playing = Obj("BrotherEvent", null, "trigger").At(-5, 1, -3).Box(4, 2, 4, true);
+                EventScript shouting = Event(playing, boy);
+                shouting.typeOfEvent = EventScript.EventEnum.StopWhenShown;
+                shouting.eventKey = "BRO";
+                playing.Add<EventStarterContinuous>();
+                StateChanger putDown = playing.Add<StateChanger>();
+                putDown.whichFact = "BRO"; putDown.setThisItemOn = train;
+            });
+        }
+
+        static void PlaceRose()
+        {
+            // Once the player knows that Edda tends the roses (fact ROS, from her dialog), one of them
+            // stands in a glass on the sill whenever the bedroom loads.
+            GameObject rose = Obj("RoseInAGlass", null, "item").At(7, 0.9f, 2).Box(0.2f, 0.5f, 0.2f);
+            rose.Add<ItemTracker>().whatAmI = "RSE";
+            OnOffAtScenelaunch known = rose.Add<OnOffAtScenelaunch>();
+            known.setStateDependingOn = OnOffAtScenelaunch.TypeOfOnOff.onWhenKnownFact; known.primaryTag = "ROS";
+        }
+
+        static void Book(string name, string id, float x, float z, string left, string right)
+        {
+            GameObject b = Obj(name, null, "item").At(x, 0.8f, z).Box(0.6f, 0.2f, 0.4f);
+            ItemTracker t = b.Add<ItemTracker>();
+            t.whatAmI = id; t.iAmReadableBook = true;
+            BookTracker pages = b.Add<BookTracker>();
+            pages.leftSideTextTag = left; pages.rightSideTextTag = right;
+        }
+
+        /// <summary>A person of an event: talks (in speech bubbles that follow the head), has a voice and a rig.</summary>
+        static NPCtracker Person(string name, float x, float z, float facing, NPCtracker.RaceAndGender who, Color color)
+        {
+            GameObject p = Obj(name).At(x, 0, z);
+            p.transform.rotation = Quaternion.Euler(0, facing, 0);
+            p.Add<Animator>();
+            p.Add<AudioSource>();
+            Obj("Head", p.transform).At(x, 1.6f, z).Add<LookAtMe>();
+            NPCtracker n = p.Add<NPCtracker>();
+            n.raceAndGender = who; n.primaryColor = color; n.shouldTalk = true;
+            return n;
+        }
+
+        static EventScript Event(GameObject trigger, params NPCtracker[] people)
+        {
+            EventScript e = trigger.Add<EventScript>();
+            e.NPCActors = System.Array.ConvertAll(people, p => p.gameObject);
+            e.speechBubble = speechBubble ??= Engine.BuildPrefab(() =>
+            {
+                // The bubble: its image (shown while a line is spoken) holds the line.
+                GameObject bubble = Obj("SpeechBubble");
+                bubble.Add<SpeechTracker>();
+                GameObject image = Obj("BubbleImage", bubble.transform);
+                image.Add<Image>();
+                Label(image.transform, "BubbleText");
+                image.SetActive(false);
+                return bubble;
+            });
+            return e;
+        }
+    }
+}

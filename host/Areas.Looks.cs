@@ -1,0 +1,112 @@
+// What the areas hold for looks and the like: in the bedroom the mirror, the dress mannequin with its cloak,
+// the wardrobe, the town map, a 3-D text over the bed and the cat that lives there (and its companion
+// prefab, Items/Companions/com_001); in the kitchen a person who walks to the table and off through the
+// door; in the garden a chicken after its feed.
+using UnityEngine;
+using UnityEngine.AI;
+using static Host.Build;
+
+namespace Host
+{
+    public static partial class Areas
+    {
+        static partial void PlaceLooks()
+        {
+            // The cat as it comes along with the player (CompanionTracker.SpawnCompanion loads it by name).
+            Engine.Assets["Items/Companions/com_001"] = Engine.BuildPrefab(() => Looks.Cat(false));
+
+            Add("home-bedroom", () =>
+            {
+                ItemTracker mirror = Obj("Mirror", null, "item").At(-4, 1, 3).Box(1, 2, 0.2f).Add<ItemTracker>();
+                mirror.whatAmI = "MIR"; mirror.iAmMirror = true;
+
+                // The dress mannequin wears the travel cloak; the cloak is taken off it and worn at once.
+                GameObject stand = Obj("DressMannequin", null, "mannequin").At(-6, 0, 0);
+                stand.Add<MeshRenderer>();
+                GameObject cloak = Obj("TravelCloak", stand.transform, "item").At(-6, 1, 0).Box(0.8f, 1.6f, 0.4f);
+                ItemTracker t = cloak.Add<ItemTracker>();
+                t.whatAmI = "CLK"; t.walkOverToMe = true;
+                cloak.Add<EssentialObject>().whatAmI = EssentialObject.TypeEnum.Outfit;
+
+                // The wardrobe: an outfit worn is taken off into it (InventoryScript.ClickedOutfit).
+                ContainerScript wardrobe = Obj("Wardrobe", null, "container").At(-7, 1, 5).Box(1.5f, 2, 1).Add<ContainerScript>();
+                wardrobe.whatAmI = "WRD";
+                wardrobe.typeOfContent = ContainerScript.ContainerEnum.Clothes;
+
+                // The town map on the desk: taken, it opens the travel map (EssentialItems: Map).
+                GameObject map = Obj("TownMap", null, "item").At(1, 0.3f, -3).Box(0.6f, 0.1f, 0.4f);
+                ItemTracker m = map.Add<ItemTracker>();
+                m.whatAmI = "TRM"; m.walkOverToMe = true;
+                map.Add<EssentialObject>().whatAmI = EssentialObject.TypeEnum.Map;
+
+                Looks.Cat(true).transform.position = new Vector3(-2, 0, 4);
+
+                // Words over the bed that fade after a while (TextMeshScript).
+                GameObject words = Obj("BedText").At(0, 0.5f, 6);
+                words.Add<TextMesh>();
+                TextMeshScript w = words.Add<TextMeshScript>();
+                w.inspectString = "Home, sweet home"; w.lifeTime = 20;
+            });
+
+            Add("home-kitchen", () =>
+            {
+                // He walks to the table; after a word with the player he goes off through the living-room door.
+                NPCtracker brother = Looks.Person("npc_004", "Ossian", NPCtracker.RaceAndGender.human_M, -4, 6);
+                brother.shouldMove = brother.shouldMoveOnStart = true;
+                brother.currentTarget = Looks.MovePoint("TablePoint", 2, 4, false);
+                brother.exitPoint = Looks.MovePoint("DoorPoint", 8, 11, true);
+            });
+
+            Add("home-garden", () =>
+            {
+                // The chicken goes for the feed while it lies out, and eats at the spot by it.
+                GameObject feed = Obj("ChickenFeed").At(5, 0, -3);
+                GameObject hen = Obj("Chicken").At(-3, 0, -5).Box(0.4f, 0.5f, 0.4f);
+                hen.Add<NavMeshAgent>().speed = 1.5f;
+                Obj("ChickenBody", hen.transform).Add<Animator>();
+                ChickenAI ai = hen.Add<ChickenAI>();
+                ai.chickenFood = feed;
+                ai.endPosition = Obj("FeedingSpot").At(4.5f, 0, -3).transform;
+            });
+        }
+
+        /// <summary>The people and the cat of these areas.</summary>
+        static class Looks
+        {
+            /// <summary>A person as the scenes hold one: talks (DialogsActive/en/name), walks, and has a head that the camera and the bubbles look at.</summary>
+            internal static NPCtracker Person(string name, string shownName, NPCtracker.RaceAndGender kind, float x, float z, float height = 1.8f)
+            {
+                GameObject g = Obj(name, null, "NPC").At(x, 0, z).Box(0.6f, height, 0.6f);
+                g.Add<NavMeshAgent>().speed = 2f;
+                g.Add<AudioSource>();
+                NPCtracker t = g.Add<NPCtracker>();
+                t.NPCname = shownName; t.raceAndGender = kind;
+                t.primaryColor = new Color(0.8f, 0.5f, 0.2f);
+                t.myAnimator = g.Add<Animator>();
+                t.myAnimator.parameters = new[] { new AnimatorControllerParameter { name = "walking", type = AnimatorControllerParameterType.Bool } };
+                Obj("Head", g.transform).Add<HeadFinder>().transform.localPosition = new Vector3(0, height * 0.9f, 0);
+                Obj("LookAtMe", g.transform).Add<LookAtMe>().transform.localPosition = new Vector3(0, height * 0.85f, 0);
+                Obj("NPCCam", g.transform).Add<PlaceNPCCamHere>().transform.localPosition = new Vector3(0, height * 0.85f, -1.2f);
+                return t;
+            }
+
+            /// <summary>The grey cat: at home it lives in the bedroom; along with the player it follows them.</summary>
+            internal static GameObject Cat(bool atHome)
+            {
+                NPCtracker t = Person("com_001", "Pebble", NPCtracker.RaceAndGender.pet_Cat, 0, 0, 0.4f);
+                PetScript pet = t.gameObject.Add<PetScript>();
+                pet.iAmHome = atHome;
+                pet.walkSpeed = 2; pet.runSpeed = 4; pet.runThreshold = 4; pet.preferedDistance = 1.5f;
+                pet.mySound = "meow";
+                return t.gameObject;
+            }
+
+            internal static GameObject MovePoint(string name, float x, float z, bool exit)
+            {
+                GameObject g = Obj(name).At(x, 0, z);
+                g.Add<MovePointScript>().isExit = exit;
+                return g;
+            }
+        }
+    }
+}

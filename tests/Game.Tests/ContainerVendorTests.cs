@@ -1,0 +1,70 @@
+using System.Linq;
+using Xunit;
+using static Game.Tests.InventoryTests;
+
+namespace Game.Tests
+{
+    public class ContainerVendorTests
+    {
+        /// <summary>With the roll and two apples (and 20 coins), on to Business Street, where the stall keeper shows his wares.</summary>
+        static readonly string[] AtTheStall = Kitchen.Concat(Go("home-livingroom")).Concat(Go("home-garden")).Concat(Go("business-street"))
+            .Concat(new[] { "click npc_002", "wait 10", "key Alpha1", "wait 6" }).ToArray();
+
+        static string[] Then(params string[] commands) => AtTheStall.Concat(commands).ToArray();
+
+        [Fact]
+        public void TheCupboardKeepsWhatWasLeftInIt()
+        {
+            // Closed with the inventory key, the cupboard was neither saved nor let go of the player.
+            using Play play = new Play();
+            string look = Play.LastLook(play.Run(Kitchen.Concat(new[] { "click Cupboard", "wait 12", "click Container/Bird feed", "click Backpack/Bread roll", "key I", "wait 1" })
+                .Concat(Go("home-bedroom")).Concat(Go("home-kitchen")).Concat(new[] { "click Cupboard", "wait 12", "look" }).ToArray()));
+            string cupboard = look.Substring(look.IndexOf("text ContainerName: Cupboard"));
+            string backpack = look.Substring(0, look.IndexOf("text ContainerName: Cupboard"));
+            Assert.Contains("text ItemName: Bird feed\nbutton", cupboard);
+            Assert.Contains("text ItemName: Bread roll", cupboard);
+            Assert.Contains("text ItemName: Bird feed", backpack);
+            Assert.DoesNotContain("Bread roll", backpack);
+        }
+
+        [Fact]
+        public void BuyingChargesTheBuyPriceOfEachOneTaken()
+        {
+            // Two apples marked in the stall's second slot were charged as one.
+            using Play play = new Play();
+            string look = Play.LastLook(play.Run(Then("click Vendor/Apple", "click Vendor/Apple", "click Buy", "look")));
+            Assert.Contains("text Money: 16", look);
+            Assert.Contains("text ItemName: Apple\ntext NoInStack: 4", look);
+        }
+
+        [Fact]
+        public void TooLittleMoneyIsRefused()
+        {
+            using Play play = new Play();
+            string look = Play.LastLook(play.Run(Then("click Town map", "click Vendor/Strong ale", "click Vendor/Strong ale", "click Buy", "look")));
+            Assert.Contains("button Buy (disabled)", look);
+            Assert.Contains("text Money: 20 -26", look);
+            Assert.DoesNotContain("button MapButton", look);
+        }
+
+        [Fact]
+        public void SellingPaysTheSellPriceOfEachOneGiven()
+        {
+            // Two apples marked in the backpack's second slot were paid as one.
+            using Play play = new Play();
+            string look = Play.LastLook(play.Run(Then("click Backpack/Apple", "click Backpack/Apple", "click Sell", "look")));
+            Assert.Contains("text Money: 22", look);
+            Assert.DoesNotContain("Backpack/Apple", look);
+            Assert.Contains("text ItemName: Apple\ntext NoInStack: 7", look);
+        }
+
+        [Fact]
+        public void UnmarkingTakesBackOnlyItsOwnPrice()
+        {
+            // Unmarking a backpack item took back its price times the stall's stack in that slot (5 rolls).
+            using Play play = new Play();
+            string look = Play.LastLook(play.Run(Then("click Backpack/Bread roll", "click Backpack/Apple", "click Backpack/Bread roll", "look")));
+            Assert.Contains("text Money: 20 +1", look);
+        }
+    }
+}

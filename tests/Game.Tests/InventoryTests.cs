@@ -1,0 +1,76 @@
+using System.Linq;
+using Xunit;
+
+namespace Game.Tests
+{
+    public class InventoryTests
+    {
+        /// <summary>Walks through the exit to the area and waits there through the loading screen.</summary>
+        internal static string[] Go(string area) => new[] { "click Exit-" + area, "wait 20", "key Space", "wait 3" };
+
+        /// <summary>Clicks each thing lying in the area and waits while the player walks over and takes it.</summary>
+        internal static string[] Take(params string[] things) => things.SelectMany(t => new[] { "click " + t, "wait 12" }).ToArray();
+
+        /// <summary>A new game: in the bedroom the backpack and the pouch are taken (the wallet holds the 20 coins a game starts with).</summary>
+        internal static readonly string[] Start = new[] { "wait 1", "click NewGame", "wait 12", "key Space", "wait 3" }
+            .Concat(Take("Backpack", "CoinPouch")).ToArray();
+
+        /// <summary>Then in the kitchen a bread roll and two apples: the backpack holds the roll in slot 1 and two apples in slot 2.</summary>
+        internal static readonly string[] Kitchen = Start.Concat(Go("home-kitchen")).Concat(Take("BreadRoll", "Apple1", "Apple2")).ToArray();
+
+        [Fact]
+        public void TakenThingsAreInTheBackpackWithTheirDescriptions()
+        {
+            using Play play = new Play();
+            string look = Play.LastLook(play.Run(Start.Concat(Take("Coins", "HouseKey")).Concat(Go("home-kitchen"))
+                .Concat(Take("BreadRoll", "Apple1", "Apple2", "Ale")).Concat(new[] { "key I", "wait 1", "hover Bread roll", "look" }).ToArray()));
+            Assert.Contains("text ItemName: Bread roll", look);
+            Assert.Contains("text ItemName: Apple\ntext NoInStack: 2", look);
+            Assert.Contains("text ItemName: Strong ale", look);
+            Assert.Contains("text ItemName: House key", look);
+            Assert.Contains("text Money: 30", look);
+            Assert.Contains("- Bread roll - /  / A soft bread roll, still a little warm.", look);
+        }
+
+        [Fact]
+        public void EatingAndDrinkingUseThemUp()
+        {
+            using Play play = new Play();
+            string output = play.Run(Kitchen.Concat(Take("Ale")).Concat(new[] { "key I", "wait 1",
+                "click Bread roll", "look", "click Eat", "click Strong ale", "click Drink", "look" }).ToArray());
+            Assert.Contains("text EatPopupText: Eat it?", output);
+            string look = Play.LastLook(output);
+            Assert.DoesNotContain("Bread roll", look);
+            Assert.DoesNotContain("Strong ale", look);
+            Assert.Contains("text ItemName: Apple", look);
+            Assert.DoesNotContain("exception", play.Log);
+        }
+
+        [Fact]
+        public void DiscardedIsLeftBehind()
+        {
+            using Play play = new Play();
+            string output = play.Run(Kitchen.Concat(new[] { "key I", "wait 1", "click Discard", "click Bread roll", "look", "click DiscardClose", "look" }).ToArray());
+            Assert.Contains("text DiscardText: Click what to leave behind.", output);
+            string look = Play.LastLook(output);
+            Assert.DoesNotContain("Bread roll", look);
+            Assert.Contains("text ItemName: Apple\ntext NoInStack: 2", look);
+        }
+
+        [Fact]
+        public void FullBackpackRefusesTheNextThing()
+        {
+            // Taking things in the world never counted the slots they filled, so with all nine
+            // filled the next one was taken anyway, and its description hid the refusal.
+            using Play play = new Play();
+            string[] looks = play.Run(Start.Concat(Take("Pyjamas")).Concat(Go("home-kitchen"))
+                .Concat(new[] { "click Cupboard", "wait 12", "click Bird feed", "click Family cookbook", "click Harbor leaflet", "click CloseUIBG" })
+                .Concat(Take("BreadRoll", "Ale", "Cloak", "KitchenLitter", "Apple1")).Concat(new[] { "click Apple2", "wait 3", "look", "key I", "wait 1", "look" }).ToArray())
+                .Split("> look");
+            Assert.Contains("I have no space in my backpack", looks[1]);
+            string look = looks[2];
+            Assert.DoesNotContain("NoInStack", look);
+            Assert.Equal(9, look.Split('\n').Count(l => l.StartsWith("text ItemName:")));
+        }
+    }
+}

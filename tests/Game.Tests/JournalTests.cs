@@ -1,0 +1,80 @@
+using System.Linq;
+using System.Text.RegularExpressions;
+using Xunit;
+
+namespace Game.Tests
+{
+    /// <summary>The journal (tasks, log, pages), the facts that change the world, and books.</summary>
+    public class JournalTests
+    {
+        static readonly string[] NewGame = { "wait 1", "click NewGame", "wait 12", "key Space", "wait 1" };
+
+        /// <summary>How many entries a journal page shows (each starts with "- ").</summary>
+        static int Entries(string look, string page)
+        {
+            Match m = Regex.Match(look, "text " + page + ": (.*)");
+            return m.Success ? Regex.Matches(m.Groups[1].Value, @"(^|/ +)- ").Count : 0;
+        }
+
+        [Fact]
+        public void ATaskTriggerSetsATaskWithAnAlertAndGreetingTheFamilyFinishesIt()
+        {
+            using Play play = new Play();
+            string[] looks = EventTests.Run(play, "click TaskTrigger 2 8", "wait 8", "look", "key J", "wait 1", "look", "key J",
+                "click FamilyEvent 3 1", "wait 6", "key J", "wait 1", "look", "click DoneTab", "wait 1", "look").Split("> look");
+            Assert.Contains("text TaskAlertText: New task in the journal", looks[1]);
+            Assert.Contains("Say good morning to Mum and Dad (they are in the living room)", looks[2]);
+            // Opening the journal puts the alert away.
+            Assert.DoesNotContain("TaskAlertText", looks[2]);
+            Assert.DoesNotContain("Say good morning", looks[3]);
+            Assert.Contains("text LeftPage: ✓ Say good morning to Mum and Dad (they are in the living room)", looks[4]);
+            Assert.DoesNotContain("exception", play.Log);
+        }
+
+        [Fact]
+        public void TheLogFlipsForwardToItsThirdPageAndBack()
+        {
+            using Play play = new Play();
+            // Each look at the photo notes another detail in the log: nine lines, four to a page at font size 30.
+            string[] looks = EventTests.Run(play, Enumerable.Repeat("click FamilyPhoto", 9).Concat(new[] {
+                "key J", "click LogTab", "wait 1", "look", "click NextPage", "look", "click PreviousPage", "look" }).ToArray()).Split("> look");
+            Assert.Equal(4, Entries(looks[1], "LeftPage"));
+            Assert.Equal(4, Entries(looks[1], "RightPage"));
+            Assert.Contains("button NextPage", looks[1]);
+            Assert.DoesNotContain("button PreviousPage", looks[1]);
+            Assert.Equal(1, Entries(looks[2], "LeftPage"));
+            Assert.Equal(0, Entries(looks[2], "RightPage"));
+            Assert.Contains("button PreviousPage", looks[2]);
+            Assert.DoesNotContain("button NextPage", looks[2]);
+            Assert.Equal(4, Entries(looks[3], "LeftPage"));
+            Assert.Equal(4, Entries(looks[3], "RightPage"));
+        }
+
+        // JournalManager.WriteCurrentTaskLog (and WriteDoneTaskLog) took n+1 tasks on the left page and let
+        // the right page of one spread overlap the left page of the next, so a task showed twice.
+        [Fact]
+        public void ATaskPageHoldsAsManyTasksAsTheFontSizeAllows()
+        {
+            using Play play = new Play();
+            string look = Play.LastLook(play.Run(NewGame.Concat(new[] {
+                "key Escape", "click PauseSettings", "click General", "slide fontSlider 20", "click CloseSettings",
+                "key J", "wait 1", "look" }).ToArray()));
+            // Two tasks to a page at font size 20.
+            Assert.Equal(2, Entries(look, "LeftPage"));
+            Assert.Contains("text RightPage: - Tidy up the bedroom (0/5)", look);
+        }
+
+        [Fact]
+        public void ABookOpensOnBothPagesOrOnTheLeftOnly()
+        {
+            using Play play = new Play();
+            string[] looks = EventTests.Run(play, "click Cookbook", "look", "key Escape", "click Leaflet", "look", "key Escape", "look")
+                .Split("> look");
+            Assert.Contains("text BookLeftPage: Morning Bread /  / Flour, water, salt and a spoon of honey.", looks[1]);
+            Assert.Contains("text BookRightPage: Notes /  / The goose will not stop honking until it has been fed.", looks[1]);
+            Assert.Contains("text BookLeftPage: Welcome to the Guest Harbor!", looks[2]);
+            Assert.DoesNotContain("BookRightPage", looks[2]);
+            Assert.DoesNotContain("BookLeftPage", looks[3]);
+        }
+    }
+}
