@@ -1,6 +1,6 @@
 // The people one talks to (tag NPC, NPCtracker; the dialog is DialogsActive/en/<object name>): the
-// neighbour in the bedroom, the stall keeper (a vendor) in the business street, and the phone booth that
-// gives hints, in the kitchen.
+// neighbour in the bedroom, the stall keeper (a vendor) in the business street, and the old phone booth
+// in the kitchen, whose person gives hints.
 using UnityEngine;
 using static Host.Build;
 
@@ -10,7 +10,7 @@ namespace Host
     {
         static partial void PlaceDialog()
         {
-            Add("home-bedroom", () => Person("npc_001", 3, 4, NPCtracker.RaceAndGender.human_F, "Edda Brin", new Color(0.4f, 0.6f, 0.3f)));
+            Add("home-bedroom", () => Person("npc_001", 2, 5, NPCtracker.RaceAndGender.human_F, "Edda Brin", new Color(0.4f, 0.6f, 0.3f)));
             Add("business-street", () =>
             {
                 VendorScript v = Person("npc_002", -4, 5, NPCtracker.RaceAndGender.dwarf_M, "Tobin Marsh", new Color(0.7f, 0.4f, 0.2f)).Add<VendorScript>();
@@ -18,12 +18,16 @@ namespace Host
                 v.myItems = new[] { "BRD", "APL", "FEE", "ALE", "TRM", null, null, null, null, null, null, null };
                 v.currentItemStacks = new[] { 5, 5, 3, 2, 1, 0, 0, 0, 0, 0, 0, 0 };
             });
-            Add("home-kitchen", () => Person("npc_003", 4, 6, NPCtracker.RaceAndGender.phonebooth, "", new Color(0.7f, 0.1f, 0.1f)));
+            // The booth turns its back to the bedroom door, where one comes from: NPCtracker greets whoever
+            // stands before it for five seconds, and a booth would then give its hints a second time.
+            Add("home-kitchen", () => Person("npc_003", -5, 7, NPCtracker.RaceAndGender.phonebooth, "", new Color(0.7f, 0.1f, 0.1f)).transform.rotation = Quaternion.Euler(0, 180, 0));
         }
 
         static GameObject Person(string name, float x, float z, NPCtracker.RaceAndGender race, string npcName, Color color)
         {
             GameObject p = Obj(name, null, "NPC").At(x, 0, z).Box(0.6f, 1.8f, 0.6f);
+            // Standing on the ground, head high.
+            p.GetComponent<BoxCollider>().center = new Vector3(0, 0.9f, 0);
             NPCtracker t = p.Add<NPCtracker>();
             t.raceAndGender = race;
             t.NPCname = npcName;

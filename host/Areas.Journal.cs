@@ -28,9 +28,9 @@ namespace Host
                 photo.whatAmI = "PHO"; photo.alternativeDescription = new[] { "PHO", "PH2" };
 
                 // Mum and Dad talk by the porch door; the door stands open while the player is with them.
-                NPCtracker mum = Person("npc_010", 4, 2, 90, NPCtracker.RaceAndGender.human_F, new Color(0.8f, 0.4f, 0.3f));
+                NPCtracker mum = Actor("npc_010", 4, 2, 90, NPCtracker.RaceAndGender.human_F, new Color(0.8f, 0.4f, 0.3f));
                 mum.talkIsDialogue = true;
-                NPCtracker dad = Person("npc_011", 6, 2, -90, NPCtracker.RaceAndGender.human_M, new Color(0.3f, 0.5f, 0.8f));
+                NPCtracker dad = Actor("npc_011", 6, 2, -90, NPCtracker.RaceAndGender.human_M, new Color(0.3f, 0.5f, 0.8f));
                 GameObject door = Obj("PorchDoor").At(9.5f, 1, 2);
                 EventItem porch = door.Add<EventItem>();
                 porch.itemKey = "DOR"; porch.soundEffect = "dooropen"; porch.reverseSoundEffect = "doorclose";
@@ -48,7 +48,7 @@ namespace Host
                 greeted.whichTask = "HEL"; greeted.endsTask = true;
 
                 // The brother shouts once; after that (fact BRO) his toy train lies on the rug.
-                NPCtracker boy = Person("npc_012", -5, -4, 90, NPCtracker.RaceAndGender.human_M, new Color(0.9f, 0.8f, 0.2f));
+                NPCtracker boy = Actor("npc_012", -5, -4, 90, NPCtracker.RaceAndGender.human_M, new Color(0.9f, 0.8f, 0.2f));
                 boy.talkIsMonologue = true;
                 GameObject train = Obj("ToyTrain", null, "item").At(-4, 0.2f, -7).Box(0.8f, 0.4f, 0.4f);
                 train.Add<ItemTracker>().whatAmI = "TOY";
@@ -84,7 +84,7 @@ namespace Host
         }
 
         /// <summary>A person of an event: talks (in speech bubbles that follow the head), has a voice and a rig.</summary>
-        static NPCtracker Person(string name, float x, float z, float facing, NPCtracker.RaceAndGender who, Color color)
+        static NPCtracker Actor(string name, float x, float z, float facing, NPCtracker.RaceAndGender who, Color color)
         {
             GameObject p = Obj(name).At(x, 0, z);
             p.transform.rotation = Quaternion.Euler(0, facing, 0);

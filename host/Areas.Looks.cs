@@ -61,7 +61,7 @@ namespace Host
             {
                 // The chicken goes for the feed while it lies out, and eats at the spot by it.
                 GameObject feed = Obj("ChickenFeed").At(5, 0, -3);
-                GameObject hen = Obj("Chicken").At(-3, 0, -5).Box(0.4f, 0.5f, 0.4f);
+                GameObject hen = Obj("Chicken").At(-3, 0, -5);
                 hen.Add<NavMeshAgent>().speed = 1.5f;
                 Obj("ChickenBody", hen.transform).Add<Animator>();
                 ChickenAI ai = hen.Add<ChickenAI>();
@@ -77,6 +77,8 @@ namespace Host
             internal static NPCtracker Person(string name, string shownName, NPCtracker.RaceAndGender kind, float x, float z, float height = 1.8f)
             {
                 GameObject g = Obj(name, null, "NPC").At(x, 0, z).Box(0.6f, height, 0.6f);
+                // Standing on the ground.
+                g.GetComponent<BoxCollider>().center = new Vector3(0, height / 2, 0);
                 g.Add<NavMeshAgent>().speed = 2f;
                 g.Add<AudioSource>();
                 NPCtracker t = g.Add<NPCtracker>();
@@ -85,7 +87,7 @@ namespace Host
                 t.myAnimator = g.Add<Animator>();
                 t.myAnimator.parameters = new[] { new AnimatorControllerParameter { name = "walking", type = AnimatorControllerParameterType.Bool } };
                 Obj("Head", g.transform).Add<HeadFinder>().transform.localPosition = new Vector3(0, height * 0.9f, 0);
-                Obj("LookAtMe", g.transform).Add<LookAtMe>().transform.localPosition = new Vector3(0, height * 0.85f, 0);
+                Obj("LookAtMe", g.transform).Add<LookAtMe>();
                 Obj("NPCCam", g.transform).Add<PlaceNPCCamHere>().transform.localPosition = new Vector3(0, height * 0.85f, -1.2f);
                 return t;
             }

@@ -24,7 +24,8 @@ namespace Host
             InventoryScript inv = gm.GetComponent<InventoryScript>();
             CharacterCustomization looks = gm.GetComponent<CharacterCustomization>();
             Transform player = gm.GetComponentInChildren<PlayerFinder>(true).transform;
-            if (string.IsNullOrEmpty(looks.characterName)) looks.characterName = "Wren";
+            // The player's name and colour in dialogs.
+            looks.characterName = "Wren";
             looks.primaryColor = new Color(0.2f, 0.5f, 0.8f);
 
             // Each outfit on the player, shown while it is worn (CharacterCustomization.SetClothes).
@@ -43,7 +44,11 @@ namespace Host
                     m.gameObject.Add<MeshRenderer>();
                     return m;
                 }).ToArray();
+            // What a dialog's @ tag tells of the person's feelings goes to the player's FeelingsScript.
             if (gm.GetComponentInChildren<FeelingsScript>(true) == null) player.gameObject.Add<FeelingsScript>();
+            // The journal's task log page.
+            JournalManager journal = gm.GetComponent<JournalManager>();
+            if (journal.taskLogLeft != null) journal.taskLogLeft.gameObject.Add<TaskLogFinder>();
 
             // Drunk, the camera shows the world through other profiles (CameraScript.GetDrunk/GetSmashed).
             CameraScript follow = gm.GetComponentInChildren<CameraScript>(true);

@@ -506,6 +506,13 @@ public class DialogScript : MonoBehaviour
         //don't do this if we're already in dialogue
         if (!isInDialog && whichNPC != null && !isExiting)
         {
+            // The phone booth's person gives the hints for the current tasks instead of a dialog.
+            if (whichNPC.GetComponent<NPCtracker>().raceAndGender == NPCtracker.RaceAndGender.phonebooth)
+            {
+                FindObjectOfType<HintSystem>().SetCurrentPhonebooth(whichNPC);
+                FindObjectOfType<HintSystem>().CallInvestigator();
+                return;
+            }
 			// Option borders left from an earlier conversation are removed before the new one
 			// builds its own.
 			KillOrphans();
@@ -1980,6 +1987,7 @@ public class DialogScript : MonoBehaviour
     {
         setEndPopupOn = false;
         yield return new WaitForSeconds(dialogOppTextFadeInTime + 1f);
+        guiscript.SetEndEpisodePopup(true);
     }
 
     IEnumerator ShowLowGUI(bool truefalse)

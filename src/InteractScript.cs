@@ -96,16 +96,7 @@ public class InteractScript : MonoBehaviour {
         // Interact with NPCs.
         if (whichObject.tag == "NPC")
         {
-            // The phone booth's person gives the hints for the current tasks instead of a dialog.
-            if (whichObject.GetComponent<NPCtracker>().raceAndGender == NPCtracker.RaceAndGender.phonebooth)
-            {
-                hintSystem.SetCurrentPhonebooth(whichObject);
-                hintSystem.CallInvestigator();
-            }
-            else
-            {
-                dialogScript.EnterDialog(whichObject);
-            }
+            dialogScript.EnterDialog(whichObject);
         }
 
         // Interact with exits. Ie. go to other area.

@@ -145,7 +145,7 @@ public class PuzzleScript : MonoBehaviour {
         InitiatePuzzle();
 
         if (dialogScript.isInDialog) {
-            StartCoroutine(dialogScript.ExitDialog());
+            dialogScript.ExitDialogueImmediately();
         }
     }
 

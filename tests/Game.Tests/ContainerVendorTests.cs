@@ -54,8 +54,9 @@ namespace Game.Tests
             using Play play = new Play();
             string look = Play.LastLook(play.Run(Then("click Backpack/Apple", "click Backpack/Apple", "click Sell", "look")));
             Assert.Contains("text Money: 22", look);
-            Assert.DoesNotContain("Backpack/Apple", look);
-            Assert.Contains("text ItemName: Apple\ntext NoInStack: 7", look);
+            int stall = look.IndexOf("text VendorName:");
+            Assert.DoesNotContain("Apple", look.Substring(0, stall));
+            Assert.Contains("text ItemName: Apple\ntext NoInStack: 7", look.Substring(stall));
         }
 
         [Fact]

@@ -23,9 +23,11 @@ namespace Game.Tests
             string[] looks = Run(play, "click FamilyEvent 3 1", "wait 11", "look", "wait 5", "look", "key J", "click LogTab", "wait 1", "look")
                 .Split("> look");
             Assert.Contains("text BubbleText: Good morning, love. Did you sleep at all?", looks[1]);
+            Assert.Contains("audio npc_010: last effect", looks[1]);
             Assert.Contains("text InspectText: Mum and Dad are already up and chatting in here.", looks[1]);
             Assert.Contains("text PorchDoorOpen: The porch door stands open.", looks[1]);
             Assert.Contains("text BubbleText: Hardly. That goose was honking half the night.", looks[2]);
+            Assert.Contains("audio npc_011: last effect", looks[2]);
             Assert.DoesNotContain("Good morning, love", looks[2]);
             // The reaction goes into the journal's log.
             Assert.Contains("text LeftPage: - Mum and Dad are already up and chatting in here.", looks[3]);

@@ -1,3 +1,4 @@
+using System.IO;
 using System.Linq;
 using System.Text.RegularExpressions;
 using Xunit;
@@ -29,6 +30,41 @@ namespace Game.Tests
             Assert.DoesNotContain("Say good morning", looks[3]);
             Assert.Contains("text LeftPage: ✓ Say good morning to Mum and Dad (they are in the living room)", looks[4]);
             Assert.DoesNotContain("exception", play.Log);
+        }
+
+        /// <summary>Talks to the neighbour in the bedroom: the first topic ("Who are you?") tells her name and fact ROS.</summary>
+        static readonly string[] AskEdda =
+            { "click npc_001", "wait 5", "key Alpha1", "wait 3", "click IShouldGo", "wait 8", "click LeaveDialogue", "wait 1" };
+
+        /// <summary>Out to the kitchen and back into the bedroom (by its door).</summary>
+        static readonly string[] OutAndBack =
+            { "click Exit-home-kitchen", "wait 10", "key Space", "wait 1", "click Exit-home-bedroom", "wait 3", "key Space", "wait 1" };
+
+        [Fact]
+        public void AFactLearntInADialogPutsARoseOnTheSillWhenTheBedroomLoadsAgain()
+        {
+            using Play play = new Play();
+            string[] parts = play.Run(NewGame.Concat(new[] { "hover RoseInAGlass" }).Concat(AskEdda).Concat(new[] { "hover RoseInAGlass" })
+                .Concat(OutAndBack).Concat(new[] { "hover RoseInAGlass", "look" }).ToArray()).Split("> hover RoseInAGlass");
+            Assert.Contains("! no active object named RoseInAGlass", parts[1]);
+            Assert.Contains("! no active object named RoseInAGlass", parts[2]);
+            Assert.Contains("text HoverText: Rose in a glass", parts[3]);
+        }
+
+        // KnownFacts.setFact(..., false) removed the 3-letter code, while npc, key and com facts are kept in
+        // full: the neighbour's name fact stayed known (and saved) after the game had forgotten her name.
+        [Fact]
+        public void ANameTheGameForgotIsNoLongerAKnownFact()
+        {
+            using Play play = new Play();
+            string look = Play.LastLook(play.Run(NewGame.Concat(AskEdda).Concat(OutAndBack).Concat(new[] { "click npc_001", "wait 9", "look",
+                "click IShouldGo", "wait 8", "click LeaveDialogue", "wait 1", "click Exit-home-kitchen", "wait 12" }).ToArray()));
+            // Back in the bedroom she is "Neighbour with a watering can" again, so her name fact goes (the save
+            // on leaving the bedroom keeps the rest).
+            Assert.Contains("text OpponentName: Neighbour with a watering can", look);
+            string facts = File.ReadAllText(Path.Combine(play.Data, "Saves\\kf.txt"));
+            Assert.DoesNotContain("npc_001", facts);
+            Assert.Contains("ROS", facts);
         }
 
         [Fact]

@@ -18,9 +18,9 @@ namespace Game.Tests
         {
             using Play play = new Play();
             string output = play.Run(TakeMap.Concat(new[] { "key M", "wait 0.5", "hover EP1", "look", "click EP1", "click TravelYes", "wait 5", "key Space", "wait 3", "look" }).ToArray());
-            string map = output.Substring(output.IndexOf("> look"));
-            Assert.Contains("text HoverText: Garden", map);
-            Assert.Contains("scene: home-garden", Play.LastLook(output));
+            string[] looks = LooksTests.Looks(output);
+            Assert.Contains("text HoverText: Garden", looks[0]);
+            Assert.Contains("scene: home-garden", looks[1]);
         }
 
         [Fact]
@@ -28,10 +28,22 @@ namespace Game.Tests
         {
             using Play play = new Play();
             string output = play.Run(TakeMap.Concat(TravelToEpisode2).Concat(new[]
-                { "look", "click EP2", "click SureYes", "click EpisodesClose", "wait 0.5" }).Concat(TravelToEpisode2).Concat(new[] { "wait 4", "key Space", "wait 3", "look" }).ToArray());
-            // Not owned yet, the map's choice opens the store; bought, it travels there.
-            Assert.Contains("button EpisodesClose", output.Substring(output.IndexOf("> look")));
-            Assert.Contains("scene: business-street", Play.LastLook(output));
+                { "look", "click EP2", "click SureYes", "look", "click EpisodesClose", "wait 0.5" }).Concat(TravelToEpisode2).Concat(new[] { "wait 4", "key Space", "wait 3", "look" }).ToArray());
+            // Not owned yet, the map's choice opens the store; bought, it is owned and the map travels there.
+            string[] looks = LooksTests.Looks(output);
+            Assert.Contains("button EpisodesClose", looks[0]);
+            Assert.Contains("button EP2 (disabled)", looks[1]);
+            Assert.Contains("scene: business-street", looks[2]);
+        }
+
+        [Fact]
+        public void LeavingAnAreaIsRecordedForAnalytics()
+        {
+            using Play play = new Play();
+            string output = play.Run(new[] { "wait 1", "click NewGame", "wait 12", "key Space", "wait 3" }.Concat(InventoryTests.Go("home-kitchen")).ToArray());
+            // The time spent in the area, and where the player went from it, each under the area's name.
+            Assert.Matches(@"\[analytics\] level_complete 1 home-bedroom=\d+\.\d+\n", output);
+            Assert.Contains("[analytics] level_complete 1 home-bedroom=home-kitchen\n", output);
         }
 
         [Fact]
@@ -43,9 +55,25 @@ namespace Game.Tests
             string output = game.Run(play.Data, TakeMap.Concat(TravelToEpisode2).Concat(new[] { "click EP2", "click EpisodesClose", "wait 0.5" })
                 .Concat(TravelToEpisode2).Concat(new[] { "wait 4", "look" }).ToArray());
             Assert.Contains("OnPurchaseFailed: FAIL. Product: 'ep2'", game.Log);
+            Assert.DoesNotContain("ProcessPurchase", game.Log);
+            // Still not owned: the map's choice opens the store again, where it can still be bought.
             string look = Play.LastLook(output);
             Assert.Contains("scene: home-bedroom", look);
-            Assert.Contains("button EpisodesClose", look);
+            Assert.Contains("button EP2\n", look);
+            // Restoring is for Apple's store only (PlatformSpecific).
+            Assert.DoesNotContain("RestorePurchases", look);
+        }
+
+        [Fact]
+        public void OnAnAppleDeviceRestoringPurchasesFindsNothing()
+        {
+            using Play play = new Play();
+            using InProcessGame game = new InProcessGame();
+            game.Platform("IPhonePlayer");
+            string look = Play.LastLook(game.Run(play.Data, "wait 1", "click Episodes", "wait 1", "click RestorePurchases", "wait 1", "look"));
+            Assert.Contains("button RestorePurchases", look);
+            Assert.Contains("RestorePurchases continuing: False", game.Log);
+            Assert.DoesNotContain("ProcessPurchase", game.Log);
         }
 
         [Fact]

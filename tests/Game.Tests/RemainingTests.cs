@@ -6,16 +6,18 @@ namespace Game.Tests
 {
     public class RemainingTests
     {
+        static readonly string[] NewGame = { "wait 1", "click NewGame", "wait 12", "key Space", "wait 3" };
+
         [Fact]
         public void TheConsoleButtonShowsAndHidesTheLoggedLines()
         {
             using Play play = new Play();
             // In the kitchen the young man walks to the table, and the game logs as he goes.
-            string output = play.Run(InventoryTests.Start.Concat(InventoryTests.Go("home-kitchen"))
+            string output = play.Run(NewGame.Concat(InventoryTests.Go("home-kitchen"))
                 .Concat(new[] { "click ConsoleButton", "look", "click ConsoleButton", "look" }).ToArray());
-            string shown = output.Substring(output.IndexOf("> look"));
-            Assert.Contains("text ConsoleLog: ", shown.Substring(0, shown.IndexOf("> click")));
-            Assert.DoesNotContain("ConsoleLog", Play.LastLook(output));
+            string[] looks = LooksTests.Looks(output);
+            Assert.Contains("text ConsoleLog: ", looks[0]);
+            Assert.DoesNotContain("ConsoleLog", looks[1]);
         }
 
         [Fact]
@@ -35,9 +37,10 @@ namespace Game.Tests
         public void TheTextOverTheBedShowsForItsLifetime()
         {
             using Play play = new Play();
-            string output = play.Run("wait 1", "click NewGame", "wait 12", "key Space", "wait 3", "look", "wait 20", "look");
-            Assert.Contains("text3d BedText: Home, sweet home", output.Substring(output.IndexOf("> look")));
-            Assert.DoesNotContain("BedText", Play.LastLook(output));
+            string output = play.Run(NewGame.Concat(new[] { "look", "wait 20", "look" }).ToArray());
+            string[] looks = LooksTests.Looks(output);
+            Assert.Contains("text3d BedText: Home, sweet home", looks[0]);
+            Assert.DoesNotContain("BedText", looks[1]);
         }
 
         [Fact]
@@ -57,8 +60,7 @@ namespace Game.Tests
         public void TheChickenGoesToItsFeed()
         {
             using Play play = new Play();
-            string look = Play.LastLook(play.Run(new[] { "wait 1", "click NewGame", "wait 12", "key Space", "wait 3" }
-                .Concat(InventoryTests.Go("home-kitchen")).Concat(InventoryTests.Go("home-livingroom")).Concat(InventoryTests.Go("home-garden"))
+            string look = Play.LastLook(play.Run(NewGame.Concat(InventoryTests.Go("home-kitchen")).Concat(InventoryTests.Go("home-livingroom")).Concat(InventoryTests.Go("home-garden"))
                 .Concat(new[] { "wait 6", "look" }).ToArray()));
             Assert.Contains("figure Chicken: (4.5, 0.0, -3.0)", look);
         }

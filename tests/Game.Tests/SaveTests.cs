@@ -40,9 +40,12 @@ namespace Game.Tests
                 SaveFromPause));
             Assert.DoesNotContain("button Continue", first);
 
-            string[] looks = Looks(play.Run(Commands(new[] { "wait 1", "look" }, Continue,
-                new[] { "look", "key I", "look", "key I", "key J", "click LogTab", "wait 1", "look", "click CloseJournal",
-                    "key Escape", "click PauseSettings", "click General", "look" })));
+            string second = play.Run(Commands(new[] { "wait 1", "look" }, Continue,
+                new[] { "hover Pyjamas", "look", "key I", "look", "key I", "key J", "click LogTab", "wait 1", "look", "click CloseJournal",
+                    "key Escape", "click PauseSettings", "click General", "look" }));
+            // What was picked up is no longer lying there.
+            Assert.Contains("! no active object named Pyjamas", second);
+            string[] looks = Looks(second);
             Assert.Contains("button Continue", looks[0]);
             Assert.Contains("scene: home-bedroom", looks[1]);
             Assert.Contains("player: (-1.4, 0.0, -4.3)", looks[1]);
@@ -98,6 +101,20 @@ namespace Game.Tests
             string look = Play.LastLook(play.Run(Commands(Continue, new[] { "click Cupboard", "wait 8", "look" })));
             Assert.DoesNotContain("Family cookbook", look.Substring(look.IndexOf("ContainerName")));
             Assert.Contains("text ItemName: Apple / text NoInStack: 2", look.Substring(look.IndexOf("ContainerName")).Replace("\n", " / "));
+        }
+
+        [Fact]
+        public void VendorCountsStayWithTheirGoodsAfterAnEmptySlot()
+        {
+            // All five bread rolls, the stall's first goods, are bought.
+            using Play play = new Play();
+            Saved(play, ("sc.txt", "business-street"), ("ps.txt", "-2+0+3+"), ("ei.txt", "J1B1K0M0O0W1"), ("mo.txt", "20"));
+            string[] wares = { "click npc_002", "wait 6", "click 1:  Show me your wares.", "wait 8" };
+            play.Run(Commands(Continue, wares, Enumerable.Repeat("click Vendor/Bread roll", 5).ToArray(), new[] { "click Buy", "click CloseUIBG" }));
+            string look = Play.LastLook(play.Run(Commands(Continue, wares, new[] { "look" })));
+            string stall = look.Substring(look.IndexOf("VendorName")).Replace("\n", " / ");
+            Assert.DoesNotContain("Bread roll", stall);
+            Assert.Contains("text ItemName: Apple / text NoInStack: 5 / button Item(Clone) / text ItemName: Bird feed / text NoInStack: 3", stall);
         }
 
         [Fact]

@@ -1,0 +1,61 @@
+using System;
+using System.Globalization;
+using System.Linq;
+using System.Text.RegularExpressions;
+using Xunit;
+
+namespace Game.Tests
+{
+    public class CompanionTests
+    {
+        static readonly string[] NewGame = { "wait 1", "click NewGame", "wait 12", "key Space", "wait 3" };
+
+        /// <summary>Talks to the person, picks the choice (as its button shows it) and leaves the talk when it ends.</summary>
+        static string[] Say(string who, string choice) => new[] { "click " + who, "wait 8", "click " + choice, "wait 8", "click LeaveDialogue", "wait 3" };
+
+        /// <summary>Where the look shows the player or a figure ("player", "figure com_001").</summary>
+        static (float x, float z) At(string look, string who)
+        {
+            Match m = Regex.Match(look, "^" + who + @": \(([-\d.]+), [-\d.]+, ([-\d.]+)\)", RegexOptions.Multiline);
+            Assert.True(m.Success, who + " is not in sight");
+            return (float.Parse(m.Groups[1].Value, CultureInfo.InvariantCulture), float.Parse(m.Groups[2].Value, CultureInfo.InvariantCulture));
+        }
+
+        static float Apart(string look, string a, string b)
+        {
+            var (ax, az) = At(look, a);
+            var (bx, bz) = At(look, b);
+            return MathF.Sqrt((ax - bx) * (ax - bx) + (az - bz) * (az - bz));
+        }
+
+        [Fact]
+        public void TheCatJoinsFollowsToTheNextAreaStaysAndGoesHome()
+        {
+            using Play play = new Play();
+            string output = play.Run(NewGame.Concat(Say("com_001", "1:  Come with me, Pebble.")).Concat(InventoryTests.Go("home-kitchen"))
+                .Concat(new[] { "look" }).Concat(Say("com_001", "1:  Stay here for a while.")).Concat(new[] { "click Ground", "wait 6", "look" })
+                .Concat(Say("com_001", "3:  Go home, Pebble.")).Concat(new[] { "wait 3", "look" }).Concat(InventoryTests.Go("home-bedroom")).Concat(new[] { "look" }).ToArray());
+            string[] looks = LooksTests.Looks(output);
+            Assert.Contains("scene: home-kitchen", looks[0]);
+            Assert.InRange(Apart(looks[0], "player", "figure com_001"), 0, 2);
+            // Told to stay, the cat sits where it was while the player walks off.
+            Assert.Equal(At(looks[0], "figure com_001"), At(looks[1], "figure com_001"));
+            Assert.True(Apart(looks[1], "player", "figure com_001") > 5);
+            Assert.DoesNotContain("com_001", looks[2]);
+            // Sent home, it is at home again and no longer comes along to the next area.
+            Assert.Single(Regex.Matches(looks[3], "^figure com_001", RegexOptions.Multiline));
+            Assert.Contains("figure com_001: (-2.0, 0.0, 4.0)", looks[3]);
+        }
+
+        [Fact]
+        public void APersonWalksToTheTableAndAfterATalkOffToTheDoor()
+        {
+            using Play play = new Play();
+            string output = play.Run(NewGame.Concat(InventoryTests.Go("home-kitchen"))
+                .Concat(new[] { "wait 3", "look" }).Concat(Say("npc_004", "1:  Where are you going?")).Concat(new[] { "wait 5", "look" }).ToArray());
+            string[] looks = LooksTests.Looks(output);
+            Assert.Contains("figure npc_004: (2.0, 0.0, 4.0)", looks[0]);
+            Assert.Contains("figure npc_004: (8.0, 0.0, 11.0)", looks[1]);
+        }
+    }
+}

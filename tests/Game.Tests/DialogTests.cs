@@ -1,0 +1,89 @@
+using System.Linq;
+using Xunit;
+
+namespace Game.Tests
+{
+    /// <summary>Talking to Edda Brin, the neighbour in the bedroom (DialogsActive/en/npc_001).</summary>
+    public class DialogTests
+    {
+        static readonly string[] NewGame = { "wait 1", "click NewGame", "wait 12", "key Space", "wait 3" };
+        static readonly string[] Talk = { "click npc_001", "wait 5" };
+        static readonly string[] WalkAway = { "click IShouldGo", "wait 4", "look", "click LeaveDialogue", "wait 2" };
+
+        static string[] Commands(params string[][] parts) => parts.SelectMany(p => p).ToArray();
+
+        /// <summary>What each `look` printed, in order.</summary>
+        static string[] Looks(string output) => output.Split("> look").Skip(1).ToArray();
+
+        [Fact]
+        public void TheGreetingShowsAndTopicsAreChosenByClickAndByNumberKey()
+        {
+            using Play play = new Play();
+            string[] looks = Looks(play.Run(Commands(NewGame, Talk, new[] { "look",
+                "click 2:  Can I help you with anything?", "wait 1", "look", "wait 3", "look", "key Alpha2", "wait 4", "look" })));
+            Assert.Contains("text OpponentName: Neighbour with a watering can", looks[0]);
+            Assert.Contains("text OpponentLine: Oh, good morning! I let myself in, I hope you don't mind.", looks[0]);
+            Assert.Contains("text TopicText: 1:  Who are you?", looks[0]);
+            Assert.Contains("text TopicText: 2:  Can I help you with anything?", looks[0]);
+            // The player's words first, then the answer with the next choices.
+            Assert.Contains("text ProtagonistLine: Can I help you with anything?", looks[1]);
+            Assert.Contains("text OpponentLine: My watering can is so heavy today...", looks[2]);
+            Assert.Contains("text TopicText: 2:  Not right now.", looks[2]);
+            Assert.Contains("text ProtagonistLine: Not right now.", looks[3]);
+            Assert.Contains("text OpponentLine: Never mind, dear. I'll manage.", looks[3]);
+            Assert.Contains("text TopicText: 1:  Who are you?", looks[3]);
+            Assert.DoesNotContain("exception", play.Log);
+        }
+
+        [Fact]
+        public void TopicsGiveTheNameAnItemAndMoney()
+        {
+            using Play play = new Play();
+            string[] looks = Looks(play.Run(Commands(NewGame,
+                new[] { "click Backpack", "wait 3", "click CoinPouch", "wait 3", "click npc_001", "wait 7",
+                    "key Alpha1", "wait 4", "look", "key Alpha1", "wait 4", "click 2:  Can I help you with anything?", "wait 4",
+                    "click 1:  I'll carry it for you.", "wait 4", "look" }, WalkAway, new[] { "key I", "look" })));
+            // $NAME: she says her name, and it is shown instead of her description.
+            Assert.Contains("text OpponentName: Edda Brin", looks[0]);
+            Assert.Contains("text OpponentLine: The name's Edda Brin. I live across the lane.", looks[0]);
+            Assert.Contains("text OpponentLine: What a kind soul! Take a few coins for your trouble.", looks[1]);
+            // €APL? gave an apple, £0000005? five coins (a new game starts with 20).
+            Assert.Contains("text ItemName: Apple", looks[3]);
+            Assert.Contains("text Money: 25", looks[3]);
+            Assert.DoesNotContain("exception", play.Log);
+        }
+
+        [Fact]
+        public void TheTalkGoesOnWhereItStoppedAlsoAfterContinue()
+        {
+            using Play play = new Play();
+            string[] first = Looks(play.Run(Commands(NewGame, Talk, new[] { "click 1:  Who are you?", "wait 4" }, WalkAway,
+                new[] { "look" }, Talk, new[] { "look" })));
+            Assert.Contains("text OpponentLine: Off you go then. Mind the goose!", first[0]);
+            Assert.Contains("button LeaveDialogue", first[0]);
+            Assert.DoesNotContain("OpponentLine", first[1]);
+            // Talking again: the greeting, without the topic already taken, and with the one it opened.
+            Assert.Contains("text OpponentLine: Oh, good morning! I let myself in, I hope you don't mind.", first[2]);
+            Assert.DoesNotContain("Who are you?", first[2]);
+            Assert.Contains("text TopicText: 1:  Tell me about your roses.", first[2]);
+
+            // Leaving saves the game; the next run continues it.
+            string[] second = Looks(play.Run(Commands(new[] { "wait 1", "click Continue", "wait 12", "key Space", "wait 3" }, Talk, new[] { "look" })));
+            Assert.Contains("text OpponentLine: Oh, good morning! I let myself in, I hope you don't mind.", second[0]);
+            Assert.DoesNotContain("Who are you?", second[0]);
+            Assert.Contains("text TopicText: 1:  Tell me about your roses.", second[0]);
+        }
+
+        [Fact]
+        public void ATopicWaitsForTheFactItNeeds()
+        {
+            using Play play = new Play();
+            string[] looks = Looks(play.Run(Commands(NewGame, Talk, new[] { "look", "key Alpha1", "wait 4", "key Alpha2", "wait 4", "look",
+                "click 1:  Tell me about your roses.", "wait 4", "look" })));
+            // "$ROS! Tell me about your roses." is offered once she has said she tends them ($ROS).
+            Assert.DoesNotContain("roses", looks[0]);
+            Assert.Contains("text TopicText: 1:  Tell me about your roses.", looks[1]);
+            Assert.Contains("text OpponentLine: They won a prize at the fair. Keep that goose away from them!", looks[2]);
+        }
+    }
+}

@@ -1,0 +1,76 @@
+using System.Linq;
+using Xunit;
+
+namespace Game.Tests
+{
+    /// <summary>
+    /// The phone booth in the kitchen (npc_003), whose person gives a hint for each current task
+    /// (Localization/questhints_en); and the garden club's verse, the puzzle that Edda Brin's task POE starts.
+    /// </summary>
+    public class HintPuzzleTests
+    {
+        static readonly string[] NewGame = { "wait 1", "click NewGame", "wait 12", "key Space", "wait 3" };
+        static readonly string[] StartVerse = { "click npc_001", "wait 5", "key Alpha3", "wait 2" };
+
+        static string[] Commands(params string[][] parts) => parts.SelectMany(p => p).ToArray();
+
+        /// <summary>What each `look` printed, in order.</summary>
+        static string[] Looks(string output) => output.Split("> look").Skip(1).ToArray();
+
+        [Fact]
+        public void ThePhoneBoothGivesTheHintsForTheCurrentTasksInTurn()
+        {
+            using Play play = new Play();
+            string[] looks = Looks(play.Run(Commands(NewGame, new[] { "click Exit-home-kitchen", "wait 12", "key Space", "wait 2",
+                "click npc_003", "wait 4", "look", "wait 5", "look", "wait 5", "look", "wait 5", "look", "wait 5", "look", "wait 5", "look",
+                "key J", "click HintsTab", "wait 1", "look" })));
+            Assert.Contains("text BubbleText: Ring, ring... Investigator speaking. Stuck? Let me look at your task list.", looks[0]);
+            // The new game's tasks: breakfast, the goose and the tidy bedroom; not the verse, which is no task yet.
+            Assert.Contains("text BubbleText: Breakfast first: the kitchen is next to your bedroom, and there is bread in it.", looks[1]);
+            Assert.Contains("text BubbleText: The goose wants feed, and the feed is kept in the garden shed.", looks[2]);
+            Assert.Contains("text BubbleText: The litter in your bedroom will not pick itself up.", looks[3]);
+            Assert.Contains("text BubbleText: That is all for now. Call again if you get stuck!", looks[4]);
+            Assert.DoesNotContain("BubbleText", looks[5]);
+            Assert.Contains("text LeftPage: - Breakfast first: the kitchen is next to your bedroom, and there is bread in it. /  - The goose wants feed, "
+                + "and the feed is kept in the garden shed. /  - The litter in your bedroom will not pick itself up.", looks[6]);
+            Assert.DoesNotContain("exception", play.Log);
+        }
+
+        [Fact]
+        public void TheVerseStartsFromTheDialogAndClosesWithTheJournal()
+        {
+            using Play play = new Play();
+            string[] looks = Looks(play.Run(Commands(NewGame, StartVerse, new[] { "look", "click CloseJournal", "wait 1", "look",
+                "key J", "click AnalysisTab", "wait 1", "look" })));
+            // $POE? gave the task, which opens the journal on the verse; the talk is over.
+            Assert.Contains("text PageTitle: Analysis", looks[0]);
+            Assert.Contains("text PuzzleText: Where the roses climb the wall,...", looks[0]);
+            Assert.Contains("text AnswerText2: the bees are humming", looks[0]);
+            Assert.DoesNotContain("PuzzleText", looks[1]);
+            Assert.DoesNotContain("OpponentLine", looks[1]);
+            Assert.DoesNotContain("LeaveDialogue", looks[1]);
+            // Back on the page, the verse waits where it was.
+            Assert.Contains("text PuzzleText: Where the roses climb the wall,...", looks[2]);
+            Assert.Contains("button Answer1", looks[2]);
+            Assert.DoesNotContain("exception", play.Log);
+        }
+
+        [Fact]
+        public void AWrongVerseIsTriedAgainAndTheRightOneFinishesTheTask()
+        {
+            using Play play = new Play();
+            string[] looks = Looks(play.Run(Commands(NewGame, StartVerse, new[] {
+                "click Answer1", "click Answer1", "click Answer1", "click Answer1", "wait 1", "look", "click RestartPuzzle", "look",
+                "click Answer2", "click Answer2", "click Answer1", "click Answer2", "wait 1", "look", "click DoneTab", "wait 1", "look" })));
+            Assert.Contains("text PuzzleText: Where the roses climb the wall, the goose is angry and the watering can goes nowhere at all the garden club "
+                + "will grow together from the first seed to the last loaf. /  / Hm... I think I can do better than this.", looks[0]);
+            Assert.DoesNotContain("button Answer1", looks[0]);
+            Assert.Contains("button RestartPuzzle", looks[0]);
+            Assert.Contains("text PuzzleText: Where the roses climb the wall,...", looks[1]);
+            Assert.Contains("text PuzzleText: Where the roses climb the wall, the bees are humming and the watering can goes drip and drop the garden club "
+                + "will grow together from the first seed to the last bloom. /  / Not too bad. This might be good enough to grant me entry.", looks[2]);
+            Assert.DoesNotContain("button RestartPuzzle", looks[2]);
+            Assert.Contains("✓ Finish the garden club verse", looks[3]);
+        }
+    }
+}
