@@ -1,5 +1,6 @@
 // What the moving and sound jobs place in the areas: what each floor is made of (for footsteps), a rug,
-// a painting to look at, a radio to switch on and off, and the tram that toots on the business street.
+// a painting to look at, a radio to switch on and off, the tram that toots on the business street, and the
+// gangway to the guest harbour.
 using UnityEngine;
 using static Host.Build;
 
@@ -42,6 +43,12 @@ namespace Host
                 speaker.Play();
                 Obj("Dial", radio.transform).At(5.5f, 0.4f, 6).Add<LookAtMe>();
                 Obj("RadioSpot", radio.transform, "movetoaid").At(5.5f, 0.6f, 4.5f).Box(1, 1, 1, true).Add<MoveToAid>();
+            });
+
+            Add("harbor-street", () =>
+            {
+                // The gangway to the guest harbour: walking onto it loads that area (AsyncSceneLoad's trigger).
+                Obj("Gangway", null, "trigger").At(8, 0.5f, -6).Box(2, 1, 2, true).Add<AsyncSceneLoad>().sceneToLoad = "duberdon-guest-harbor";
             });
 
             Add("business-street", () =>
