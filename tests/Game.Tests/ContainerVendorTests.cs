@@ -48,6 +48,17 @@ namespace Game.Tests
         }
 
         [Fact]
+        public void AnEpisodesLastWordBringsTheEndOfEpisodePopup()
+        {
+            // /POP in a line: when the talk is over, the popup that offers the next episode shows.
+            using Play play = new Play();
+            string look = Play.LastLook(play.Run(Start.Concat(Go("home-kitchen")).Concat(Go("home-livingroom")).Concat(Go("home-garden")).Concat(Go("business-street"))
+                .Concat(new[] { "click npc_002", "wait 10", "key Alpha4", "wait 10", "click LeaveDialogue", "wait 5", "look" }).ToArray()));
+            Assert.Contains("text EndEpisodeText:", look);
+            Assert.Contains("button EndEpisodeStore", look);
+        }
+
+        [Fact]
         public void SellingPaysTheSellPriceOfEachOneGiven()
         {
             // Two apples marked in the backpack's second slot were paid as one.
