@@ -354,7 +354,7 @@ namespace UnityEngine
         }
 
         static bool Serialized(FieldInfo f) =>
-            !f.IsStatic && !f.IsInitOnly && (f.Attributes & FieldAttributes.NotSerialized) == 0 && (f.IsPublic || f.GetCustomAttribute<SerializeField>() != null);
+            !f.IsStatic && !f.IsInitOnly && !f.IsDefined(typeof(NonSerializedAttribute)) && (f.IsPublic || f.GetCustomAttribute<SerializeField>() != null);
 
         static void CopyFields(Component from, Component to, Dictionary<Object, Object> map)
         {
