@@ -8,7 +8,6 @@ namespace Game.Tests
 {
     public class CompanionTests
     {
-        static readonly string[] NewGame = { "wait 1", "click NewGame", "wait 12", "key Space", "wait 3" };
 
         /// <summary>Talks to the person, picks the choice (as its button shows it) and leaves the talk when it ends.</summary>
         static string[] Say(string who, string choice) => new[] { "click " + who, "wait 8", "click " + choice, "wait 8", "click LeaveDialogue", "wait 3" };
@@ -32,7 +31,7 @@ namespace Game.Tests
         public void TheCatJoinsFollowsToTheNextAreaStaysAndGoesHome()
         {
             using Play play = new Play();
-            string output = play.Run(NewGame.Concat(Say("com_001", "1:  Come with me, Pebble.")).Concat(InventoryTests.Go("home-kitchen"))
+            string output = play.Run(Play.NewGame.Concat(Say("com_001", "1:  Come with me, Pebble.")).Concat(InventoryTests.Go("home-kitchen"))
                 .Concat(new[] { "look" }).Concat(Say("com_001", "1:  Stay here for a while.")).Concat(new[] { "click Ground", "wait 6", "look" })
                 .Concat(Say("com_001", "3:  Go home, Pebble.")).Concat(new[] { "wait 3", "look" }).Concat(InventoryTests.Go("home-bedroom")).Concat(new[] { "look" }).ToArray());
             string[] looks = LooksTests.Looks(output);
@@ -51,7 +50,7 @@ namespace Game.Tests
         public void APersonWalksToTheTableAndAfterATalkOffToTheDoor()
         {
             using Play play = new Play();
-            string output = play.Run(NewGame.Concat(InventoryTests.Go("home-kitchen"))
+            string output = play.Run(Play.NewGame.Concat(InventoryTests.Go("home-kitchen"))
                 .Concat(new[] { "wait 3", "look" }).Concat(Say("npc_004", "1:  Where are you going?")).Concat(new[] { "wait 5", "look" }).ToArray());
             string[] looks = LooksTests.Looks(output);
             Assert.Contains("figure npc_004: (2.0, 0.0, 4.0)", looks[0]);

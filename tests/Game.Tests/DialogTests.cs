@@ -6,7 +6,6 @@ namespace Game.Tests
     /// <summary>Talking to Edda Brin, the neighbour in the bedroom (DialogsActive/en/npc_001).</summary>
     public class DialogTests
     {
-        static readonly string[] NewGame = { "wait 1", "click NewGame", "wait 12", "key Space", "wait 3" };
         static readonly string[] Talk = { "click npc_001", "wait 5" };
         static readonly string[] WalkAway = { "click IShouldGo", "wait 4", "look", "click LeaveDialogue", "wait 2" };
 
@@ -19,7 +18,7 @@ namespace Game.Tests
         public void TheGreetingShowsAndTopicsAreChosenByClickAndByNumberKey()
         {
             using Play play = new Play();
-            string[] looks = Looks(play.Run(Commands(NewGame, Talk, new[] { "look",
+            string[] looks = Looks(play.Run(Commands(Play.NewGame, Talk, new[] { "look",
                 "click 2:  Can I help you with anything?", "wait 1", "look", "wait 3", "look", "key Alpha2", "wait 4", "look" })));
             Assert.Contains("text OpponentName: Neighbour with a watering can", looks[0]);
             Assert.Contains("text OpponentLine: Oh, good morning! I let myself in, I hope you don't mind.", looks[0]);
@@ -39,7 +38,7 @@ namespace Game.Tests
         public void TopicsGiveTheNameAnItemAndMoney()
         {
             using Play play = new Play();
-            string[] looks = Looks(play.Run(Commands(NewGame,
+            string[] looks = Looks(play.Run(Commands(Play.NewGame,
                 new[] { "click Backpack", "wait 3", "click CoinPouch", "wait 3", "click npc_001", "wait 7",
                     "key Alpha1", "wait 4", "look", "key Alpha1", "wait 4", "click 2:  Can I help you with anything?", "wait 4",
                     "click 1:  I'll carry it for you.", "wait 4", "look" }, WalkAway, new[] { "key I", "look" })));
@@ -57,7 +56,7 @@ namespace Game.Tests
         public void TheTalkGoesOnWhereItStoppedAlsoAfterContinue()
         {
             using Play play = new Play();
-            string[] first = Looks(play.Run(Commands(NewGame, Talk, new[] { "click 1:  Who are you?", "wait 4" }, WalkAway,
+            string[] first = Looks(play.Run(Commands(Play.NewGame, Talk, new[] { "click 1:  Who are you?", "wait 4" }, WalkAway,
                 new[] { "look" }, Talk, new[] { "look" })));
             Assert.Contains("text OpponentLine: Off you go then. Mind the goose!", first[0]);
             Assert.Contains("button LeaveDialogue", first[0]);
@@ -78,7 +77,7 @@ namespace Game.Tests
         public void ATopicWaitsForTheFactItNeeds()
         {
             using Play play = new Play();
-            string[] looks = Looks(play.Run(Commands(NewGame, Talk, new[] { "look", "key Alpha1", "wait 4", "key Alpha2", "wait 4", "look",
+            string[] looks = Looks(play.Run(Commands(Play.NewGame, Talk, new[] { "look", "key Alpha1", "wait 4", "key Alpha2", "wait 4", "look",
                 "click 1:  Tell me about your roses.", "wait 4", "look" })));
             // "$ROS! Tell me about your roses." is offered once she has said she tends them ($ROS).
             Assert.DoesNotContain("roses", looks[0]);

@@ -12,8 +12,7 @@ namespace Game.Tests
         internal static string[] Take(params string[] things) => things.SelectMany(t => new[] { "click " + t, "wait 12" }).ToArray();
 
         /// <summary>A new game: in the bedroom the backpack and the pouch are taken (the wallet holds the 20 coins a game starts with).</summary>
-        internal static readonly string[] Start = new[] { "wait 1", "click NewGame", "wait 12", "key Space", "wait 3" }
-            .Concat(Take("Backpack", "CoinPouch")).ToArray();
+        internal static readonly string[] Start = Play.NewGame.Concat(Take("Backpack", "CoinPouch")).ToArray();
 
         /// <summary>Then in the kitchen a bread roll and two apples: the backpack holds the roll in slot 1 and two apples in slot 2.</summary>
         internal static readonly string[] Kitchen = Start.Concat(Go("home-kitchen")).Concat(Take("BreadRoll", "Apple1", "Apple2")).ToArray();

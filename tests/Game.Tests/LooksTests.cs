@@ -5,7 +5,6 @@ namespace Game.Tests
 {
     public class LooksTests
     {
-        static readonly string[] NewGame = { "wait 1", "click NewGame", "wait 12", "key Space", "wait 3" };
 
         /// <summary>What each `look` in the output showed, in order.</summary>
         internal static string[] Looks(string output) => output.Split("> look").Skip(1).Select(l => l.Substring(0, l.IndexOf("\n> ") + 1)).ToArray();
@@ -14,7 +13,7 @@ namespace Game.Tests
         public void OutfitsAreWornFromTheMannequinAndTheBackpackAndTakenOffIntoTheWardrobe()
         {
             using Play play = new Play();
-            string output = play.Run(NewGame.Concat(new[] { "click TravelCloak", "wait 8", "look" })
+            string output = play.Run(Play.NewGame.Concat(new[] { "click TravelCloak", "wait 8", "look" })
                 .Concat(InventoryTests.Take("Backpack", "Pyjamas")).Concat(new[] { "key I", "wait 1", "click Striped pyjamas", "look", "key I", "wait 1" })
                 .Concat(InventoryTests.Take("Wardrobe")).Concat(new[] { "click EquippedOutfit", "look" }).ToArray());
             string[] looks = Looks(output);
@@ -31,7 +30,7 @@ namespace Game.Tests
         public void TheMirrorsViewShowsUntilClosed()
         {
             using Play play = new Play();
-            string output = play.Run(NewGame.Concat(new[] { "click Mirror", "wait 1", "look", "click MirrorClose", "look" }).ToArray());
+            string output = play.Run(Play.NewGame.Concat(new[] { "click Mirror", "wait 1", "look", "click MirrorClose", "look" }).ToArray());
             string[] looks = Looks(output);
             Assert.Contains("text MirrorText: I look back at myself. Not bad at all.", looks[0]);
             Assert.DoesNotContain("MirrorText", looks[1]);

@@ -40,7 +40,7 @@ namespace Game.Tests
         public void LeavingAnAreaIsRecordedForAnalytics()
         {
             using Play play = new Play();
-            string output = play.Run(new[] { "wait 1", "click NewGame", "wait 12", "key Space", "wait 3" }.Concat(InventoryTests.Go("home-kitchen")).ToArray());
+            string output = play.Run(Play.NewGame.Concat(InventoryTests.Go("home-kitchen")).ToArray());
             // The time spent in the area, and where the player went from it, each under the area's name.
             Assert.Matches(@"\[analytics\] level_complete 1 home-bedroom=\d+\.\d+\n", output);
             Assert.Contains("[analytics] level_complete 1 home-bedroom=home-kitchen\n", output);

@@ -17,7 +17,7 @@ namespace Game.Tests
         public void NewGameOverASaveAsksFirstAndStartsOnTheSecondPress()
         {
             using Play play = new Play();
-            play.Run("wait 1", "click NewGame", "wait 12", "key Space", "wait 3");
+            play.Run(Play.NewGame);
             string output = play.Run("wait 1", "click NewGame", "look", "click NewGame", "wait 1", "look");
             Assert.Contains("text OverwriteText:", output.Substring(0, output.LastIndexOf("> look")));
             Assert.Contains("scene: intro-cinematic", Play.LastLook(output));

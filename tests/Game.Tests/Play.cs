@@ -10,6 +10,9 @@ namespace Game.Tests
     /// <summary>Starts the game through the host, as a player does, and types commands into it.</summary>
     public sealed class Play : IDisposable
     {
+        /// <summary>A new game from the main menu, through the intro and the loading screen, into the first area.</summary>
+        public static readonly string[] NewGame = { "wait 1", "click NewGame", "wait 12", "key Space", "wait 3" };
+
         public readonly string Data = Path.Combine(Path.GetTempPath(), "game-test-" + Guid.NewGuid().ToString("N"));
 
         public Play() { Directory.CreateDirectory(Data); }

@@ -6,14 +6,13 @@ namespace Game.Tests
 {
     public class RemainingTests
     {
-        static readonly string[] NewGame = { "wait 1", "click NewGame", "wait 12", "key Space", "wait 3" };
 
         [Fact]
         public void TheConsoleButtonShowsAndHidesTheLoggedLines()
         {
             using Play play = new Play();
             // In the kitchen the young man walks to the table, and the game logs as he goes.
-            string output = play.Run(NewGame.Concat(InventoryTests.Go("home-kitchen"))
+            string output = play.Run(Play.NewGame.Concat(InventoryTests.Go("home-kitchen"))
                 .Concat(new[] { "click ConsoleButton", "look", "click ConsoleButton", "look" }).ToArray());
             string[] looks = LooksTests.Looks(output);
             Assert.Contains("text ConsoleLog: ", looks[0]);
@@ -37,7 +36,7 @@ namespace Game.Tests
         public void TheTextOverTheBedShowsForItsLifetime()
         {
             using Play play = new Play();
-            string output = play.Run(NewGame.Concat(new[] { "look", "wait 20", "look" }).ToArray());
+            string output = play.Run(Play.NewGame.Concat(new[] { "look", "wait 20", "look" }).ToArray());
             string[] looks = LooksTests.Looks(output);
             Assert.Contains("text3d BedText: Home, sweet home", looks[0]);
             Assert.DoesNotContain("BedText", looks[1]);
@@ -60,7 +59,7 @@ namespace Game.Tests
         public void TheChickenGoesToItsFeed()
         {
             using Play play = new Play();
-            string look = Play.LastLook(play.Run(NewGame.Concat(InventoryTests.Go("home-kitchen")).Concat(InventoryTests.Go("home-livingroom")).Concat(InventoryTests.Go("home-garden"))
+            string look = Play.LastLook(play.Run(Play.NewGame.Concat(InventoryTests.Go("home-kitchen")).Concat(InventoryTests.Go("home-livingroom")).Concat(InventoryTests.Go("home-garden"))
                 .Concat(new[] { "wait 6", "look" }).ToArray()));
             Assert.Contains("figure Chicken: (4.5, 0.0, -3.0)", look);
         }

@@ -6,7 +6,6 @@ namespace Game.Tests
 {
     public class SaveTests
     {
-        static readonly string[] NewGame = { "wait 1", "click NewGame", "wait 12", "key Space", "wait 3" };
         static readonly string[] Continue = { "wait 1", "click Continue", "wait 12", "key Space", "wait 3" };
         static readonly string[] ToKitchen = { "click Backpack", "wait 4", "click Exit-home-kitchen", "wait 20", "key Space", "wait 3" };
         static readonly string[] SaveFromPause = { "key Escape", "click SaveGame", "click SaveYes" };
@@ -33,7 +32,7 @@ namespace Game.Tests
         public void SavedFromThePauseMenuIsBackOnContinue()
         {
             using Play play = new Play();
-            string first = play.Run(Commands(new[] { "wait 1", "look" }, NewGame,
+            string first = play.Run(Commands(new[] { "wait 1", "look" }, Play.NewGame,
                 new[] { "click Backpack", "wait 4", "click CoinPouch", "wait 4", "click Coins", "wait 5", "click Pyjamas", "wait 5",
                     "click Mirror", "wait 1", "click CloseUIBG",
                     "key Escape", "click PauseSettings", "click General", "slide hintSlider 1", "click cameraOneToOne", "click CloseSettings" },
@@ -82,7 +81,7 @@ namespace Game.Tests
         {
             // The bread is eaten: its slot, before the two apples, is empty when the game is saved.
             using Play play = new Play();
-            play.Run(Commands(NewGame, ToKitchen,
+            play.Run(Commands(Play.NewGame, ToKitchen,
                 new[] { "click BreadRoll", "wait 12", "click Apple1", "wait 6", "click Apple2", "wait 4", "key I", "click Bread roll", "click Eat", "key I" },
                 SaveFromPause));
             string look = Play.LastLook(play.Run(Commands(Continue, new[] { "key I", "look" })));
@@ -95,7 +94,7 @@ namespace Game.Tests
         {
             // Two apples go into the cupboard after its cookbook, and then the cookbook is taken out.
             using Play play = new Play();
-            play.Run(Commands(NewGame, ToKitchen,
+            play.Run(Commands(Play.NewGame, ToKitchen,
                 new[] { "click Apple1", "wait 12", "click Apple2", "wait 4", "click Cupboard", "wait 8",
                     "click Backpack/Apple", "click Backpack/Apple", "click Container/Family cookbook", "click CloseUIBG" }));
             string look = Play.LastLook(play.Run(Commands(Continue, new[] { "click Cupboard", "wait 8", "look" })));
