@@ -31,8 +31,6 @@ namespace Host
             Prefab = Engine.BuildPrefab(BuildGameManager);
         }
 
-        static T Part<T>(GameObject root) where T : Component => root.Add<T>();
-
         static GameObject BuildGameManager()
         {
             GameObject gm = Obj("GameManager", null, "trueGM");
@@ -59,33 +57,33 @@ namespace Host
             Obj("AntiCamera", gm.transform).Add<AntiCamera>();
 
             // The managers.
-            MoveScript move = Part<MoveScript>(gm);
-            SettingsScript settings = Part<SettingsScript>(gm);
+            MoveScript move = gm.Add<MoveScript>();
+            SettingsScript settings = gm.Add<SettingsScript>();
             settings.currentLanguage = "en";
-            Part<SaveScript>(gm);
-            AudioManager audio = Part<AudioManager>(gm);
+            gm.Add<SaveScript>();
+            AudioManager audio = gm.Add<AudioManager>();
             audio.generalMusicSource = Obj("MusicSource", gm.transform).Add<AudioSource>();
             audio.generalSFXSource = Obj("SFXSource", gm.transform).Add<AudioSource>();
             audio.specSFXSource = Obj("SpecSFXSource", gm.transform).Add<AudioSource>();
-            GUIScript guiScript = Part<GUIScript>(gm);
-            InventoryScript inventory = Part<InventoryScript>(gm);
-            Part<KnownFacts>(gm);
-            JournalManager journal = Part<JournalManager>(gm);
-            Part<EssentialItems>(gm);
-            DialogScript dialog = Part<DialogScript>(gm);
-            CharacterCustomization looks = Part<CharacterCustomization>(gm);
-            Part<CompanionTracker>(gm);
-            PuzzleScript puzzle = Part<PuzzleScript>(gm);
-            InteractScript interact = Part<InteractScript>(gm);
-            HintSystem hints = Part<HintSystem>(gm);
-            TravelMapScript map = Part<TravelMapScript>(gm);
-            Part<AreaInventory>(gm);
-            VoiceOver voice = Part<VoiceOver>(gm);
-            Part<AchievementScript>(gm);
-            DLCTracker dlc = Part<DLCTracker>(gm);
-            Part<AnalyticsScript>(gm);
-            Console console = Part<Console>(gm);
-            Part<ConsoleOpener>(gm);
+            GUIScript guiScript = gm.Add<GUIScript>();
+            InventoryScript inventory = gm.Add<InventoryScript>();
+            gm.Add<KnownFacts>();
+            JournalManager journal = gm.Add<JournalManager>();
+            gm.Add<EssentialItems>();
+            DialogScript dialog = gm.Add<DialogScript>();
+            CharacterCustomization looks = gm.Add<CharacterCustomization>();
+            gm.Add<CompanionTracker>();
+            PuzzleScript puzzle = gm.Add<PuzzleScript>();
+            InteractScript interact = gm.Add<InteractScript>();
+            gm.Add<HintSystem>();
+            TravelMapScript map = gm.Add<TravelMapScript>();
+            gm.Add<AreaInventory>();
+            VoiceOver voice = gm.Add<VoiceOver>();
+            gm.Add<AchievementScript>();
+            DLCTracker dlc = gm.Add<DLCTracker>();
+            gm.Add<AnalyticsScript>();
+            Console console = gm.Add<Console>();
+            gm.Add<ConsoleOpener>();
 
             // The GUI.
             guiScript.allGUI = gui;
