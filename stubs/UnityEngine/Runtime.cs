@@ -1,4 +1,5 @@
 // Stand-in for the Unity engine (not Unity): scenes, time, log, application, player prefs, resources and input.
+// It runs as the macOS desktop player: its save paths use "/" as this file system does.
 using System;
 using System.Collections.Generic;
 using System.IO;
@@ -116,8 +117,8 @@ namespace UnityEngine
 
     public static class Application
     {
-        /// <summary>A desktop player; only tests set another platform.</summary>
-        public static RuntimePlatform platform { get; set; } = RuntimePlatform.LinuxPlayer;
+        /// <summary>The macOS desktop player, whose save paths ("Saves/...") fit this file system; only tests set another platform.</summary>
+        public static RuntimePlatform platform { get; set; } = RuntimePlatform.OSXPlayer;
         public static string version => "1.0";
         public static string productName => "Game";
         public static bool isMobilePlatform => platform == RuntimePlatform.Android || platform == RuntimePlatform.IPhonePlayer;

@@ -62,7 +62,7 @@ namespace Game.Tests
             // Back in the bedroom she is "Neighbour with a watering can" again, so her name fact goes (the save
             // on leaving the bedroom keeps the rest).
             Assert.Contains("text OpponentName: Neighbour with a watering can", look);
-            string facts = File.ReadAllText(Path.Combine(play.Data, "Saves\\kf.txt"));
+            string facts = File.ReadAllText(Path.Combine(play.Data, "Saves/kf.txt"));
             Assert.DoesNotContain("npc_001", facts);
             Assert.Contains("ROS", facts);
         }

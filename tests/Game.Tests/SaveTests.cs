@@ -15,12 +15,13 @@ namespace Game.Tests
         /// <summary>What each `look` printed, in order.</summary>
         static string[] Looks(string output) => output.Split("> look").Skip(1).ToArray();
 
-        /// <summary>A save file as the desktop build names it: "Saves\xx.txt" in the data folder.</summary>
-        static string SaveFile(Play play, string name) => Path.Combine(play.Data, "Saves\\" + name);
+        /// <summary>A save file as the desktop build names it: "Saves/xx.txt", in a folder Saves in the data folder.</summary>
+        static string SaveFile(Play play, string name) => Path.Combine(play.Data, "Saves/" + name);
 
         /// <summary>A game saved in the kitchen (the files a save writes), with the given files as well.</summary>
         static void Saved(Play play, params (string file, string text)[] files)
         {
+            Directory.CreateDirectory(SaveFile(play, ""));
             File.WriteAllText(SaveFile(play, "hs.txt"), "");
             File.WriteAllText(SaveFile(play, "sc.txt"), "home-kitchen");
             File.WriteAllText(SaveFile(play, "ps.txt"), "-8+0+10+");
