@@ -22,6 +22,7 @@ public class MainMenuScript : MonoBehaviour
     void Start ()
     {
         FindScripts();
+        continueButton.SetActive(saveScript.hasSaveFile);
 
         settingsMenu.SetActive(false);
         SetOverWritePanelOnOff(false);

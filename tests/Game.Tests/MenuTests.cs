@@ -24,6 +24,8 @@ namespace Game.Tests
             Assert.Contains("scene: credits", output);
             Assert.Contains("text CreditsText:", output);
             Assert.Contains("scene: main-menu", Play.LastLook(output));
+            // No game is saved: the menu, loaded again, has no Continue.
+            Assert.DoesNotContain("button Continue", Play.LastLook(output));
         }
 
         [Fact]
