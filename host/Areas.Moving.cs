@@ -1,6 +1,6 @@
 // What the moving and sound jobs place in the areas: what each floor is made of (for footsteps), a rug,
-// a painting to look at, a radio to switch on and off, the tram that toots on the business street, and the
-// gangway to the guest harbour.
+// a painting to look at, a radio to switch on and off, the tram that toots on the business street, the
+// gangway to the guest harbour, and the dance there.
 using UnityEngine;
 using static Host.Build;
 
@@ -49,6 +49,14 @@ namespace Host
             {
                 // The gangway to the guest harbour: walking onto it loads that area (AsyncSceneLoad's trigger).
                 Obj("Gangway", null, "trigger").At(8, 0.5f, -6).Box(2, 1, 2, true).Add<AsyncSceneLoad>().sceneToLoad = "duberdon-guest-harbor";
+            });
+
+            Add("duberdon-guest-harbor", () =>
+            {
+                // A dance on the guest harbour: every animator keeps the beat (BPMScript).
+                BPMScript beat = Obj("Dance").Add<BPMScript>();
+                beat.isDanceScene = true;
+                beat.newBPM = 120;
             });
 
             Add("business-street", () =>

@@ -99,7 +99,8 @@ namespace Host
         {
             Button b = Btn(parent, name, null, null);
             b.Wire(d, "ChooseTopic", b.gameObject);
-            b.gameObject.Add<HoverDialogText>();
+            PointerHover hover = b.gameObject.Add<PointerHover>();
+            hover.target = b.gameObject.Add<HoverDialogText>(); hover.method = "HoverText";
             Label(b.transform, "TopicText");
             b.gameObject.SetActive(false);
             return b.gameObject;

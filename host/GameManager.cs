@@ -50,7 +50,8 @@ namespace Host
             cam.Add<Camera>().orthographic = true;
             cam.Add<MainCamera>();
             cam.Add<PostProcessingBehaviour>().profile = new PostProcessingProfile();
-            cam.Add<AudioListener>();
+            // The ears ride with the camera and turn toward the AntiCamera (SoundListener).
+            Obj("Listener", cam.transform).Add<AudioListener>().gameObject.Add<SoundListener>();
             CameraScript follow = Obj("CameraRig", gm.transform).Add<CameraScript>();
             follow.bufferx = follow.buffery = follow.bufferz = follow.standardBuffer = 10;
             follow.closeCameraSize = 3; follow.midCameraSize = 5; follow.farCameraSize = 8;

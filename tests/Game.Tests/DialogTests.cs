@@ -18,12 +18,14 @@ namespace Game.Tests
         public void TheGreetingShowsAndTopicsAreChosenByClickAndByNumberKey()
         {
             using Play play = new Play();
-            string[] looks = Looks(play.Run(Commands(Play.NewGame, Talk, new[] { "look",
+            string[] looks = Looks(play.Run(Commands(Play.NewGame, Talk, new[] { "hover 1:  Who are you?", "look",
                 "click 2:  Can I help you with anything?", "wait 1", "look", "wait 3", "look", "key Alpha2", "wait 4", "look" })));
             Assert.Contains("text OpponentName: Neighbour with a watering can", looks[0]);
             Assert.Contains("text OpponentLine: Oh, good morning! I let myself in, I hope you don't mind.", looks[0]);
             Assert.Contains("text TopicText: 1:  Who are you?", looks[0]);
             Assert.Contains("text TopicText: 2:  Can I help you with anything?", looks[0]);
+            // The topic under the mouse plays the hover sound.
+            Assert.Contains("audio SpecSFXSource: last effect hover", looks[0]);
             // The player's words first, then the answer with the next choices.
             Assert.Contains("text ProtagonistLine: Can I help you with anything?", looks[1]);
             Assert.Contains("text OpponentLine: My watering can is so heavy today...", looks[2]);
