@@ -293,6 +293,7 @@ public class JournalManager : MonoBehaviour
                 {
                     FindScripts();
                 }
+                analyticsScript.TaskDone(whichquest, doneQuests.Count);
             }
             // if a task has been started, add it to the journal
             else

@@ -21,14 +21,17 @@ namespace Game.Tests
         public void ATaskTriggerSetsATaskWithAnAlertAndGreetingTheFamilyFinishesIt()
         {
             using Play play = new Play();
-            string[] looks = EventTests.Run(play, "click TaskTrigger 2 8", "wait 8", "look", "key J", "wait 1", "look", "key J",
-                "click FamilyEvent 3 1", "wait 6", "key J", "wait 1", "look", "click DoneTab", "wait 1", "look").Split("> look");
+            string output = EventTests.Run(play, "click TaskTrigger 2 8", "wait 8", "look", "key J", "wait 1", "look", "key J",
+                "click FamilyEvent 3 1", "wait 6", "key J", "wait 1", "look", "click DoneTab", "wait 1", "look");
+            string[] looks = output.Split("> look");
             Assert.Contains("text TaskAlertText: New task in the journal", looks[1]);
             Assert.Contains("Say good morning to Mum and Dad (they are in the living room)", looks[2]);
             // Opening the journal puts the alert away.
             Assert.DoesNotContain("TaskAlertText", looks[2]);
             Assert.DoesNotContain("Say good morning", looks[3]);
             Assert.Contains("text LeftPage: ✓ Say good morning to Mum and Dad (they are in the living room)", looks[4]);
+            // The finished task is sent with the number of tasks done so far.
+            Assert.Contains("[analytics] task_done HEL=1\n", output);
             Assert.DoesNotContain("exception", play.Log);
         }
 
