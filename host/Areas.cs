@@ -9,8 +9,6 @@ namespace Host
     public static partial class Areas
     {
         // What each job places in the areas, in a file of its own (Areas.<Part>.cs), through Add.
-        static partial void PlaceMenus();
-        static partial void PlaceSave();
         static partial void PlaceMoving();
         static partial void PlaceInventory();
         static partial void PlaceDialog();
@@ -43,7 +41,7 @@ namespace Host
         public static void Register()
         {
             foreach (var a in all) Engine.SceneBuilders[a.area] = () => Area(a.exits, a.area);
-            PlaceMenus(); PlaceSave(); PlaceMoving(); PlaceInventory(); PlaceDialog(); PlaceJournal(); PlaceLooks();
+            PlaceMoving(); PlaceInventory(); PlaceDialog(); PlaceJournal(); PlaceLooks();
         }
 
         static void Area((string to, string tag, int spawn)[] exits, string name)

@@ -1,6 +1,5 @@
 // What an animation clip with an event does in a scene: after the clip's length, it sets a field of a
-// script on the same object (Unity animations may animate script fields) or calls one of its methods.
-using System.Reflection;
+// script on the same object (Unity animations may animate script fields).
 using UnityEngine;
 
 namespace Host
@@ -18,9 +17,7 @@ namespace Host
             time += Time.deltaTime;
             if (done || time < length) return;
             done = true;
-            FieldInfo f = target.GetType().GetField(member, BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic);
-            if (f != null) f.SetValue(target, true);
-            else target.SendMessage(member);
+            target.GetType().GetField(member).SetValue(target, true);
         }
     }
 }

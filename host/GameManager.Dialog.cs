@@ -91,7 +91,7 @@ namespace Host
             // A fact that opens a topic makes the new-topic sign flash (KnownFacts.setFact).
             gm.GetComponent<KnownFacts>().factsThatUnlockDialogueOptions = new List<string> { "ROS" };
 
-            BuildPuzzle(gm, gui);
+            BuildPuzzle(gm);
         }
 
         /// <summary>A topic button template: clicking it chooses its own topic.</summary>
@@ -110,15 +110,10 @@ namespace Host
         /// The puzzle (PuzzleScript) on the journal's quiz page: the sentence, three answer buttons and
         /// the restart button. The second puzzle is the garden club's verse, which the POE task starts.
         /// </summary>
-        static void BuildPuzzle(GameObject gm, GameObject gui)
+        static void BuildPuzzle(GameObject gm)
         {
             PuzzleScript p = gm.GetComponent<PuzzleScript>();
             JournalManager j = gm.GetComponent<JournalManager>();
-            if (j.quizPage == null)
-            {
-                j.quizPage = Obj("QuizPage", (gm.GetComponent<GUIScript>().logMenu ?? gui).transform);
-                j.quizPage.SetActive(false);
-            }
             Transform page = (p.puzzleObject = Obj("Puzzle", j.quizPage.transform)).transform;
             p.puzzleObject.Add<Animator>();
             p.puzzleText = Label(page, "PuzzleText");

@@ -78,15 +78,6 @@ namespace Host
             g.outfitVendorIcon = Icon(g.vendor.transform, "OutfitIcon");
             g.keyVendorIcon = Icon(g.vendor.transform, "KeyIcon");
             g.walletVendorIcon = Icon(g.vendor.transform, "WalletIcon");
-
-            // What InspectSomething shows over the player or a thing: a text on a bubble.
-            if (g.itemDescription == null)
-            {
-                g.itemDescription = Obj("ItemDescription");
-                g.itemDescription.Add<ItemDescription>();
-                Label(g.itemDescription.transform, "DescriptionText");
-                Obj("Bubble", g.itemDescription.transform).Add<Image>();
-            }
         }
 
         /// <summary>The prefab (outside the game manager) of an item's button in a slot: its picture, its name, its stack count and how many of it are marked for a trade.</summary>

@@ -45,10 +45,10 @@ namespace Host
                     return m;
                 }).ToArray();
             // What a dialog's @ tag tells of the person's feelings goes to the player's FeelingsScript.
-            if (gm.GetComponentInChildren<FeelingsScript>(true) == null) player.gameObject.Add<FeelingsScript>();
+            player.gameObject.Add<FeelingsScript>();
             // The journal's task log page.
             JournalManager journal = gm.GetComponent<JournalManager>();
-            if (journal.taskLogLeft != null) journal.taskLogLeft.gameObject.Add<TaskLogFinder>();
+            journal.taskLogLeft.gameObject.Add<TaskLogFinder>();
 
             // Drunk, the camera shows the world through other profiles (CameraScript.GetDrunk/GetSmashed).
             CameraScript follow = gm.GetComponentInChildren<CameraScript>(true);
@@ -57,13 +57,10 @@ namespace Host
             follow.smashedProfile = new PostProcessingProfile { name = "smashed" };
 
             // The worn outfit's slot in the backpack: a click puts it into an open container.
-            if (inv.equippedOutfitImage == null)
-            {
-                Button slot = Btn((g.outfitGUI ?? gui).transform, "EquippedOutfit", inv, "ClickedOutfit", "Equipped");
-                slot.tag = "outfit";
-                inv.equippedOutfitImage = slot.GetComponent<Image>();
-                Hover(slot.gameObject, gm.GetComponent<InteractScript>(), "SetHoverText", slot.gameObject, null);
-            }
+            Button slot = Btn(g.outfitGUI.transform, "EquippedOutfit", inv, "ClickedOutfit", "Equipped");
+            slot.tag = "outfit";
+            inv.equippedOutfitImage = slot.GetComponent<Image>();
+            Hover(slot.gameObject, gm.GetComponent<InteractScript>(), "SetHoverText", slot.gameObject, null);
 
             // The mirror: what the player sees of themself, and the words under it.
             Transform mirror = (g.mirrorViewPanel = Obj("MirrorView", gui.transform)).transform;

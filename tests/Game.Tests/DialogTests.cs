@@ -24,6 +24,8 @@ namespace Game.Tests
             Assert.Contains("text OpponentLine: Oh, good morning! I let myself in, I hope you don't mind.", looks[0]);
             Assert.Contains("text TopicText: 1:  Who are you?", looks[0]);
             Assert.Contains("text TopicText: 2:  Can I help you with anything?", looks[0]);
+            // "$ROS! Tell me about your roses." waits until she has said she tends them ($ROS).
+            Assert.DoesNotContain("roses", looks[0]);
             // The topic under the mouse plays the hover sound.
             Assert.Contains("audio SpecSFXSource: last effect hover", looks[0]);
             // The player's words first, then the answer with the next choices.
@@ -69,22 +71,12 @@ namespace Game.Tests
             Assert.Contains("text TopicText: 1:  Tell me about your roses.", first[2]);
 
             // Leaving saves the game; the next run continues it.
-            string[] second = Looks(play.Run(Commands(new[] { "wait 1", "click Continue", "wait 12", "key Space", "wait 3" }, Talk, new[] { "look" })));
+            string[] second = Looks(play.Run(Commands(new[] { "wait 1", "click Continue", "wait 12", "key Space", "wait 3" }, Talk,
+                new[] { "look", "click 1:  Tell me about your roses.", "wait 4", "look" })));
             Assert.Contains("text OpponentLine: Oh, good morning! I let myself in, I hope you don't mind.", second[0]);
             Assert.DoesNotContain("Who are you?", second[0]);
             Assert.Contains("text TopicText: 1:  Tell me about your roses.", second[0]);
-        }
-
-        [Fact]
-        public void ATopicWaitsForTheFactItNeeds()
-        {
-            using Play play = new Play();
-            string[] looks = Looks(play.Run(Commands(Play.NewGame, Talk, new[] { "look", "key Alpha1", "wait 4", "key Alpha2", "wait 4", "look",
-                "click 1:  Tell me about your roses.", "wait 4", "look" })));
-            // "$ROS! Tell me about your roses." is offered once she has said she tends them ($ROS).
-            Assert.DoesNotContain("roses", looks[0]);
-            Assert.Contains("text TopicText: 1:  Tell me about your roses.", looks[1]);
-            Assert.Contains("text OpponentLine: They won a prize at the fair. Keep that goose away from them!", looks[2]);
+            Assert.Contains("text OpponentLine: They won a prize at the fair. Keep that goose away from them!", second[1]);
         }
     }
 }

@@ -1,3 +1,4 @@
+using System.Linq;
 using Xunit;
 
 namespace Game.Tests
@@ -7,13 +8,14 @@ namespace Game.Tests
         [Fact]
         public void LoadingScreenShowsTriviaAndWaitsForAKey()
         {
+            // Between two areas.
             using Play play = new Play();
-            string output = play.Run("wait 1", "click NewGame", "wait 15", "look", "key Space", "wait 1", "look");
-            string loading = output.Substring(output.IndexOf("> wait 15"));
+            string output = play.Run(Play.NewGame.Concat(new[] { "click Exit-home-kitchen", "wait 20", "look", "key Space", "wait 1", "look" }).ToArray());
+            string loading = output.Substring(output.IndexOf("> wait 20"));
             Assert.Contains("scene: loading-screen", loading);
             Assert.Matches("text Trivia: .+", loading);
             Assert.Contains("text PressAnyKey: Press Any Key To Continue", loading);
-            Assert.Contains("scene: home-bedroom", Play.LastLook(output));
+            Assert.Contains("scene: home-kitchen", Play.LastLook(output));
         }
 
         [Fact]

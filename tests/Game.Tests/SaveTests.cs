@@ -126,15 +126,5 @@ namespace Game.Tests
             string look = Play.LastLook(play.Run(Commands(Continue, new[] { "look" })));
             Assert.Contains("figure com_001", look);
         }
-
-        [Fact]
-        public void ClickToWalkOffIsKept()
-        {
-            // fs.txt's flag was written "1" for on but read "0" for on, so it flipped at each run.
-            using Play play = new Play();
-            play.Run("wait 1", "click Settings", "click General", "click clickToWalkOff");
-            string look = Play.LastLook(play.Run("wait 1", "click Settings", "click General", "look"));
-            Assert.Contains("toggle clickToWalkOff: off", look);
-        }
     }
 }
