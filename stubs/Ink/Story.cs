@@ -149,8 +149,6 @@ namespace Ink.Runtime
             }
             state.knot = target;
             state.line = 0;
-            state.visits.TryGetValue(target, out int count);
-            state.visits[target] = count + 1;
         }
 
         /// <summary>

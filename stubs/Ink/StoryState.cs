@@ -5,9 +5,8 @@ using System.Text.Json;
 namespace Ink.Runtime
 {
     /// <summary>
-    /// Where a story is and what it has used: the current knot and line, how often each knot was
-    /// entered, and which once-only choices were chosen (as "knot.n", n counting the knot's
-    /// choice lines from 0).
+    /// Where a story is and what it has used: the current knot and line, and which once-only
+    /// choices were chosen (as "knot.n", n counting the knot's choice lines from 0).
     /// </summary>
     public class StoryState
     {
@@ -15,14 +14,12 @@ namespace Ink.Runtime
         {
             public string knot { get; set; }
             public int line { get; set; }
-            public Dictionary<string, int> visits { get; set; }
             public List<string> usedChoices { get; set; }
         }
 
         private readonly Story story;
         internal string knot = string.Empty;
         internal int line;
-        internal Dictionary<string, int> visits = new Dictionary<string, int>();
         internal HashSet<string> usedChoices = new HashSet<string>();
 
         internal StoryState(Story story)
@@ -36,7 +33,6 @@ namespace Ink.Runtime
             {
                 knot = knot,
                 line = line,
-                visits = new Dictionary<string, int>(visits),
                 usedChoices = new List<string>(usedChoices)
             });
         }
@@ -46,7 +42,6 @@ namespace Ink.Runtime
             Data data = JsonSerializer.Deserialize<Data>(json);
             knot = data.knot;
             line = data.line;
-            visits = data.visits ?? new Dictionary<string, int>();
             usedChoices = new HashSet<string>(data.usedChoices ?? new List<string>());
             story.Settle();
         }

@@ -164,12 +164,6 @@ namespace UnityEngine
                 // As in Unity, the coroutine whose wait began first is looked at first.
                 foreach (Routine r in mb.routines.OrderBy(r => r.since).ToList()) if (!mb.destroyed) r.Step();
                 mb.routines.RemoveAll(r => r.stopped);
-                if (!mb.isActiveAndEnabled) continue;
-                foreach (Invocation inv in mb.invokes.Where(i => i.at <= Time.time).ToList())
-                {
-                    if (inv.repeat > 0) inv.at += inv.repeat; else mb.invokes.Remove(inv);
-                    Call(mb, inv.method);
-                }
             }
             foreach (MonoBehaviour mb in Running()) if (!mb.destroyed && mb.isActiveAndEnabled && mb.started) Call(mb, "LateUpdate");
             foreach (var d in destroyQueue.Where(d => d.at <= Time.time).ToList()) { destroyQueue.Remove(d); DestroyNow(d.obj); }
@@ -183,7 +177,6 @@ namespace UnityEngine
         {
             internal readonly Stack<IEnumerator> stack = new Stack<IEnumerator>();
             internal MonoBehaviour owner;
-            internal string method;
             internal bool stopped;
             internal float waitUntil = -1;
             internal Routine waitFor;
@@ -221,8 +214,6 @@ namespace UnityEngine
                 stopped = true;
             }
         }
-
-        public sealed class Invocation { public string method; public float at, repeat; }
 
         internal static Coroutine StartRoutine(MonoBehaviour mb, IEnumerator e)
         {

@@ -20,41 +20,25 @@ namespace UnityEngine.AI
             hit = new NavMeshHit { position = new Vector3(p.x, 0, p.z), distance = Math.Abs(p.y), hit = Math.Abs(p.y) <= maxDistance };
             return hit.hit;
         }
-        public static bool CalculatePath(Vector3 a, Vector3 b, int mask, NavMeshPath path)
-        {
-            path.corners = new[] { a, b }; path.status = NavMeshPathStatus.PathComplete; return true;
-        }
     }
 
     /// <summary>Walks in a straight line to its destination at its speed.</summary>
     public class NavMeshAgent : Behaviour
     {
-        public float speed = 3.5f, angularSpeed = 120f, acceleration = 8f, stoppingDistance, radius = 0.5f, height = 2f, baseOffset;
-        public bool updateRotation = true, updatePosition = true, autoBraking = true;
+        public float speed = 3.5f, stoppingDistance;
+        public bool updateRotation = true, updatePosition = true;
         public bool isStopped;
-        public int avoidancePriority = 50;
         bool has;
         Vector3 dest;
         public Vector3 velocity { get; set; }
         public Vector3 destination { get => has ? dest : transform.position; set => SetDestination(value); }
-        public bool hasPath => has;
-        public bool pathPending => false;
         public bool isOnNavMesh => enabled && gameObject.activeInHierarchy;
-        public NavMeshPathStatus pathStatus => NavMeshPathStatus.PathComplete;
-        public NavMeshPath path { get => new NavMeshPath { corners = new[] { transform.position, destination } }; set { } }
-        public Vector3 nextPosition { get => transform.position; set => transform.position = value; }
         public float remainingDistance => has ? Flat(dest - transform.position).magnitude : 0f;
-        public Vector3 steeringTarget => destination;
 
         static Vector3 Flat(Vector3 v) => new Vector3(v.x, 0, v.z);
         public bool SetDestination(Vector3 p) { dest = p; has = true; return true; }
-        public void ResetPath() { has = false; velocity = Vector3.zero; }
-        public void Stop() { isStopped = true; }
-        public void Resume() { isStopped = false; }
         public bool Warp(Vector3 p) { transform.position = p; has = false; return true; }
-        public void Move(Vector3 offset) { transform.position += offset; }
         public bool CalculatePath(Vector3 target, NavMeshPath p) { p.corners = new[] { transform.position, target }; return true; }
-        public bool SetPath(NavMeshPath p) { if (p.corners.Length > 0) SetDestination(p.corners.Last()); return true; }
 
         /// <summary>Called by the engine each frame.</summary>
         internal static void StepAll()
@@ -72,8 +56,6 @@ namespace UnityEngine.AI
             }
         }
     }
-
-    public class NavMeshObstacle : Behaviour { public bool carving; }
 }
 
 namespace UnityEngine.Analytics
@@ -83,8 +65,7 @@ namespace UnityEngine.Analytics
     /// <summary>Records and prints each event; nothing is sent.</summary>
     public static class AnalyticsEvent
     {
-        public static readonly List<string> Sent = new List<string>();
-        static AnalyticsResult Record(string e) { Sent.Add(e); System.Console.WriteLine("[analytics] " + e); return AnalyticsResult.Ok; }
+        static AnalyticsResult Record(string e) { System.Console.WriteLine("[analytics] " + e); return AnalyticsResult.Ok; }
         public static AnalyticsResult LevelComplete(int index, IDictionary<string, object> data) => Record("level_complete " + index + Data(data));
         public static AnalyticsResult Custom(string name, IDictionary<string, object> data) => Record(name + Data(data));
         static string Data(IDictionary<string, object> d) => d == null ? "" : " " + string.Join(", ", d.Select(kv => kv.Key + "=" + kv.Value));
@@ -113,13 +94,11 @@ namespace UnityEngine.Purchasing
     {
         public ProductDefinition definition;
         public bool availableToPurchase => true;
-        public bool hasReceipt => false;
     }
     public class ProductCollection
     {
         internal readonly List<Product> all = new List<Product>();
         public Product WithID(string id) => all.FirstOrDefault(p => p.definition.id == id);
-        public Product[] all_ => all.ToArray();
     }
     public class PurchaseEventArgs { public Product purchasedProduct { get; internal set; } }
 

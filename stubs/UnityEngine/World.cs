@@ -11,8 +11,6 @@ namespace UnityEngine
         public Vector3 point, normal;
         public float distance;
         public Collider collider;
-        public Transform transform => collider?.transform;
-        public Rigidbody rigidbody => collider?.attachedRigidbody;
     }
 
     public struct Bounds
@@ -42,52 +40,26 @@ namespace UnityEngine
     /// <summary>Every collider is an axis-aligned box here: its size, scaled by its transform.</summary>
     public class Collider : Component
     {
-        bool enabledFlag = true;
-        public bool enabled { get => enabledFlag; set => enabledFlag = value; }
         public bool isTrigger;
         public Vector3 center = Vector3.zero;
         public Vector3 size = Vector3.one;
         public Rigidbody attachedRigidbody => GetComponentInParent<Rigidbody>();
         public Bounds bounds => new Bounds(transform.TransformPoint(center), Vector3.Scale(transform.lossyScale, size));
-        public Vector3 ClosestPoint(Vector3 p) { Bounds b = bounds; return Vector3.Max(b.min, Vector3.Min(b.max, p)); }
-        internal bool Live => enabledFlag && !destroyed && gameObject.activeInHierarchy;
+        internal bool Live => !destroyed && gameObject.activeInHierarchy;
     }
     public class BoxCollider : Collider { }
-    public class SphereCollider : Collider { public float radius { get => size.x / 2; set => size = Vector3.one * value * 2; } }
-    public class CapsuleCollider : Collider { public float radius { get => size.x / 2; set { size.x = size.z = value * 2; } } public float height { get => size.y; set => size.y = value; } }
-    public class MeshCollider : Collider { }
 
     public class Rigidbody : Component
     {
-        public bool isKinematic, useGravity = true;
+        public bool isKinematic;
         public Vector3 velocity;
-        public RigidbodyConstraints constraints;
-        public void AddForce(Vector3 f) { velocity += f; }
-    }
-    public enum RigidbodyConstraints { None = 0, FreezeAll = 126 }
-
-    public class Collision
-    {
-        public Collider collider;
-        public GameObject gameObject => collider?.gameObject;
-        public Transform transform => collider?.transform;
     }
 
-    public struct LayerMask
-    {
-        public int value;
-        public static implicit operator int(LayerMask m) => m.value;
-        public static implicit operator LayerMask(int v) => new LayerMask { value = v };
-        public static int GetMask(params string[] names) => -1;
-        public static int NameToLayer(string n) => 0;
-    }
-
-    public enum QueryTriggerInteraction { UseGlobal, Ignore, Collide }
+    public class Collision { }
 
     public static class Physics
     {
         public const int DefaultRaycastLayers = -5;
-        public const int AllLayers = -1;
         static readonly HashSet<(Collider, Collider)> touching = new HashSet<(Collider, Collider)>();
 
         static IEnumerable<Collider> Live() =>
@@ -107,7 +79,6 @@ namespace UnityEngine
             }
             return hits.OrderBy(h => h.distance).ToArray();
         }
-        public static bool Raycast(Ray ray, out RaycastHit hit) => Raycast(ray, out hit, float.MaxValue);
         public static bool Raycast(Ray ray, out RaycastHit hit, float maxDistance) => Raycast(ray, out hit, maxDistance, DefaultRaycastLayers);
         public static bool Raycast(Ray ray, out RaycastHit hit, float maxDistance, int layerMask)
         {
@@ -115,10 +86,6 @@ namespace UnityEngine
             hit = all.FirstOrDefault();
             return all.Length > 0;
         }
-        public static bool Raycast(Vector3 origin, Vector3 direction, out RaycastHit hit, float maxDistance) => Raycast(new Ray(origin, direction), out hit, maxDistance);
-        public static bool Raycast(Vector3 origin, Vector3 direction, float maxDistance) => Raycast(new Ray(origin, direction), out _, maxDistance);
-        public static Collider[] OverlapSphere(Vector3 p, float r) =>
-            Live().Where(c => (c.ClosestPoint(p) - p).magnitude <= r).ToArray();
 
         /// <summary>Trigger enter/stay/exit between a collider with a Rigidbody and a trigger collider.</summary>
         internal static void Step()
@@ -156,57 +123,22 @@ namespace UnityEngine
 
     public class Renderer : Component
     {
-        public bool enabled = true;
         public Material material = new Material();
-        public Material sharedMaterial { get => material; set => material = value; }
-        public Material[] materials = new Material[] { new Material() };
-        public Material[] sharedMaterials { get => materials; set => materials = value; }
-        public Bounds bounds => new Bounds(transform.position, transform.lossyScale);
-        public bool isVisible => enabled && gameObject.activeInHierarchy;
     }
     public class MeshRenderer : Renderer { }
-    public class SpriteRenderer : Renderer { public Sprite sprite; public Color color = Color.white; }
-    public class SkinnedMeshRenderer : Renderer
-    {
-        public Mesh sharedMesh;
-        readonly Dictionary<int, float> shapes = new Dictionary<int, float>();
-        public void SetBlendShapeWeight(int i, float w) { shapes[i] = w; }
-        public float GetBlendShapeWeight(int i) => shapes.TryGetValue(i, out float w) ? w : 0;
-    }
-    public class Mesh : Object { }
-    public class MeshFilter : Component { public Mesh mesh; public Mesh sharedMesh; }
-    public class Light : Behaviour { public float intensity = 1; public Color color = Color.white; }
-    public class TextMesh : Component { public string text; public Color color = Color.white; public int fontSize; }
-    public class LineRenderer : Renderer { }
+    public class SkinnedMeshRenderer : Renderer { }
+    public class TextMesh : Component { public string text; }
 
-    public class ParticleSystem : Component
-    {
-        public bool isPlaying { get; private set; }
-        public void Play() { isPlaying = true; }
-        public void Stop() { isPlaying = false; }
-        public void Pause() { isPlaying = false; }
-        public MainModule main => new MainModule();
-        public EmissionModule emission => new EmissionModule();
-        public struct MainModule { public bool loop { get; set; } public float startSpeedMultiplier { get; set; } }
-        public struct EmissionModule { public bool enabled { get; set; } }
-    }
+    public class ParticleSystem : Component { }
 
-    public enum CameraClearFlags { Skybox = 1, SolidColor = 2, Depth = 3, Nothing = 4 }
 
     /// <summary>A perspective camera on a 1920x1080 screen; ScreenPointToRay and WorldToScreenPoint agree.</summary>
     public class Camera : Behaviour
     {
-        public float fieldOfView = 60f, nearClipPlane = 0.3f, farClipPlane = 1000f, orthographicSize = 5f, depth;
+        public float fieldOfView = 60f, orthographicSize = 5f;
         public bool orthographic;
-        public Color backgroundColor = Color.black;
-        public CameraClearFlags clearFlags = CameraClearFlags.Skybox;
-        public int cullingMask = -1;
-        public RenderTexture targetTexture;
-        public Rect rect = new Rect(0, 0, 1, 1);
         public static Camera main => Engine.LiveObjects().Where(g => g.tag == "MainCamera" && g.activeInHierarchy)
             .Select(g => g.GetComponent<Camera>()).FirstOrDefault(c => c != null && c.enabled);
-        public int pixelWidth => Screen.width;
-        public int pixelHeight => Screen.height;
         float TanHalf => (float)Math.Tan(fieldOfView * Mathf.Deg2Rad / 2);
         float Aspect => (float)Screen.width / Screen.height;
 
@@ -227,18 +159,13 @@ namespace UnityEngine
             float nx = l.x / l.z / (TanHalf * Aspect), ny = l.y / l.z / TanHalf;
             return new Vector3((nx + 1) / 2 * Screen.width, (ny + 1) / 2 * Screen.height, l.z);
         }
-        public Vector3 ScreenToWorldPoint(Vector3 p) => ScreenPointToRay(p).GetPoint(p.z);
-        public Vector3 WorldToViewportPoint(Vector3 w) { Vector3 s = WorldToScreenPoint(w); return new Vector3(s.x / Screen.width, s.y / Screen.height, s.z); }
-        public Ray ViewportPointToRay(Vector3 p) => ScreenPointToRay(new Vector3(p.x * Screen.width, p.y * Screen.height, p.z));
     }
-    public class RenderTexture : Texture { public RenderTexture(int w, int h, int d) { } }
 
     public struct Resolution
     {
         public int width, height, refreshRate;
         public override string ToString() => width + " x " + height + " @ " + refreshRate + "Hz";
     }
-    public enum FullScreenMode { ExclusiveFullScreen, FullScreenWindow, MaximizedWindow, Windowed }
 
     /// <summary>As the engine does, the player's resolution, screen mode and quality level are kept in PlayerPrefs for the next run.</summary>
     public static class Screen
@@ -247,7 +174,6 @@ namespace UnityEngine
         public static int height { get; private set; } = PlayerPrefs.GetInt("Screenmanager Resolution Height", 1080);
         static bool full = PlayerPrefs.GetInt("Screenmanager Is Fullscreen mode", 1) == 1;
         public static bool fullScreen { get => full; set { full = value; PlayerPrefs.SetInt("Screenmanager Is Fullscreen mode", value ? 1 : 0); } }
-        public static float dpi => 96f;
         public static Resolution currentResolution => new Resolution { width = width, height = height, refreshRate = 60 };
         public static Resolution[] resolutions => new[]
         {
@@ -261,8 +187,6 @@ namespace UnityEngine
             PlayerPrefs.SetInt("Screenmanager Resolution Width", w);
             PlayerPrefs.SetInt("Screenmanager Resolution Height", h);
         }
-        public static void SetResolution(int w, int h, bool full, int rate) => SetResolution(w, h, full);
-        public static int sleepTimeout { get; set; }
     }
 
     public static class QualitySettings
@@ -271,28 +195,16 @@ namespace UnityEngine
         static int level = PlayerPrefs.GetInt("UnityGraphicsQuality", 3);
         public static int GetQualityLevel() => level;
         public static void SetQualityLevel(int i) { level = i; PlayerPrefs.SetInt("UnityGraphicsQuality", i); }
-        public static void SetQualityLevel(int i, bool applyExpensive) => SetQualityLevel(i);
         public static int vSyncCount { get; set; } = 1;
-        public static int antiAliasing { get; set; }
     }
 
     public enum CursorMode { Auto, ForceSoftware }
-    public enum CursorLockMode { None, Locked, Confined }
     public static class Cursor
     {
         public static bool visible { get; set; } = true;
-        public static CursorLockMode lockState { get; set; }
         /// <summary>The name of the cursor texture last set (null for the default cursor).</summary>
         public static string current { get; private set; }
         public static void SetCursor(Texture2D texture, Vector2 hotspot, CursorMode mode) { current = texture?.name; }
-    }
-
-    public sealed class AnimatorStateInfo
-    {
-        internal string state;
-        public bool IsName(string n) => state == n;
-        public float normalizedTime => 1f;
-        public float length => 1f;
     }
 
     /// <summary>Keeps its parameters and the last state played.</summary>
@@ -301,37 +213,17 @@ namespace UnityEngine
         readonly Dictionary<string, object> values = new Dictionary<string, object>();
         /// <summary>The parameters the controller declares (a rig's parameter set), as the host builds it.</summary>
         public AnimatorControllerParameter[] parameters = new AnimatorControllerParameter[0];
-        public object this[string n] => values.TryGetValue(n, out object v) ? v : null;
         public string lastState;
         public float speed = 1f;
-        public RuntimeAnimatorController runtimeAnimatorController;
-        public bool applyRootMotion;
         public void SetBool(string n, bool v) => values[n] = v;
         public void SetFloat(string n, float v) => values[n] = v;
-        public void SetFloat(string n, float v, float damp, float dt) => values[n] = v;
-        public void SetInteger(string n, int v) => values[n] = v;
         public void SetTrigger(string n) => values[n] = true;
-        public void ResetTrigger(string n) => values.Remove(n);
         public bool GetBool(string n) => values.TryGetValue(n, out object v) && v is bool b && b;
-        public float GetFloat(string n) => values.TryGetValue(n, out object v) && v is float f ? f : 0;
-        public int GetInteger(string n) => values.TryGetValue(n, out object v) && v is int i ? i : 0;
         public void Play(string state) => lastState = state;
-        public void Play(string state, int layer) => lastState = state;
-        public void Play(string state, int layer, float time) => lastState = state;
-        public void CrossFade(string state, float t) => lastState = state;
-        public AnimatorStateInfo GetCurrentAnimatorStateInfo(int layer) => new AnimatorStateInfo { state = lastState };
     }
-    public class RuntimeAnimatorController : Object { }
     public enum AnimatorControllerParameterType { Float = 1, Int = 3, Bool = 4, Trigger = 9 }
     public class AnimatorControllerParameter { public string name; public AnimatorControllerParameterType type; }
-    public class Animation : Behaviour
-    {
-        public string lastPlayed;
-        public bool isPlaying => false;
-        public bool Play() => true;
-        public bool Play(string n) { lastPlayed = n; return true; }
-    }
-    public class AnimationState { public float speed = 1f; public float time; public string name; }
+    public class AnimationState { }
 
     /// <summary>Keeps its clip, volume and playing state; no sound is made.</summary>
     public class AudioSource : Behaviour
@@ -340,32 +232,22 @@ namespace UnityEngine
         float vol = 1f;
         /// <summary>Kept between 0 and 1, as the engine does.</summary>
         public float volume { get => vol; set => vol = Mathf.Clamp01(value); }
-        public float pitch = 1f, time, spatialBlend;
-        public bool loop, mute, playOnAwake = true;
-        public Audio.AudioMixerGroup outputAudioMixerGroup;
+        public float pitch = 1f, time;
+        public bool loop;
         public bool isPlaying { get; private set; }
         /// <summary>The last clip played with PlayOneShot, and the volume it was played at.</summary>
         public AudioClip lastOneShot;
         public float lastOneShotVolume;
         public void Play() { isPlaying = clip != null; }
-        public void Play(ulong delay) => Play();
-        public void PlayDelayed(float d) => Play();
         public void Stop() { isPlaying = false; }
-        public void Pause() { isPlaying = false; }
-        public void UnPause() { isPlaying = clip != null; }
         public void PlayOneShot(AudioClip c) => PlayOneShot(c, 1f);
         public void PlayOneShot(AudioClip c, float scale) { lastOneShot = c; lastOneShotVolume = volume * scale; }
     }
-    public class AudioListener : Behaviour { public static float volume { get; set; } = 1f; }
+    public class AudioListener : Behaviour { }
 }
 
 namespace UnityEngine.Audio
 {
-    public class AudioMixerGroup : Object { }
-    public class AudioMixer : Object
-    {
-        readonly System.Collections.Generic.Dictionary<string, float> values = new System.Collections.Generic.Dictionary<string, float>();
-        public bool SetFloat(string n, float v) { values[n] = v; return true; }
-        public bool GetFloat(string n, out float v) => values.TryGetValue(n, out v);
-    }
+    /// <summary>src/Footstep.cs imports this namespace and uses nothing in it.</summary>
+    public class AudioMixer : Object { }
 }
