@@ -9,16 +9,11 @@ namespace Game.Tests
         static readonly string[] Talk = { "click npc_001", "wait 5" };
         static readonly string[] WalkAway = { "click IShouldGo", "wait 4", "look", "click LeaveDialogue", "wait 2" };
 
-        static string[] Commands(params string[][] parts) => parts.SelectMany(p => p).ToArray();
-
-        /// <summary>What each `look` printed, in order.</summary>
-        static string[] Looks(string output) => output.Split("> look").Skip(1).ToArray();
-
         [Fact]
         public void TheGreetingShowsAndTopicsAreChosenByClickAndByNumberKey()
         {
             using Play play = new Play();
-            string[] looks = Looks(play.Run(Commands(Play.NewGame, Talk, new[] { "hover 1:  Who are you?", "look",
+            string[] looks = Play.Looks(play.Run(Play.Commands(Play.NewGame, Talk, new[] { "hover 1:  Who are you?", "look",
                 "click 2:  Can I help you with anything?", "wait 1", "look", "wait 3", "look", "key Alpha2", "wait 4", "look" })));
             Assert.Contains("text OpponentName: Neighbour with a watering can", looks[0]);
             Assert.Contains("text OpponentLine: Oh, good morning! I let myself in, I hope you don't mind.", looks[0]);
@@ -42,7 +37,7 @@ namespace Game.Tests
         public void TopicsGiveTheNameAnItemAndMoney()
         {
             using Play play = new Play();
-            string[] looks = Looks(play.Run(Commands(Play.NewGame,
+            string[] looks = Play.Looks(play.Run(Play.Commands(Play.NewGame,
                 new[] { "click Backpack", "wait 3", "click CoinPouch", "wait 3", "click npc_001", "wait 7",
                     "key Alpha1", "wait 4", "look", "key Alpha1", "wait 4", "click 2:  Can I help you with anything?", "wait 4",
                     "click 1:  I'll carry it for you.", "wait 4", "look" }, WalkAway, new[] { "key I", "look" })));
@@ -60,7 +55,7 @@ namespace Game.Tests
         public void TheTalkGoesOnWhereItStoppedAlsoAfterContinue()
         {
             using Play play = new Play();
-            string[] first = Looks(play.Run(Commands(Play.NewGame, Talk, new[] { "click 1:  Who are you?", "wait 4" }, WalkAway,
+            string[] first = Play.Looks(play.Run(Play.Commands(Play.NewGame, Talk, new[] { "click 1:  Who are you?", "wait 4" }, WalkAway,
                 new[] { "look" }, Talk, new[] { "look" })));
             Assert.Contains("text OpponentLine: Off you go then. Mind the goose!", first[0]);
             Assert.Contains("button LeaveDialogue", first[0]);
@@ -71,7 +66,7 @@ namespace Game.Tests
             Assert.Contains("text TopicText: 1:  Tell me about your roses.", first[2]);
 
             // Leaving saves the game; the next run continues it.
-            string[] second = Looks(play.Run(Commands(new[] { "wait 1", "click Continue", "wait 12", "key Space", "wait 3" }, Talk,
+            string[] second = Play.Looks(play.Run(Play.Commands(new[] { "wait 1", "click Continue", "wait 12", "key Space", "wait 3" }, Talk,
                 new[] { "look", "click 1:  Tell me about your roses.", "wait 4", "look" })));
             Assert.Contains("text OpponentLine: Oh, good morning! I let myself in, I hope you don't mind.", second[0]);
             Assert.DoesNotContain("Who are you?", second[0]);

@@ -11,16 +11,11 @@ namespace Game.Tests
     {
         static readonly string[] StartVerse = { "click npc_001", "wait 5", "key Alpha3", "wait 2" };
 
-        static string[] Commands(params string[][] parts) => parts.SelectMany(p => p).ToArray();
-
-        /// <summary>What each `look` printed, in order.</summary>
-        static string[] Looks(string output) => output.Split("> look").Skip(1).ToArray();
-
         [Fact]
         public void ThePhoneBoothGivesTheHintsForTheCurrentTasksInTurn()
         {
             using Play play = new Play();
-            string[] looks = Looks(play.Run(Commands(Play.NewGame, new[] { "click Exit-home-kitchen", "wait 12", "key Space", "wait 2",
+            string[] looks = Play.Looks(play.Run(Play.Commands(Play.NewGame, new[] { "click Exit-home-kitchen", "wait 12", "key Space", "wait 2",
                 "click npc_003", "wait 4", "look", "wait 5", "look", "wait 5", "look", "wait 5", "look", "wait 5", "look", "wait 5", "look",
                 "key J", "click HintsTab", "wait 1", "look" })));
             Assert.Contains("text BubbleText: Ring, ring... Investigator speaking. Stuck? Let me look at your task list.", looks[0]);
@@ -39,7 +34,7 @@ namespace Game.Tests
         public void TheVerseStartsFromTheDialogAndClosesWithTheJournal()
         {
             using Play play = new Play();
-            string[] looks = Looks(play.Run(Commands(Play.NewGame, StartVerse, new[] { "look", "click CloseJournal", "wait 1", "look",
+            string[] looks = Play.Looks(play.Run(Play.Commands(Play.NewGame, StartVerse, new[] { "look", "click CloseJournal", "wait 1", "look",
                 "key J", "click AnalysisTab", "wait 1", "look" })));
             // $POE? gave the task, which opens the journal on the verse; the talk is over.
             Assert.Contains("text PageTitle: Analysis", looks[0]);
@@ -58,7 +53,7 @@ namespace Game.Tests
         public void AWrongVerseIsTriedAgainAndTheRightOneFinishesTheTask()
         {
             using Play play = new Play();
-            string[] looks = Looks(play.Run(Commands(Play.NewGame, StartVerse, new[] {
+            string[] looks = Play.Looks(play.Run(Play.Commands(Play.NewGame, StartVerse, new[] {
                 "click Answer1", "click Answer1", "click Answer1", "click Answer1", "wait 1", "look", "click RestartPuzzle", "look",
                 "click Answer2", "click Answer2", "click Answer1", "click Answer2", "wait 1", "look", "click DoneTab", "wait 1", "look" })));
             Assert.Contains("text PuzzleText: Where the roses climb the wall, the goose is angry and the watering can goes nowhere at all the garden club "

@@ -26,7 +26,7 @@ namespace Game.Tests
                 .Concat(Cupboard).Concat(new[] { "click Container/Bird feed", "click CloseUIBG" }).ToArray());
             string output = play.Run(new[] { "wait 1", "click NewGame", "look", "click NewGame", "wait 1", "look", "wait 11", "key Space", "wait 3" }
                 .Concat(InventoryTests.Take("Backpack")).Concat(TalkAndLeave).Concat(Cupboard).ToArray());
-            string[] looks = output.Split("> look").Skip(1).ToArray();
+            string[] looks = Play.Looks(output);
             Assert.Contains("text OverwriteText:", looks[0]);
             Assert.Contains("scene: intro-cinematic", looks[1]);
             Assert.Contains("text TopicText: 1:  Who are you?", looks[2]);

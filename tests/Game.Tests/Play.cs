@@ -1,6 +1,7 @@
 using System;
 using System.Diagnostics;
 using System.IO;
+using System.Linq;
 using Xunit;
 
 [assembly: CollectionBehavior(DisableTestParallelization = true)]
@@ -44,6 +45,12 @@ namespace Game.Tests
 
         /// <summary>The lines of the last `look` in the output.</summary>
         public static string LastLook(string output) => output.Substring(output.LastIndexOf("> look", StringComparison.Ordinal));
+
+        /// <summary>What each `look` printed, in order.</summary>
+        public static string[] Looks(string output) => output.Split("> look").Skip(1).ToArray();
+
+        /// <summary>The parts' commands, one after another.</summary>
+        public static string[] Commands(params string[][] parts) => parts.SelectMany(p => p).ToArray();
 
         public void Dispose()
         {

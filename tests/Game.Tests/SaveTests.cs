@@ -10,11 +10,6 @@ namespace Game.Tests
         static readonly string[] ToKitchen = { "click Backpack", "wait 4", "click Exit-home-kitchen", "wait 20", "key Space", "wait 3" };
         static readonly string[] SaveFromPause = { "key Escape", "click SaveGame", "click SaveYes" };
 
-        static string[] Commands(params string[][] parts) => parts.SelectMany(p => p).ToArray();
-
-        /// <summary>What each `look` printed, in order.</summary>
-        static string[] Looks(string output) => output.Split("> look").Skip(1).ToArray();
-
         /// <summary>A save file as the desktop build names it: "Saves/xx.txt", in a folder Saves in the data folder.</summary>
         static string SaveFile(Play play, string name) => Path.Combine(play.Data, "Saves/" + name);
 
@@ -33,19 +28,19 @@ namespace Game.Tests
         public void SavedFromThePauseMenuIsBackOnContinue()
         {
             using Play play = new Play();
-            string first = play.Run(Commands(new[] { "wait 1", "look" }, Play.NewGame,
+            string first = play.Run(Play.Commands(new[] { "wait 1", "look" }, Play.NewGame,
                 new[] { "click Backpack", "wait 4", "click CoinPouch", "wait 4", "click Coins", "wait 5", "click Pyjamas", "wait 5",
                     "click Mirror", "wait 1", "click CloseUIBG",
                     "key Escape", "click PauseSettings", "click General", "slide hintSlider 1", "click cameraOneToOne", "click CloseSettings" },
                 SaveFromPause));
             Assert.DoesNotContain("button Continue", first);
 
-            string second = play.Run(Commands(new[] { "wait 1", "look" }, Continue,
+            string second = play.Run(Play.Commands(new[] { "wait 1", "look" }, Continue,
                 new[] { "hover Pyjamas", "look", "key I", "look", "key I", "key J", "click LogTab", "wait 1", "look", "click CloseJournal",
                     "key Escape", "click PauseSettings", "click General", "look" }));
             // What was picked up is no longer lying there.
             Assert.Contains("! no active object named Pyjamas", second);
-            string[] looks = Looks(second);
+            string[] looks = Play.Looks(second);
             Assert.Contains("button Continue", looks[0]);
             Assert.Contains("scene: home-bedroom", looks[1]);
             Assert.Contains("player: (-1.4, 0.0, -4.3)", looks[1]);
@@ -73,7 +68,7 @@ namespace Game.Tests
         {
             using Play play = new Play();
             Saved(play, ("lo.txt", "\nI woke up.\nThe bread smells good."));
-            string look = Play.LastLook(play.Run(Commands(Continue, new[] { "key J", "click LogTab", "wait 1", "look" })));
+            string look = Play.LastLook(play.Run(Play.Commands(Continue, new[] { "key J", "click LogTab", "wait 1", "look" })));
             Assert.Contains("- I woke up. / - The bread smells good.", look);
         }
 
@@ -82,10 +77,10 @@ namespace Game.Tests
         {
             // The bread is eaten: its slot, before the two apples, is empty when the game is saved.
             using Play play = new Play();
-            play.Run(Commands(Play.NewGame, ToKitchen,
+            play.Run(Play.Commands(Play.NewGame, ToKitchen,
                 new[] { "click BreadRoll", "wait 12", "click Apple1", "wait 6", "click Apple2", "wait 4", "key I", "click Bread roll", "click Eat", "key I" },
                 SaveFromPause));
-            string look = Play.LastLook(play.Run(Commands(Continue, new[] { "key I", "look" })));
+            string look = Play.LastLook(play.Run(Play.Commands(Continue, new[] { "key I", "look" })));
             Assert.DoesNotContain("Bread roll", look);
             Assert.Contains("text ItemName: Apple / text NoInStack: 2", look.Replace("\n", " / "));
         }
@@ -95,10 +90,10 @@ namespace Game.Tests
         {
             // Two apples go into the cupboard after its cookbook, and then the cookbook is taken out.
             using Play play = new Play();
-            play.Run(Commands(Play.NewGame, ToKitchen,
+            play.Run(Play.Commands(Play.NewGame, ToKitchen,
                 new[] { "click Apple1", "wait 12", "click Apple2", "wait 4", "click Cupboard", "wait 8",
                     "click Backpack/Apple", "click Backpack/Apple", "click Container/Family cookbook", "click CloseUIBG" }));
-            string look = Play.LastLook(play.Run(Commands(Continue, new[] { "click Cupboard", "wait 8", "look" })));
+            string look = Play.LastLook(play.Run(Play.Commands(Continue, new[] { "click Cupboard", "wait 8", "look" })));
             Assert.DoesNotContain("Family cookbook", look.Substring(look.IndexOf("ContainerName")));
             Assert.Contains("text ItemName: Apple / text NoInStack: 2", look.Substring(look.IndexOf("ContainerName")).Replace("\n", " / "));
         }
@@ -110,8 +105,8 @@ namespace Game.Tests
             using Play play = new Play();
             Saved(play, ("sc.txt", "business-street"), ("ps.txt", "-2+0+3+"), ("ei.txt", "J1B1K0M0O0W1"), ("mo.txt", "20"));
             string[] wares = { "click npc_002", "wait 6", "click 1:  Show me your wares.", "wait 8" };
-            play.Run(Commands(Continue, wares, Enumerable.Repeat("click Vendor/Bread roll", 5).ToArray(), new[] { "click Buy", "click CloseUIBG" }));
-            string look = Play.LastLook(play.Run(Commands(Continue, wares, new[] { "look" })));
+            play.Run(Play.Commands(Continue, wares, Enumerable.Repeat("click Vendor/Bread roll", 5).ToArray(), new[] { "click Buy", "click CloseUIBG" }));
+            string look = Play.LastLook(play.Run(Play.Commands(Continue, wares, new[] { "look" })));
             string stall = look.Substring(look.IndexOf("VendorName")).Replace("\n", " / ");
             Assert.DoesNotContain("Bread roll", stall);
             Assert.Contains("text ItemName: Apple / text NoInStack: 5 / button Item(Clone) / text ItemName: Bird feed / text NoInStack: 3", stall);
@@ -123,7 +118,7 @@ namespace Game.Tests
             // LoadCompanion set currentCompanion, but SpawnCompanion brought newCompanion, which a new run never sets.
             using Play play = new Play();
             Saved(play, ("pe.txt", "com_001"));
-            string look = Play.LastLook(play.Run(Commands(Continue, new[] { "look" })));
+            string look = Play.LastLook(play.Run(Play.Commands(Continue, new[] { "look" })));
             Assert.Contains("figure com_001", look);
         }
     }
