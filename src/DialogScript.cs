@@ -509,8 +509,9 @@ public class DialogScript : MonoBehaviour
             // The phone booth's person gives the hints for the current tasks instead of a dialog.
             if (whichNPC.GetComponent<NPCtracker>().raceAndGender == NPCtracker.RaceAndGender.phonebooth)
             {
-                FindObjectOfType<HintSystem>().SetCurrentPhonebooth(whichNPC);
-                FindObjectOfType<HintSystem>().CallInvestigator();
+                HintSystem hintSystem = FindObjectOfType<HintSystem>();
+                hintSystem.SetCurrentPhonebooth(whichNPC);
+                hintSystem.CallInvestigator();
                 return;
             }
 			// Option borders left from an earlier conversation are removed before the new one
