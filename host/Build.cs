@@ -30,6 +30,14 @@ namespace Host
             return g;
         }
 
+        /// <summary>An object (a page, panel or popup) that stands closed in the prefab until the scripts open it.</summary>
+        public static Transform Closed(Transform parent, string name, out GameObject closed)
+        {
+            closed = Obj(name, parent);
+            closed.SetActive(false);
+            return closed.transform;
+        }
+
         public static Text Label(Transform parent, string name, string text = "")
         {
             Text t = Obj(name, parent).Add<Text>();
@@ -64,8 +72,7 @@ namespace Host
                 else if (t == typeof(GameObject))
                 {
                     // Panels, popups and the like stand closed in the prefab until the scripts open them.
-                    GameObject g = Obj(f.Name, under);
-                    g.SetActive(false);
+                    Closed(under, f.Name, out GameObject g);
                     f.SetValue(c, g);
                 }
                 else if (typeof(MonoBehaviour).IsAssignableFrom(t) && t.Assembly != typeof(Component).Assembly)

@@ -112,9 +112,7 @@ namespace Host
 
         static GameObject Popup(Transform parent, string name, string question, string yes, InventoryScript inv, string method)
         {
-            GameObject g = Obj(name, parent);
-            g.SetActive(false);
-            Label(g.transform, name + "Text", question);
+            Label(Closed(parent, name, out GameObject g), name + "Text", question);
             Btn(g.transform, yes, inv, method).Wire(g, "SetActive", false);
             Btn(g.transform, name + "No", g, "SetActive", false);
             return g;

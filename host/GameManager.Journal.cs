@@ -25,8 +25,7 @@ namespace Host
             AnimatorShows.Add(j.taskAlert, "taskalert", Label(alert.transform, "TaskAlertText", "New task in the journal").gameObject);
 
             // The journal: a bookmark for each section, two pages, the buttons that flip them.
-            Transform log = (g.logMenu = Obj("Journal", gui.transform)).transform;
-            g.logMenu.SetActive(false);
+            Transform log = Closed(gui.transform, "Journal", out g.logMenu);
             g.tasksTitle = Label(log, "JournalTitle", "Journal");
             j.questLogText = Label(log, "PageTitle");
             g.currentTasksLable = Label(Bookmark(log, "ToDoTab", j, "ToDo", out j.bookmark01BackAnim, out j.bookmark01FrontAnim), "ToDoLabel", "To Do");
@@ -40,8 +39,7 @@ namespace Host
             j.taskLogRight = PageText(log, "RightPage");
             j.notesLeft = Note(log, "NotesLeft", j);
             j.notesRight = Note(log, "NotesRight", j);
-            j.quizPage = Obj("AnalysisPage", log);
-            j.quizPage.SetActive(false);
+            Closed(log, "AnalysisPage", out j.quizPage);
             j.mandatoryHelp = Label(log, "MandatoryHelp", j.mandatoryMarker.Trim() + " must be done to go on").gameObject;
             j.mandatoryHelp.SetActive(false);
             j.pageFlipAnimator = Obj("PageFlip", log).Add<Animator>();
@@ -52,8 +50,7 @@ namespace Host
             Btn(log, "CloseJournal", g, "OpenLog");
 
             // A book lies open on its two pages (a picture may take a page's place).
-            Transform book = (g.bookReadPanel = Obj("Book", gui.transform)).transform;
-            g.bookReadPanel.SetActive(false);
+            Transform book = Closed(gui.transform, "Book", out g.bookReadPanel);
             g.leftBookText = Label(book, "BookLeftPage");
             g.rightBookText = Label(book, "BookRightPage");
             g.leftBookImage = Obj("BookLeftImage", book).Add<Image>();

@@ -63,15 +63,13 @@ namespace Host
             Hover(slot.gameObject, gm.GetComponent<InteractScript>(), "SetHoverText", slot.gameObject, null);
 
             // The mirror: what the player sees of themself, and the words under it.
-            Transform mirror = (g.mirrorViewPanel = Obj("MirrorView", gui.transform)).transform;
-            g.mirrorViewPanel.SetActive(false);
+            Transform mirror = Closed(gui.transform, "MirrorView", out g.mirrorViewPanel);
             mirror.gameObject.Add<Image>();
             Label(mirror, "MirrorText");
             Btn(mirror, "MirrorClose", g, "CloseMirror");
 
             // A second companion asks to come along while one is already along: take the new one or keep the old.
-            Transform choose = (g.companionSelectPopup = Obj("CompanionSelect", gui.transform)).transform;
-            g.companionSelectPopup.SetActive(false);
+            Transform choose = Closed(gui.transform, "CompanionSelect", out g.companionSelectPopup);
             Label(choose, "CompanionSelectText", "Only one friend can come along. Who shall it be?");
             g.oldCompanionImage = Obj("OldCompanion", choose).Add<Image>();
             g.newCompanionImage = Obj("NewCompanion", choose).Add<Image>();
@@ -98,8 +96,7 @@ namespace Host
         static void BuildMap(GameObject gm, GameObject gui, GUIScript g)
         {
             TravelMapScript map = gm.GetComponent<TravelMapScript>();
-            Transform panel = (map.travelMap = Obj("TravelMap", gui.transform)).transform;
-            map.travelMap.SetActive(false);
+            Transform panel = Closed(gui.transform, "TravelMap", out map.travelMap);
             panel.gameObject.Add<Image>();
             map.duberdonName = Label(panel, "MapTitle");
             map.currentDistrict = Label(panel, "CurrentDistrict");
@@ -113,8 +110,7 @@ namespace Host
                 Hover(map.areaButtons[i].gameObject, map, "HoverAreaButton", episodes[i].area, "");
                 map.cloudAnimators[i] = Obj(episodes[i].episode, clouds).Add<Animator>();
             }
-            Transform ask = (map.travelPopup = Obj("TravelPopup", panel)).transform;
-            map.travelPopup.SetActive(false);
+            Transform ask = Closed(panel, "TravelPopup", out map.travelPopup);
             Label(ask, "TravelText", "Travel there?");
             Btn(ask, "TravelYes", map, "ReallyMoveToEpisode");
             Btn(ask, "TravelNo", map, "TravelPopupOnOff", false);

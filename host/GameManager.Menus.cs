@@ -20,8 +20,7 @@ namespace Host
             g.closeUIBG = Btn(gui.transform, "CloseUIBG", g, "CloseAll").gameObject;
             g.closeUIBG.SetActive(false);
 
-            Transform pause = (g.pauseMenu = Obj("PauseMenu", gui.transform)).transform;
-            g.pauseMenu.SetActive(false);
+            Transform pause = Closed(gui.transform, "PauseMenu", out g.pauseMenu);
             Label(pause, "PauseTitle", "Paused");
             Btn(pause, "Resume", g, "PauseMenu");
             Btn(pause, "PauseSettings", g, "Settings");
@@ -31,16 +30,14 @@ namespace Host
             Btn(pause, "QuitGame", g, "QuitGame");
 
             // Asks before saving; the pause menu stays open behind it.
-            Transform save = (g.saveGamePopup = Obj("SaveGamePopup", pause)).transform;
-            g.saveGamePopup.SetActive(false);
+            Transform save = Closed(pause, "SaveGamePopup", out g.saveGamePopup);
             Label(save, "SaveGameText", "Save your progress now?");
             Button yes = Btn(save, "SaveYes", gm.GetComponent<SaveScript>(), "SaveState");
             yes.Wire(g.saveGamePopup, "SetActive", false);
             Btn(save, "SaveNo", g.saveGamePopup, "SetActive", false);
 
             // Shown when a dialog line ends an episode (/POP).
-            Transform end = (g.endEpisodePopup = Obj("EndEpisodePopup", gui.transform)).transform;
-            g.endEpisodePopup.SetActive(false);
+            Transform end = Closed(gui.transform, "EndEpisodePopup", out g.endEpisodePopup);
             Label(end, "EndEpisodeText", "That is the end of this episode. More of the town waits in the next one.");
             Btn(end, "EndEpisodeStore", gm.GetComponent<DLCTracker>(), "OpenEpisodeStore");
             Btn(end, "EndEpisodeClose", g, "SetEndEpisodePopup", false);
@@ -61,10 +58,8 @@ namespace Host
             Label(g.transform, "EpisodesTitle", "Episodes");
             store.allEpidoseButtons = new[] { Btn(g.transform, "EP1", null, null), Btn(g.transform, "EP2", null, null), Btn(g.transform, "EP3", null, null) };
             Btn(g.transform, "EpisodesClose", store, "KillMe");
-            store.surePopup = Obj("SurePopup", g.transform);
-            store.surePopup.SetActive(false);
-            store.addEmailPopup = Obj("AddEmailPopup", g.transform);
-            store.addEmailPopup.SetActive(false);
+            Closed(g.transform, "SurePopup", out store.surePopup);
+            Closed(g.transform, "AddEmailPopup", out store.addEmailPopup);
             store.emailAdd = Obj("EmailAdd", store.addEmailPopup.transform).Add<InputField>();
             store.emailInfoText = Label(store.addEmailPopup.transform, "EmailInfo");
             return g;

@@ -21,13 +21,13 @@ namespace Host
             SettingsMenuScript s = g.Add<SettingsMenuScript>();
             Btn(g.transform, "CloseSettings", s, "CloseSettings");
 
-            Transform overview = Page(g, "Overview", out s.overview);
+            Transform overview = Closed(g.transform, "Overview", out s.overview);
             Btn(overview, "General", s, "GeneralSettings");
             Btn(overview, "Audio", s, "AudioSettings");
             Btn(overview, "Video", s, "VideoSettings");
             Btn(overview, "Controls", s, "ControlSettings");
 
-            Transform general = Page(g, "GeneralSettings", out s.generalSettings);
+            Transform general = Closed(g.transform, "GeneralSettings", out s.generalSettings);
             s.hintSlider = Slide(general, "hintSlider", 0, 2, s, "SetHintLevel");
             s.hintNameText = Value(general, "hintNameText");
             s.clickInLoadingScreen = Tick(general, "clickInLoadingScreen", s, "SetClickInLoading");
@@ -36,7 +36,7 @@ namespace Host
             s.fontSlider = Slide(general, "fontSlider", 20, 40, s, "SetFontSize");
             s.fontText = Value(general, "fontText");
 
-            Transform audio = Page(g, "AudioSettings", out s.audioSettings);
+            Transform audio = Closed(g.transform, "AudioSettings", out s.audioSettings);
             s.masterAudioSlider = Slide(audio, "masterAudioSlider", 0, 1, s, "SetMasterVolume");
             s.musicAudioSlider = Slide(audio, "musicAudioSlider", 0, 1, s, "SetMusicVolume");
             s.sfxAudioSlider = Slide(audio, "sfxAudioSlider", 0, 1, s, "SetSFXVolume");
@@ -46,7 +46,7 @@ namespace Host
             s.currentLanguageText = Value(audio, "currentLanguageText");
             Btn(audio, "LanguageNext", s, "ChangeLanguage", true);
 
-            Transform video = Page(g, "VideoSettings", out s.videoSettings);
+            Transform video = Closed(g.transform, "VideoSettings", out s.videoSettings);
             s.fullscreenToggle = Tick(video, "fullscreenToggle", s, "SetFullscreen");
             Btn(video, "ResolutionPrevious", s, "ChangeResolution", false);
             s.currentResolutionText = Value(video, "currentResolutionText");
@@ -59,36 +59,27 @@ namespace Host
             s.vsyncSlider.onValueChanged.AddPersistentListener(s, "VsyncChange");
             s.vsyncNameText = Value(video, "vsyncNameText");
 
-            Transform control = Page(g, "ControlSettings", out s.controlSettings);
+            Transform control = Closed(g.transform, "ControlSettings", out s.controlSettings);
             Btn(control, "MouseKeyButton", s, "MouseKeyPanel");
             s.controllerButton = Btn(control, "ControllerButton", s, "ControllerPanel").gameObject;
-            Transform keys = Page(control, "MouseKeySettings", out s.mouseKeySettings);
+            Transform keys = Closed(control, "MouseKeySettings", out s.mouseKeySettings);
             s.journalInputText = KeyButton(keys, s, "journal");
             s.inventoryInputText = KeyButton(keys, s, "inventory");
             s.mapInputText = KeyButton(keys, s, "map");
             s.runInputText = KeyButton(keys, s, "run");
             s.revealInputText = KeyButton(keys, s, "reveal");
             s.quicksaveInputText = KeyButton(keys, s, "quicksave");
-            Transform pad = Page(control, "ControllerSettings", out s.controllerSettings);
+            Transform pad = Closed(control, "ControllerSettings", out s.controllerSettings);
             s.journalControllerInputText = Value(pad, "journalControllerInputText");
             s.inventoryControllerInputText = Value(pad, "inventoryControllerInputText");
             s.runControllerInputText = Value(pad, "runControllerInputText");
             s.revealControllerInputText = Value(pad, "revealControllerInputText");
             s.quicksaveControllerInputText = Value(pad, "quicksaveControllerInputText");
-            Label(Page(control, "ReassignPanel", out s.reassignPanel), "ReassignText", "Press the new key (Escape keeps the old one)");
+            Label(Closed(control, "ReassignPanel", out s.reassignPanel), "ReassignText", "Press the new key (Escape keeps the old one)");
 
             foreach (GameObject page in new[] { s.generalSettings, s.audioSettings, s.videoSettings, s.controlSettings })
                 Btn(page.transform, "Back", s, "OpenSettings");
             return g;
-        }
-
-        static Transform Page(GameObject parent, string name, out GameObject page) => Page(parent.transform, name, out page);
-
-        static Transform Page(Transform parent, string name, out GameObject page)
-        {
-            page = Obj(name, parent);
-            page.SetActive(false);
-            return page.transform;
         }
 
         static Text Value(Transform parent, string name)
