@@ -35,8 +35,9 @@ namespace Host
             Bookmark(log, "AnalysisTab", j, "Quiz", out j.bookmark05BackAnim, out j.bookmark05FrontAnim);
             // The interaction log shares the hints bookmark's animations.
             Btn(log, "LogTab", j, "Log");
-            j.taskLogLeft = PageText(log, "LeftPage");
-            j.taskLogRight = PageText(log, "RightPage");
+            // The pages follow the font size setting (OpenLog sets it).
+            j.taskLogLeft = Value(log, "LeftPage");
+            j.taskLogRight = Value(log, "RightPage");
             j.notesLeft = Note(log, "NotesLeft", j);
             j.notesRight = Note(log, "NotesRight", j);
             Closed(log, "AnalysisPage", out j.quizPage);
@@ -64,14 +65,6 @@ namespace Host
             front = b.gameObject.Add<Animator>();
             back = Obj(name + "Back", log).Add<Animator>();
             return b.transform;
-        }
-
-        /// <summary>A journal page's text, which follows the font size setting (OpenLog sets it).</summary>
-        static Text PageText(Transform parent, string name)
-        {
-            Text t = Label(parent, name);
-            t.tag = "fontSizeAffected";
-            return t;
         }
 
         static InputField Note(Transform log, string name, JournalManager j)

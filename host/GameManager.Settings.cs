@@ -82,6 +82,7 @@ namespace Host
             return g;
         }
 
+        /// <summary>A text that follows the font size setting (tag fontSizeAffected).</summary>
         static Text Value(Transform parent, string name)
         {
             Text t = Label(parent, name);
