@@ -152,25 +152,8 @@ namespace Host
         /// <summary>An event trigger's pointer enter and exit entries: while the mouse is over the object, the method gets enterArg; when it leaves, exitArg.</summary>
         static void Hover(GameObject g, MonoBehaviour target, string method, object enterArg, object exitArg)
         {
-            HoverCall h = g.Add<HoverCall>();
+            PointerHover h = g.Add<PointerHover>();
             h.target = target; h.method = method; h.enterArg = enterArg; h.exitArg = exitArg;
-        }
-    }
-
-    /// <summary>An event trigger's pointer enter and exit entries, each calling the script's method with its own argument.</summary>
-    public class HoverCall : MonoBehaviour
-    {
-        public MonoBehaviour target;
-        public string method;
-        public object enterArg, exitArg;
-        bool over;
-
-        void Update()
-        {
-            bool now = UnityEngine.EventSystems.EventSystem.PointerOver == gameObject;
-            if (now == over) return;
-            over = now;
-            target.SendMessage(method, now ? enterArg : exitArg);
         }
     }
 }

@@ -1,6 +1,6 @@
 // What an event trigger's pointer enter and exit entries do on a UI object in a scene: while the mouse is
-// over the object (as the host's `hover` and `click` set it), the script's method is called with true;
-// when the mouse leaves, with false.
+// over the object (as the host's `hover` and `click` set it), the script's method is called with enterArg
+// (true unless set otherwise); when the mouse leaves, with exitArg (false unless set otherwise).
 using UnityEngine;
 using UnityEngine.EventSystems;
 
@@ -10,6 +10,7 @@ namespace Host
     {
         public MonoBehaviour target;
         public string method;
+        public object enterArg = true, exitArg = false;
         bool over;
 
         void Update()
@@ -17,7 +18,7 @@ namespace Host
             bool now = EventSystem.PointerOver == gameObject;
             if (now == over) return;
             over = now;
-            target.SendMessage(method, now);
+            target.SendMessage(method, now ? enterArg : exitArg);
         }
     }
 }
