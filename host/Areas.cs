@@ -46,11 +46,8 @@ namespace Host
 
         static void Area((string to, string tag, int spawn)[] exits, string name)
         {
-            Obj("EventSystem").Add<UnityEngine.EventSystems.EventSystem>();
+            Scenes.Common();
             Obj("Ground", null, "ground").At(0, -0.1f, 0).Box(60, 0.2f, 60);
-            PlayerSpawnLocation first = Obj("Spawn1").At(0, 0, 0).Add<PlayerSpawnLocation>();
-            first.myNumber = 1;
-            first.gameManagerPrefab = GameManager.Prefab;
             for (int i = 0; i < exits.Length; i++)
             {
                 float x = -8 + 16 * i / Math.Max(1, exits.Length - 1f) * (exits.Length > 1 ? 1 : 0);

@@ -20,7 +20,7 @@ namespace Host
         }
 
         /// <summary>What every scene holds: the event system and the spawn location that brings the game manager.</summary>
-        static PlayerSpawnLocation Common()
+        internal static PlayerSpawnLocation Common()
         {
             Obj("EventSystem").Add<EventSystem>();
             return Spawn(1, 0, 0, 0);
