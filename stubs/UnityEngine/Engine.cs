@@ -150,7 +150,7 @@ namespace UnityEngine
             LiveObjects().Where(g => g.activeInHierarchy).SelectMany(g => g.components.OfType<MonoBehaviour>().ToList())
                 .Where(mb => !mb.destroyed && mb.enabled && mb.awoken).ToList();
 
-        /// <summary>Runs one frame: Start, physics triggers, Update, coroutines, Invoke, LateUpdate, destruction.</summary>
+        /// <summary>Runs one frame: Start, physics triggers, Update, coroutines, LateUpdate, destruction.</summary>
         public static void Frame()
         {
             FrameCount++;
@@ -296,7 +296,6 @@ namespace UnityEngine
             foreach (KeyValuePair<Object, Object> kv in map)
                 if (kv.Key is Component c && !(c is Transform)) CopyFields(c, (Component)kv.Value, map);
             Transform tr = copy.transform;
-            tr.localPosition = src.transform.localPosition; tr.localRotation = src.transform.localRotation; tr.localScale = src.transform.localScale;
             if (parent != null) tr.SetParent(parent, false);
             if (position.HasValue) tr.position = position.Value;
             if (rotation.HasValue) tr.rotation = rotation.Value;
