@@ -1,4 +1,6 @@
-// A rose on the bedroom sill that a fact from a dialog puts there; and the living room: the family at
+// A rose on the bedroom sill that a fact from a dialog puts there, and five sweet wrappers on the floor that
+// count toward tidying up (TID); the goose in the garden, hungry until the player brings the feed; and the
+// living room: the family at
 // breakfast (an event with two people talking, and a door that stands open while the player is near), the
 // small brother shouting (an event whose fact puts his toy train on the rug), a trigger that sets the task
 // of greeting them, a family photo and two books on the table.
@@ -15,6 +17,18 @@ namespace Host
         static partial void PlaceJournal()
         {
             Add("home-bedroom", PlaceRose);
+            Add("home-bedroom", () =>
+            {
+                // Picked up with the backpack, each counts once toward the CLE task (InteractScript: TID).
+                for (int i = 1; i <= 5; i++) Thing("Wrapper" + i, "WRP", -6 + 2 * i, -6).setsKnownFact = "TID";
+            });
+            Add("home-garden", () =>
+            {
+                // The goose the player meets: one that only looks hungry, or, while the feed is in the
+                // backpack, one that takes it and ends the GOO task.
+                Goose("HungryGoose", OnOffAtScenelaunch.TypeOfOnOff.offWhenHasItem);
+                Goose("Goose", OnOffAtScenelaunch.TypeOfOnOff.onWhenHasItem).endTaskOnInspect = true;
+            });
             Add("home-livingroom", () =>
             {
                 // By the garden door, across the room from the kitchen door (spawn 2 at -8, 10).
@@ -72,6 +86,16 @@ namespace Host
             rose.Add<ItemTracker>().whatAmI = "RSE";
             OnOffAtScenelaunch known = rose.Add<OnOffAtScenelaunch>();
             known.setStateDependingOn = OnOffAtScenelaunch.TypeOfOnOff.onWhenKnownFact; known.primaryTag = "ROS";
+        }
+
+        static ItemTracker Goose(string name, OnOffAtScenelaunch.TypeOfOnOff feed)
+        {
+            GameObject g = Obj(name, null, "item").At(-6, 0.4f, 4).Box(0.6f, 0.8f, 0.8f);
+            OnOffAtScenelaunch o = g.Add<OnOffAtScenelaunch>();
+            o.setStateDependingOn = feed; o.primaryTag = "FEE";
+            ItemTracker t = g.Add<ItemTracker>();
+            t.whatAmI = "GOO";
+            return t;
         }
 
         static void Book(string name, string id, float x, float z, string left, string right)

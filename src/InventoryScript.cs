@@ -1288,7 +1288,7 @@ public class InventoryScript : MonoBehaviour
                 
                 string itemText = string.Empty;
                 itemTags.TryGetValue(thisItem, out itemText);
-                newItem.GetComponentInChildren<Text>().text = itemText;
+                newItem.GetComponentInChildren<Text>(true).text = itemText;
                 occupiedSlots++;
             }
             number++;

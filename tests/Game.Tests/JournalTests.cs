@@ -104,6 +104,25 @@ namespace Game.Tests
         }
 
         [Fact]
+        public void TheWrappersCountTowardTidyingAndTheFeedGoesToTheGoose()
+        {
+            using Play play = new Play();
+            string[] open = { "key J", "wait 1", "look", "key J" };
+            // Two wrappers, then in the kitchen the feed and the litter; saved there.
+            play.Run(Play.Commands(InventoryTests.Start, InventoryTests.Take("Wrapper1", "Wrapper2"), InventoryTests.Go("home-kitchen"),
+                new[] { "click Cupboard", "wait 12", "click Container/Bird feed", "click CloseUIBG" }, InventoryTests.Take("KitchenLitter"),
+                new[] { "key Escape", "click SaveGame", "click SaveYes" }));
+            string[] looks = Play.Looks(play.Run(Play.Commands(new[] { "wait 1", "click Continue", "wait 12", "key Space", "wait 3" }, open,
+                InventoryTests.Go("home-bedroom"), InventoryTests.Take("Wrapper3", "Wrapper4", "Wrapper5"), open,
+                InventoryTests.Go("home-kitchen"), InventoryTests.Go("home-livingroom"), InventoryTests.Go("home-garden"),
+                InventoryTests.Take("Goose"), new[] { "key J", "click DoneTab", "wait 1", "look" })));
+            Assert.Contains("Tidy up the bedroom (2/5)", looks[0]);
+            Assert.DoesNotContain("Tidy up the bedroom", looks[1]);
+            Assert.Contains("text LeftPage: ✓ Tidy up the bedroom (5/5) /  ✓ Feed the goose in the garden (the feed is in the garden shed)", looks[2]);
+            Assert.DoesNotContain("exception", play.Log);
+        }
+
+        [Fact]
         public void ABookOpensOnBothPagesOrOnTheLeftOnly()
         {
             using Play play = new Play();
