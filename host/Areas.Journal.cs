@@ -1,6 +1,7 @@
 // A rose on the bedroom sill that a fact from a dialog puts there, and five sweet wrappers on the floor that
-// count toward tidying up (TID); the goose in the garden, hungry until the player brings the feed; and the
-// living room: the family at
+// count toward tidying up (TID); the goose in the garden, hungry until the player brings the feed; Edda's
+// letter on the kitchen table and the post box on the business street (LE1 → LE2 → LE3); and the living
+// room: the family at
 // breakfast (an event with two people talking, and a door that stands open while the player is near), the
 // small brother shouting (an event whose fact puts his toy train on the rug), a trigger that sets the task
 // of greeting them, a family photo and two books on the table.
@@ -26,8 +27,21 @@ namespace Host
             {
                 // The goose the player meets: one that only looks hungry, or, while the feed is in the
                 // backpack, one that takes it and ends the GOO task.
-                Goose("HungryGoose", OnOffAtScenelaunch.TypeOfOnOff.offWhenHasItem);
-                Goose("Goose", OnOffAtScenelaunch.TypeOfOnOff.onWhenHasItem).endTaskOnInspect = true;
+                WhileHolding("HungryGoose", "GOO", "FEE", OnOffAtScenelaunch.TypeOfOnOff.offWhenHasItem, -6, 4);
+                WhileHolding("Goose", "GOO", "FEE", OnOffAtScenelaunch.TypeOfOnOff.onWhenHasItem, -6, 4).endTaskOnInspect = true;
+            });
+            Add("home-kitchen", () =>
+            {
+                // Taking the letter finishes LE1 (its fact), which starts LE2.
+                ItemTracker letter = Thing("Letter", "LET", 6, 2);
+                letter.setsKnownFact = "LE1"; letter.endTaskOnPickup = true;
+            });
+            Add("business-street", () =>
+            {
+                // The post box takes the letter (ItemTracker: POS) and, while it is held, finishes LE2, which starts LE3.
+                WhileHolding("PostBox", "POS", "LET", OnOffAtScenelaunch.TypeOfOnOff.offWhenHasItem, 5, 4);
+                ItemTracker post = WhileHolding("PostBoxForTheLetter", "POS", "LET", OnOffAtScenelaunch.TypeOfOnOff.onWhenHasItem, 5, 4);
+                post.setsKnownFact = "LE2"; post.endTaskOnInspect = true;
             });
             Add("home-livingroom", () =>
             {
@@ -88,13 +102,14 @@ namespace Host
             known.setStateDependingOn = OnOffAtScenelaunch.TypeOfOnOff.onWhenKnownFact; known.primaryTag = "ROS";
         }
 
-        static ItemTracker Goose(string name, OnOffAtScenelaunch.TypeOfOnOff feed)
+        /// <summary>One of two look-alikes (a goose, a post box): which of them the area holds depends on holding the item when it loads.</summary>
+        static ItemTracker WhileHolding(string name, string id, string item, OnOffAtScenelaunch.TypeOfOnOff onOff, float x, float z)
         {
-            GameObject g = Obj(name, null, "item").At(-6, 0.4f, 4).Box(0.6f, 0.8f, 0.8f);
+            GameObject g = Obj(name, null, "item").At(x, 0.4f, z).Box(0.6f, 0.8f, 0.8f);
             OnOffAtScenelaunch o = g.Add<OnOffAtScenelaunch>();
-            o.setStateDependingOn = feed; o.primaryTag = "FEE";
+            o.setStateDependingOn = onOff; o.primaryTag = item;
             ItemTracker t = g.Add<ItemTracker>();
-            t.whatAmI = "GOO";
+            t.whatAmI = id;
             return t;
         }
 

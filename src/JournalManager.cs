@@ -293,7 +293,7 @@ public class JournalManager : MonoBehaviour
                 {
                     FindScripts();
                 }
-                analyticsScript.TaskDone(whichquest, doneQuests.Count);
+                analyticsScript.TaskDone(thisquest.Substring(0, 3), doneQuests.Count);
             }
             // if a task has been started, add it to the journal
             else

@@ -123,6 +123,39 @@ namespace Game.Tests
         }
 
         [Fact]
+        public void TheLetterLeadsFromTaskToTaskAndIsPosted()
+        {
+            using Play play = new Play();
+            // Her fourth topic: first the request, later (once the letter is posted) the news.
+            string[] askEdda = { "click npc_001", "wait 9", "key Alpha4", "wait 3", "click IShouldGo", "wait 8", "click LeaveDialogue", "wait 1" };
+            string[] journal = { "key J", "wait 1", "look", "key J" };
+            string output = play.Run(Play.Commands(InventoryTests.Start, askEdda, journal, InventoryTests.Go("home-kitchen"), InventoryTests.Take("Letter"), journal,
+                InventoryTests.Go("home-livingroom"), InventoryTests.Go("home-garden"), InventoryTests.Go("business-street"), InventoryTests.Take("PostBoxForTheLetter"), new[] { "key I", "wait 1", "look", "key I" }, journal,
+                InventoryTests.Go("home-garden"), InventoryTests.Go("home-livingroom"), InventoryTests.Go("home-kitchen"), InventoryTests.Go("home-bedroom"),
+                askEdda, new[] { "key J", "click DoneTab", "wait 1", "look" }));
+            string[] looks = Play.Looks(output);
+            Assert.Contains("- Fetch Edda's letter (she left it on the kitchen table)", looks[0]);
+            Assert.Contains("- Post Edda's letter (the post box is on Business Street)", looks[1]);
+            // The letter has left the backpack, and the next task came with the alert.
+            Assert.DoesNotContain("Edda's letter", looks[2]);
+            Assert.Contains("text TaskAlertText: New task in the journal", looks[2]);
+            Assert.Contains("- Tell Edda that her letter is on its way", looks[3]);
+            Assert.Contains("✓ Fetch Edda's letter (she left it on the kitchen table) /  ✓ Post Edda's letter (the post box is on Business Street) /  "
+                + "✓ Tell Edda that her letter is on its way", looks[4]);
+            // Each step reports the task that was done.
+            Assert.Contains("task_done LE1=1\n", output);
+            Assert.Contains("task_done LE2=2\n", output);
+            Assert.Contains("task_done LE3=3\n", output);
+
+            // Holding the letter already, Edda's request starts the post at once.
+            using Play holding = new Play();
+            string look = Play.LastLook(holding.Run(Play.Commands(InventoryTests.Start, InventoryTests.Go("home-kitchen"), InventoryTests.Take("Letter"),
+                InventoryTests.Go("home-bedroom"), askEdda, journal)));
+            Assert.Contains("- Post Edda's letter (the post box is on Business Street)", look);
+            Assert.DoesNotContain("Fetch Edda's letter", look);
+        }
+
+        [Fact]
         public void ABookOpensOnBothPagesOrOnTheLeftOnly()
         {
             using Play play = new Play();
