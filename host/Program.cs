@@ -167,6 +167,7 @@ namespace Host
                     else if (c is Slider s && s.enabled) System.Console.WriteLine("slider " + s.name + ": " + s.value.ToString("0.##"));
                     else if (c is InputField f && f.enabled) System.Console.WriteLine("input " + f.name + ": " + f.text);
                     else if (c is TextMesh m && !string.IsNullOrEmpty(m.text)) System.Console.WriteLine("text3d " + m.name + ": " + m.text);
+                    else if (c is Image i && i.enabled && i.sprite != null && i.GetComponent<Selectable>() == null) System.Console.WriteLine("image " + i.name + ": " + i.sprite.name);
                 }
             if (Cursor.current != null) System.Console.WriteLine("cursor: " + Cursor.current);
             // What is heard, and the size of the texts that follow the font size setting.
