@@ -1,7 +1,7 @@
 // What the areas hold for looks and the like: in the bedroom the mirror, the dress mannequin with its cloak,
 // the wardrobe, the town map, a 3-D text over the bed and the cat that lives there (and its companion
 // prefab, Items/Companions/com_001); in the kitchen a person who walks to the table and off through the
-// door; in the garden a chicken after its feed.
+// door, and a second cat (com_002); in the garden a chicken after its feed.
 using UnityEngine;
 using UnityEngine.AI;
 using static Host.Build;
@@ -12,8 +12,9 @@ namespace Host
     {
         static partial void PlaceLooks()
         {
-            // The cat as it comes along with the player (CompanionTracker.SpawnCompanion loads it by name).
-            Engine.Assets["Items/Companions/com_001"] = Engine.BuildPrefab(() => Looks.Cat(false));
+            // The cats as they come along with the player (CompanionTracker.SpawnCompanion loads them by name).
+            Engine.Assets["Items/Companions/com_001"] = Engine.BuildPrefab(() => Looks.Cat("com_001", "Pebble", false));
+            Engine.Assets["Items/Companions/com_002"] = Engine.BuildPrefab(() => Looks.Cat("com_002", "Juniper", false));
 
             Add("home-bedroom", () =>
             {
@@ -39,7 +40,7 @@ namespace Host
                 m.whatAmI = "TRM"; m.walkOverToMe = true;
                 map.Add<EssentialObject>().whatAmI = EssentialObject.TypeEnum.Map;
 
-                Looks.Cat(true).transform.position = new Vector3(-2, 0, 4);
+                Looks.Cat("com_001", "Pebble", true).transform.position = new Vector3(-2, 0, 4);
 
                 // Words over the bed that fade after a while (TextMeshScript).
                 GameObject words = Obj("BedText").At(0, 0.5f, 6);
@@ -55,6 +56,10 @@ namespace Host
                 brother.shouldMove = brother.shouldMoveOnStart = true;
                 brother.currentTarget = Looks.MovePoint("TablePoint", 2, 4, false);
                 brother.exitPoint = Looks.MovePoint("DoorPoint", 8, 11, true);
+                // A second cat: asked along while Pebble is, it makes the player choose between them. Its back is
+                // to the bedroom door, where one comes from (NPCtracker greets whoever stands before it for five seconds).
+                Transform juniper = Looks.Cat("com_002", "Juniper", true).transform;
+                juniper.position = new Vector3(-8, 0, 6); juniper.rotation = Quaternion.Euler(0, 180, 0);
             });
 
             Add("home-garden", () =>
@@ -92,10 +97,10 @@ namespace Host
                 return t;
             }
 
-            /// <summary>The grey cat: at home it lives in the bedroom; along with the player it follows them.</summary>
-            internal static GameObject Cat(bool atHome)
+            /// <summary>A cat: at home it stays where it lives; along with the player it follows them.</summary>
+            internal static GameObject Cat(string name, string shownName, bool atHome)
             {
-                NPCtracker t = Person("com_001", "Pebble", NPCtracker.RaceAndGender.pet_Cat, 0, 0, 0.4f);
+                NPCtracker t = Person(name, shownName, NPCtracker.RaceAndGender.pet_Cat, 0, 0, 0.4f);
                 PetScript pet = t.gameObject.Add<PetScript>();
                 pet.iAmHome = atHome;
                 pet.walkSpeed = 2; pet.runSpeed = 4; pet.runThreshold = 4; pet.preferedDistance = 1.5f;
