@@ -47,6 +47,32 @@ namespace Game.Tests
         }
 
         [Fact]
+        public void ASecondCatAskedAlongTakesPebblesPlaceOrPebbleIsKept()
+        {
+            using Play play = new Play();
+            string[] juniper = Say("com_002", "1:  Come with me, Juniper.");
+            string output = play.Run(Play.Commands(Play.NewGame, Say("com_001", "1:  Come with me, Pebble."), InventoryTests.Go("home-kitchen"),
+                juniper, new[] { "look", "click KeepOldCompanion", "wait 5", "look" },
+                juniper, new[] { "click TakeNewCompanion", "wait 8", "look", "click LeaveDialogue", "wait 5", "look" }, InventoryTests.Go("home-bedroom"), new[] { "look" }));
+            string[] looks = Play.Looks(output);
+            // Asked along while Pebble is, the kitchen cat opens the choice between the two.
+            Assert.Contains("image OldCompanion: com_001_port\nimage NewCompanion: com_002_port", looks[0]);
+            // Pebble kept: it is still along, and Juniper at home.
+            Assert.DoesNotContain("CompanionSelect", looks[1]);
+            Assert.InRange(Apart(looks[1], "player", "figure com_001"), 0, 2);
+            Assert.Contains("figure com_002: (-8.0, 0.0, 6.0)", looks[1]);
+            // Juniper taken: Pebble says goodbye and goes home; Juniper comes along, to the bedroom too, where Pebble is.
+            Assert.Contains("text OpponentLine: Pebble rubs against your legs one last time and pads off home.", looks[2]);
+            Assert.DoesNotContain("com_001", looks[3]);
+            Assert.InRange(Apart(looks[3], "player", "figure com_002"), 0, 2);
+            Assert.Contains("figure com_001: (-2.0, 0.0, 4.0)", looks[4]);
+            Assert.InRange(Apart(looks[4], "player", "figure com_002"), 0, 2);
+            // And Juniper is along again when the game is continued.
+            string look = Play.LastLook(play.Run(Play.Commands(SaveTests.Continue, new[] { "look" })));
+            Assert.InRange(Apart(look, "player", "figure com_002"), 0, 2);
+        }
+
+        [Fact]
         public void APersonWalksToTheTableAndAfterATalkOffToTheDoor()
         {
             using Play play = new Play();

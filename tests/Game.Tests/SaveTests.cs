@@ -6,7 +6,7 @@ namespace Game.Tests
 {
     public class SaveTests
     {
-        static readonly string[] Continue = { "wait 1", "click Continue", "wait 12", "key Space", "wait 3" };
+        internal static readonly string[] Continue = { "wait 1", "click Continue", "wait 12", "key Space", "wait 3" };
         static readonly string[] ToKitchen = { "click Backpack", "wait 4", "click Exit-home-kitchen", "wait 20", "key Space", "wait 3" };
         static readonly string[] SaveFromPause = { "key Escape", "click SaveGame", "click SaveYes" };
 
