@@ -74,7 +74,7 @@ namespace Host
             g.oldCompanionImage = Obj("OldCompanion", choose).Add<Image>();
             g.newCompanionImage = Obj("NewCompanion", choose).Add<Image>();
             Btn(choose, "TakeNewCompanion", gm.GetComponent<CompanionTracker>(), "SelectNew").Wire(g, "CloseAll");
-            Btn(choose, "KeepOldCompanion", g, "CloseAll");
+            Btn(choose, "KeepOldCompanion", gm.GetComponent<CompanionTracker>(), "SelectOld").Wire(g, "CloseAll");
 
             BuildMap(gm, gui, g);
             StoreBuying(EpisodePanel);

@@ -138,4 +138,10 @@ public class CompanionTracker : MonoBehaviour
 		StartCoroutine (DismissCompanion ());
 	}
 
+	public void SelectOld()
+	{
+		newCompanion = currentCompanion;
+		oldCompanionObject = null;
+	}
+
 }

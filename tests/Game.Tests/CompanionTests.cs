@@ -52,12 +52,12 @@ namespace Game.Tests
             using Play play = new Play();
             string[] juniper = Say("com_002", "1:  Come with me, Juniper.");
             string output = play.Run(Play.Commands(Play.NewGame, Say("com_001", "1:  Come with me, Pebble."), InventoryTests.Go("home-kitchen"),
-                juniper, new[] { "look", "click KeepOldCompanion", "wait 5", "look" },
+                juniper, new[] { "look", "click KeepOldCompanion", "wait 5" }, InventoryTests.Go("home-bedroom"), InventoryTests.Go("home-kitchen"), new[] { "look" },
                 juniper, new[] { "click TakeNewCompanion", "wait 8", "look", "click LeaveDialogue", "wait 5", "look" }, InventoryTests.Go("home-bedroom"), new[] { "look" }));
             string[] looks = Play.Looks(output);
             // Asked along while Pebble is, the kitchen cat opens the choice between the two.
             Assert.Contains("image OldCompanion: com_001_port\nimage NewCompanion: com_002_port", looks[0]);
-            // Pebble kept: it is still along, and Juniper at home.
+            // Pebble kept: it is still along, and Juniper at home, also after the player has been out and back.
             Assert.DoesNotContain("CompanionSelect", looks[1]);
             Assert.InRange(Apart(looks[1], "player", "figure com_001"), 0, 2);
             Assert.Contains("figure com_002: (-8.0, 0.0, 6.0)", looks[1]);
