@@ -1,7 +1,8 @@
 // What the areas hold for looks and the like: in the bedroom the mirror, the dress mannequin with its cloak,
 // the wardrobe, the town map, a 3-D text over the bed and the cat that lives there (and its companion
 // prefab, Items/Companions/com_001); in the kitchen a person who walks to the table and off through the
-// door, and a second cat (com_002); in the garden a chicken after its feed.
+// door, and a second cat (com_002); in the garden a chicken after its feed; on the harbour street a sailor
+// who strolls about; in the police station the officer on duty, who comes up to whoever walks in.
 using UnityEngine;
 using UnityEngine.AI;
 using static Host.Build;
@@ -72,6 +73,23 @@ namespace Host
                 ChickenAI ai = hen.Add<ChickenAI>();
                 ai.chickenFood = feed;
                 ai.endPosition = Obj("FeedingSpot").At(4.5f, 0, -3).transform;
+            });
+
+            Add("harbor-street", () =>
+            {
+                // He walks from one random spot to another, each within a few steps of the last.
+                NPCtracker sailor = Looks.Person("npc_006", "Bram", NPCtracker.RaceAndGender.human_M, 0, 0);
+                sailor.shouldMove = sailor.shouldMoveOnStart = sailor.shouldWalkRandomly = true;
+                sailor.currentTarget = Looks.MovePoint("StrollPoint", 0, 0, false);
+                sailor.randomTagetRange = 6;
+            });
+
+            Add("business-policestation", () =>
+            {
+                // From her desk she walks up to the door (spawn 2 at -8, 10) and talks to whoever came in, once.
+                NPCtracker officer = Looks.Person("npc_005", "Constable Ivy", NPCtracker.RaceAndGender.human_F, 4, 2);
+                officer.shouldMove = officer.shouldInteractWithPlayer = officer.shouldMoveBeforeInteract = officer.shouldInteractOnce = true;
+                officer.currentTarget = Looks.MovePoint("DoorPoint", -7, 8.5f, false);
             });
         }
 
