@@ -93,7 +93,7 @@ namespace Host
             });
         }
 
-        /// <summary>The people and the cat of these areas.</summary>
+        /// <summary>The people and the cats of these areas.</summary>
         static class Looks
         {
             /// <summary>A person as the scenes hold one: talks (DialogsActive/en/name), walks, and has a head that the camera and the bubbles look at.</summary>
