@@ -1,7 +1,8 @@
 // What the areas hold for looks and the like: in the bedroom the mirror, the dress mannequin with its cloak,
 // the wardrobe, the town map, a 3-D text over the bed and the cat that lives there (and its companion
 // prefab, Items/Companions/com_001); in the kitchen a person who walks to the table and off through the
-// door; in the garden a chicken after its feed.
+// door, and a second cat (com_002); in the garden a chicken after its feed; on the harbour street a sailor
+// who strolls about; in the police station the officer on duty, who comes up to whoever walks in.
 using UnityEngine;
 using UnityEngine.AI;
 using static Host.Build;
@@ -12,8 +13,9 @@ namespace Host
     {
         static partial void PlaceLooks()
         {
-            // The cat as it comes along with the player (CompanionTracker.SpawnCompanion loads it by name).
-            Engine.Assets["Items/Companions/com_001"] = Engine.BuildPrefab(() => Looks.Cat(false));
+            // The cats as they come along with the player (CompanionTracker.SpawnCompanion loads them by name).
+            Engine.Assets["Items/Companions/com_001"] = Engine.BuildPrefab(() => Looks.Cat("com_001", "Pebble", false));
+            Engine.Assets["Items/Companions/com_002"] = Engine.BuildPrefab(() => Looks.Cat("com_002", "Juniper", false));
 
             Add("home-bedroom", () =>
             {
@@ -39,7 +41,7 @@ namespace Host
                 m.whatAmI = "TRM"; m.walkOverToMe = true;
                 map.Add<EssentialObject>().whatAmI = EssentialObject.TypeEnum.Map;
 
-                Looks.Cat(true).transform.position = new Vector3(-2, 0, 4);
+                Looks.Cat("com_001", "Pebble", true).transform.position = new Vector3(-2, 0, 4);
 
                 // Words over the bed that fade after a while (TextMeshScript).
                 GameObject words = Obj("BedText").At(0, 0.5f, 6);
@@ -55,6 +57,10 @@ namespace Host
                 brother.shouldMove = brother.shouldMoveOnStart = true;
                 brother.currentTarget = Looks.MovePoint("TablePoint", 2, 4, false);
                 brother.exitPoint = Looks.MovePoint("DoorPoint", 8, 11, true);
+                // A second cat: asked along while Pebble is, it makes the player choose between them. Its back is
+                // to the bedroom door, where one comes from (NPCtracker greets whoever stands before it for five seconds).
+                Transform juniper = Looks.Cat("com_002", "Juniper", true).transform;
+                juniper.position = new Vector3(-8, 0, 6); juniper.rotation = Quaternion.Euler(0, 180, 0);
             });
 
             Add("home-garden", () =>
@@ -68,9 +74,26 @@ namespace Host
                 ai.chickenFood = feed;
                 ai.endPosition = Obj("FeedingSpot").At(4.5f, 0, -3).transform;
             });
+
+            Add("harbor-street", () =>
+            {
+                // He walks from one random spot to another, each within a few steps of the last.
+                NPCtracker sailor = Looks.Person("npc_006", "Bram", NPCtracker.RaceAndGender.human_M, 0, 0);
+                sailor.shouldMove = sailor.shouldMoveOnStart = sailor.shouldWalkRandomly = true;
+                sailor.currentTarget = Looks.MovePoint("StrollPoint", 0, 0, false);
+                sailor.randomTagetRange = 6;
+            });
+
+            Add("business-policestation", () =>
+            {
+                // From her desk she walks up to the door (spawn 2 at -8, 10) and talks to whoever came in, once.
+                NPCtracker officer = Looks.Person("npc_005", "Constable Ivy", NPCtracker.RaceAndGender.human_F, 4, 2);
+                officer.shouldMove = officer.shouldInteractWithPlayer = officer.shouldMoveBeforeInteract = officer.shouldInteractOnce = true;
+                officer.currentTarget = Looks.MovePoint("DoorPoint", -7, 8.5f, false);
+            });
         }
 
-        /// <summary>The people and the cat of these areas.</summary>
+        /// <summary>The people and the cats of these areas.</summary>
         static class Looks
         {
             /// <summary>A person as the scenes hold one: talks (DialogsActive/en/name), walks, and has a head that the camera and the bubbles look at.</summary>
@@ -92,10 +115,10 @@ namespace Host
                 return t;
             }
 
-            /// <summary>The grey cat: at home it lives in the bedroom; along with the player it follows them.</summary>
-            internal static GameObject Cat(bool atHome)
+            /// <summary>A cat: at home it stays where it lives; along with the player it follows them.</summary>
+            internal static GameObject Cat(string name, string shownName, bool atHome)
             {
-                NPCtracker t = Person("com_001", "Pebble", NPCtracker.RaceAndGender.pet_Cat, 0, 0, 0.4f);
+                NPCtracker t = Person(name, shownName, NPCtracker.RaceAndGender.pet_Cat, 0, 0, 0.4f);
                 PetScript pet = t.gameObject.Add<PetScript>();
                 pet.iAmHome = atHome;
                 pet.walkSpeed = 2; pet.runSpeed = 4; pet.runThreshold = 4; pet.preferedDistance = 1.5f;
