@@ -15,7 +15,7 @@ namespace Host
             GUIScript g = gm.GetComponent<GUIScript>();
             InventoryScript inv = gm.GetComponent<InventoryScript>();
             inv.backpackSize = 9;
-            inv.allItemsThatAreKeys = new[] { "HKY" };
+            inv.allItemsThatAreKeys = new[] { "HKY", "EKY" };
             inv.inventoryItemRestColor = Color.white;
             inv.inventoryItemHighlightColor = Color.yellow;
             inv.inventoryImage = ItemButton();
