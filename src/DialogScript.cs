@@ -1963,8 +1963,8 @@ public class DialogScript : MonoBehaviour
     //open map
     private IEnumerator OpenMap()
     {
-        // Waits until the current line has been advanced, then gives the map before opening it.
-        yield return new WaitUntil(() => goToOppLine == true);
+        // Waits until the talk is over (the map does not open during one), then gives the map before opening it.
+        yield return new WaitUntil(() => !isInDialog);
         //make sure we have the map
         essential.SetEssentialItem("Map", true);
         travelMap.OpenTravelMap();
