@@ -3,7 +3,7 @@ using Xunit;
 
 namespace Game.Tests
 {
-    /// <summary>Talking to Edda Brin, the neighbour in the bedroom (DialogsActive/en/npc_001).</summary>
+    /// <summary>Talking to Edda Brin, the neighbour in the bedroom (DialogsActive/en/npc_001), and the choices and lines of the others.</summary>
     public class DialogTests
     {
         static readonly string[] Talk = { "click npc_001", "wait 5" };
@@ -48,6 +48,39 @@ namespace Game.Tests
             // €APL? gave an apple, £0000005? five coins (a new game starts with 20).
             Assert.Contains("text ItemName: Apple", looks[3]);
             Assert.Contains("text Money: 25", looks[3]);
+            Assert.DoesNotContain("exception", play.Log);
+        }
+
+        [Fact]
+        public void ChoicesShowWithATaskAnItemMoneyOrAnAreaAndLinesHandOverAndPay()
+        {
+            // Pebble's "¤AR1?" shows away from the bedroom; Ossian's "$AR3?" while breakfast is a task, "€APL!" with an
+            // apple and "€APL?" without; the stall keeper's "£0000015!" with 15 coins or more and "£0000014?" with 14 or fewer.
+            using Play play = new Play();
+            string[] leave = { "click IShouldGo", "wait 4", "click LeaveDialogue", "wait 3" };
+            string output = play.Run(Play.Commands(InventoryTests.Start,
+                new[] { "click com_001", "wait 8", "look", "click 1:  Come with me, Pebble.", "wait 8", "click LeaveDialogue", "wait 3" },
+                InventoryTests.Go("home-kitchen"), InventoryTests.Take("Apple1"), new[] { "click com_001", "wait 8", "look" }, leave,
+                new[] { "click npc_004", "wait 12", "look", "click 2:  Is there anything for breakfast?", "wait 6",
+                    "click 2:  Take an apple for your lunch box.", "wait 6", "look" }, leave,
+                InventoryTests.Go("home-livingroom"), InventoryTests.Go("home-garden"), InventoryTests.Go("business-street"),
+                new[] { "click npc_002", "wait 10", "look", "click 5:  Could you bring a loaf to our door every morning?", "wait 6", "look", "key I", "wait 1", "look" }));
+            string[] looks = Play.Looks(output);
+            Assert.DoesNotContain("Do you miss your basket", looks[0]);
+            Assert.Contains("text TopicText: 5:  Do you miss your basket, Pebble?", looks[1]);
+            Assert.Contains("text TopicText: 2:  Is there anything for breakfast?\nbutton TopicButton(Clone)\ntext TopicText: 3:  Take an apple", looks[2]);
+            Assert.DoesNotContain("What's in your lunch box?", looks[2]);
+            // "$AR3!" ended the task, and "€APL!" handed the only apple over.
+            Assert.Contains("[analytics] task_done AR3=1", output);
+            Assert.Contains("text OpponentLine: Thanks, that'll keep me going till tonight!", looks[3]);
+            Assert.DoesNotContain("breakfast", looks[3]);
+            Assert.Contains("text TopicText: 2:  What's in your lunch box?", looks[3]);
+            Assert.Contains("text TopicText: 5:  Could you bring a loaf to our door every morning?", looks[4]);
+            Assert.DoesNotContain("short of coins", looks[4]);
+            // "£0000015!" paid 15 of the 20 coins.
+            Assert.Contains("text TopicText: 5:  I'm a bit short of coins today.", looks[5]);
+            Assert.Contains("text Money: 5\n", looks[6]);
+            Assert.DoesNotContain("text ItemName: Apple", looks[6]);
             Assert.DoesNotContain("exception", play.Log);
         }
 
