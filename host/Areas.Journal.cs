@@ -1,6 +1,7 @@
 // A rose on the bedroom sill that a fact from a dialog puts there, and five sweet wrappers on the floor that
-// count toward tidying up (TID); the goose in the garden, hungry until the player brings the feed; and the
-// living room: the family at
+// count toward tidying up (TID); the goose in the garden, hungry until the player brings the feed; the
+// player's remarks (events that wait for a task or a fact, and the one that rings the journal's alert) by
+// the goose, by the bread in the kitchen and in the harbor street; and the living room: the family at
 // breakfast (an event with two people talking, and a door that stands open while the player is near), the
 // small brother shouting (an event whose fact puts his toy train on the rug), a trigger that sets the task
 // of greeting them, a family photo and two books on the table.
@@ -26,9 +27,19 @@ namespace Host
             {
                 // The goose the player meets: one that only looks hungry, or, while the feed is in the
                 // backpack, one that takes it and ends the GOO task.
-                Goose("HungryGoose", OnOffAtScenelaunch.TypeOfOnOff.offWhenHasItem);
+                ItemTracker hungry = Goose("HungryGoose", OnOffAtScenelaunch.TypeOfOnOff.offWhenHasItem);
                 Goose("Goose", OnOffAtScenelaunch.TypeOfOnOff.onWhenHasItem).endTaskOnInspect = true;
+                // On the path past the goose, while it is to be fed (GOO): the player wonders at it (RE1), once,
+                // and while it looks hungry (no feed along) stands still while the camera looks at it.
+                EventScript wonder = Remark("GooseEvent", -6, 7, 6, 3, EventScript.EventEnum.NeedsOngoingTaskToShow, "RE1");
+                wonder.factKey = "GOO"; wonder.Reactions = EventScript.ReactionEnum.Question;
+                wonder.stopOnReact = wonder.shouldMoveCamera = true;
+                wonder.focusObject = hungry.gameObject; wonder.timeOnFocus = 5;
             });
+            // By the bread on the table; the event keyed RE0 rings the journal's alert.
+            Add("home-kitchen", () => Remark("BreadEvent", 3.5f, 3, 3, 2, EventScript.EventEnum.StopWhenShown, "RE0"));
+            // Coming into the harbor street once Ossian has told that he is off to the harbor (fact HAR).
+            Add("harbor-street", () => Remark("HarborEvent", -8, 8, 6, 6, EventScript.EventEnum.NeedsFactToShow, "RE2").factKey = "HAR");
             Add("home-livingroom", () =>
             {
                 // By the garden door, across the room from the kitchen door (spawn 2 at -8, 10).
@@ -118,6 +129,20 @@ namespace Host
             NPCtracker n = p.Add<NPCtracker>();
             n.raceAndGender = who; n.primaryColor = color; n.shouldTalk = true;
             return n;
+        }
+
+        /// <summary>An event without people, on a trigger at x, z: the player's remark (reactions_en) once, its key also the event's.</summary>
+        static EventScript Remark(string name, float x, float z, float width, float depth, EventScript.EventEnum kind, string key)
+        {
+            GameObject trigger = Obj(name, null, "trigger").At(x, 1, z).Box(width, 2, depth, true);
+            // Clicks pass through it (Ignore Raycast) to the ground and the things inside.
+            trigger.layer = 2;
+            EventScript e = Event(trigger);
+            e.typeOfEvent = kind;
+            e.eventKey = e.reactKey = key;
+            e.shouldReact = true;
+            e.Reactions = EventScript.ReactionEnum.Remark;
+            return e;
         }
 
         static EventScript Event(GameObject trigger, params NPCtracker[] people)
