@@ -1,9 +1,11 @@
+using System.Globalization;
 using System.Linq;
+using System.Text.RegularExpressions;
 using Xunit;
 
 namespace Game.Tests
 {
-    /// <summary>Scenes that play out in the living room when the player comes near: the family's talk and the brother's shouts.</summary>
+    /// <summary>Scenes that play out when the player comes near: the family's talk and the brother's shouts in the living room, and the player's remarks.</summary>
     public class EventTests
     {
         /// <summary>A new game, then through the kitchen into the living room (by the kitchen door, at -8, 10).</summary>
@@ -61,6 +63,31 @@ namespace Game.Tests
             Assert.DoesNotContain("BubbleText", looks[3]);
             // Shown once: walking in again, he says no more.
             Assert.DoesNotContain("BubbleText", looks[4]);
+        }
+
+        [Fact]
+        public void ARemarkWaitsForItsTaskOrFactAndTheGooseStopsThePlayerWhileTheCameraLooksAtIt()
+        {
+            using Play play = new Play();
+            string[] looks = Play.Looks(play.Run(Play.Commands(Play.NewGame, InventoryTests.Go("home-kitchen"),
+                new[] { "click npc_004", "wait 8", "click 1:  Where are you going?", "wait 8", "click LeaveDialogue", "wait 3" },
+                InventoryTests.Go("home-livingroom"), InventoryTests.Go("home-garden"),
+                new[] { "click Ground -6 6", "wait 2", "look", "click Ground 0 0", "wait 4", "look", "wait 6", "look", "click Ground 0 0", "wait 2", "look" },
+                InventoryTests.Go("business-street"), InventoryTests.Go("harbor-street"), new[] { "look" })));
+            string player(string look) => Regex.Match(look, @"player: \(.*?\)").Value;
+            float cameraZ(string look) => float.Parse(Regex.Match(look, @"camera: \(.*, (.*?)\)").Groups[1].Value, CultureInfo.InvariantCulture);
+            // The GOO task is current from a new game: by the goose the player wonders, and stands still
+            // (a click goes unheard) while the camera looks at the goose (from z -6, the goose at 4), then at the player again.
+            Assert.Contains("text InspectText: That goose looks hungry. And a bit angry.", looks[0]);
+            Assert.Contains("last effect hm2", looks[0]);
+            Assert.Equal(player(looks[0]), player(looks[1]));
+            Assert.InRange(cameraZ(looks[1]), -7f, -5f);
+            Assert.Equal(player(looks[0]), player(looks[2]));
+            Assert.InRange(cameraZ(looks[2]), -2f, 0f);
+            Assert.NotEqual(player(looks[2]), player(looks[3]));
+            // Ossian told that he is off to the harbor (fact HAR).
+            Assert.Contains("text InspectText: The harbor is much busier than I remembered.", looks[4]);
+            Assert.DoesNotContain("exception", play.Log);
         }
     }
 }
