@@ -1,6 +1,6 @@
 // The people one talks to (tag NPC, NPCtracker; the dialog is DialogsActive/en/<object name>): the
-// neighbour in the bedroom, the stall keeper (a vendor) in the business street, and the old phone booth
-// in the kitchen, whose person gives hints.
+// neighbour in the bedroom, the stall keeper (a vendor) in the business street, the old phone booth
+// in the kitchen, whose person gives hints, and the constable in the police station.
 using UnityEngine;
 using static Host.Build;
 
@@ -21,6 +21,7 @@ namespace Host
             // The booth turns its back to the bedroom door, where one comes from: NPCtracker greets whoever
             // stands before it for five seconds, and a booth would then give its hints a second time.
             Add("home-kitchen", () => Person("npc_003", -5, 7, NPCtracker.RaceAndGender.phonebooth, "", new Color(0.7f, 0.1f, 0.1f)).transform.rotation = Quaternion.Euler(0, 180, 0));
+            Add("business-policestation", () => Person("npc_020", -2, 5, NPCtracker.RaceAndGender.human_F, "Ida Stone", new Color(0.2f, 0.3f, 0.6f)));
         }
 
         static GameObject Person(string name, float x, float z, NPCtracker.RaceAndGender race, string npcName, Color color)
