@@ -3,7 +3,8 @@
 // living room: the family at
 // breakfast (an event with two people talking, and a door that stands open while the player is near), the
 // small brother shouting (an event whose fact puts his toy train on the rug), a trigger that sets the task
-// of greeting them, a family photo and two books on the table.
+// of greeting them, a family photo and two books on the table; and the seven clues to the stolen money box
+// (the CLU task) on the business and harbor streets.
 using UnityEngine;
 using UnityEngine.UI;
 using static Host.Build;
@@ -76,6 +77,21 @@ namespace Host
                 StateChanger putDown = playing.Add<StateChanger>();
                 putDown.whichFact = "BRO"; putDown.setThisItemOn = train;
             });
+            Add("business-street", () => { Clue("StallSign", "SGN", -6, 2); Clue("Lantern", "LAN", -2, 2); Clue("Bootprint", "BTP", 3, 4); Clue("BrassLid", "LID", 6, 0); });
+            Add("harbor-street", () => { Clue("BootNail", "NAI", -5, 4); Clue("ScrapeMarks", "DRG", -1, 0); Clue("CutRope", "ROP", 3, -2); });
+        }
+
+        /// <summary>
+        /// A clue (InteractScript: TRA), looked at where it lies: the first look counts it once. It lies
+        /// there only while the CLU task is current.
+        /// </summary>
+        static void Clue(string name, string id, float x, float z)
+        {
+            GameObject c = Obj(name, null, "item").At(x, 0.1f, z).Box(0.5f, 0.2f, 0.5f);
+            OnOffAtScenelaunch current = c.Add<OnOffAtScenelaunch>();
+            current.setStateDependingOn = OnOffAtScenelaunch.TypeOfOnOff.onWhenThisTaskActive; current.primaryTag = "CLU";
+            ItemTracker t = c.Add<ItemTracker>();
+            t.whatAmI = id; t.isAClue = true; t.setsKnownFact = "TRA";
         }
 
         static void PlaceRose()
