@@ -108,7 +108,8 @@ namespace Host
 
         /// <summary>
         /// The puzzle (PuzzleScript) on the journal's quiz page: the sentence, three answer buttons and
-        /// the restart button. The second puzzle is the garden club's verse, which the POE task starts.
+        /// the restart button. The first puzzle is the stolen money box's, which the seventh clue opens; the
+        /// second is the garden club's verse, which the POE task starts.
         /// </summary>
         static void BuildPuzzle(GameObject gm)
         {
@@ -129,9 +130,16 @@ namespace Host
             p.restart = Btn(page, "RestartPuzzle", p, "InitiatePuzzle").gameObject;
             Label(p.restart.transform, "RestartPuzzleText", "Try again");
 
-            p.firstPuzzleTexts = new string[0];
-            p.firstPuzzleAnswers = new string[0];
-            p.firstCorrectAnswers = new int[0];
+            // The first puzzle: what the seven clues of the CLU task tell about the stolen money box.
+            p.firstPuzzleTexts = new[] { "Tobin's money box was taken", "by someone in", "who carried it", "and on the way dropped" };
+            p.firstPuzzleAnswers = new[]
+            {
+                "at breakfast", "late at night", "by the goose",
+                "muddy sea boots", "a green cloak", "striped pyjamas",
+                "into the police station", "home to the garden", "down to a boat in the harbor",
+                "the bread roll", "the lid of the box", "a bag of bird feed",
+            };
+            p.firstCorrectAnswers = new[] { 2, 1, 3, 2 };
             p.secondPuzzleTexts = new[] { "Where the roses climb the wall,", "and the watering can goes", "the garden club will", "from the first seed to the" };
             p.secondPuzzleAnswers = new[]
             {
@@ -141,7 +149,8 @@ namespace Host
                 "last loaf", "last bloom", "last coin",
             };
             p.secondCorrectAnswers = new[] { 2, 2, 1, 2 };
-            // Solving the verse finishes the POE task (a fact "POE!"); it starts no other task.
+            // Solving the verse finishes the POE task (a fact "POE!"); it starts no other task. The first
+            // puzzle sets nothing: its task, CLU, is done when the seventh clue opens it (JournalManager.Evidence).
             p.setsFactTrue = new[] { "", "" };
             p.setsFactTrueAlt = new[] { "", "POE!" };
         }
