@@ -5,7 +5,8 @@ namespace Game.Tests
 {
     /// <summary>
     /// The phone booth in the kitchen (npc_003), whose person gives a hint for each current task
-    /// (Localization/questhints_en); and the garden club's verse, the puzzle that Edda Brin's task POE starts.
+    /// (Localization/questhints_en); the garden club's verse, the puzzle that Edda Brin's task POE starts; and the
+    /// constable's task CLU, whose seventh clue opens the first puzzle.
     /// </summary>
     public class HintPuzzleTests
     {
@@ -65,6 +66,32 @@ namespace Game.Tests
                 + "will grow together from the first seed to the last bloom. /  / Not too bad. This might be good enough to grant me entry.", looks[2]);
             Assert.DoesNotContain("button RestartPuzzle", looks[2]);
             Assert.Contains("✓ Finish the garden club verse", looks[3]);
+        }
+
+        [Fact]
+        public void SevenCluesCountedAcrossASaveOpenTheFirstPuzzle()
+        {
+            using Play play = new Play();
+            // The constable in the police station gives the task; two clues on Business Street, then a save there.
+            play.Run(Play.Commands(Play.NewGame, InventoryTests.Go("home-kitchen"), InventoryTests.Go("home-livingroom"),
+                InventoryTests.Go("home-garden"), InventoryTests.Go("business-street"), InventoryTests.Go("business-policestation"),
+                new[] { "click npc_020", "wait 5", "key Alpha1", "wait 4", "click IShouldGo", "wait 8", "click LeaveDialogue", "wait 1" },
+                InventoryTests.Go("business-street"), InventoryTests.Take("StallSign", "Lantern"), new[] { "key Escape", "click SaveGame", "click SaveYes" }));
+            // The lantern again, which no longer counts, and the rest of the clues.
+            string[] looks = Play.Looks(play.Run(Play.Commands(new[] { "wait 1", "click Continue", "wait 12", "key Space", "wait 3" },
+                InventoryTests.Take("Lantern", "Bootprint", "BrassLid"), new[] { "key J", "wait 1", "look", "key J" }, InventoryTests.Go("harbor-street"),
+                InventoryTests.Take("BootNail", "ScrapeMarks", "CutRope"), new[] { "look", "click Answer1", "click Answer1", "click Answer1", "click Answer1",
+                "wait 1", "look", "click RestartPuzzle", "click Answer2", "click Answer1", "click Answer3", "click Answer2", "wait 1", "look",
+                "click DoneTab", "wait 1", "look" })));
+            Assert.Contains("- Find seven clues to the stolen money box (on Business Street and Harbor Street) (4/7) *", looks[0]);
+            Assert.Contains("text MandatoryHelp", looks[0]);
+            Assert.Contains("text PuzzleText: Tobin's money box was taken...", looks[1]);
+            Assert.Contains("No... It feels like I missed something...", looks[2]);
+            Assert.Contains("text RestartPuzzleText: Try again", looks[2]);
+            Assert.Contains("text PuzzleText: Tobin's money box was taken late at night by someone in muddy sea boots who carried it down to a boat "
+                + "in the harbor and on the way dropped the lid of the box. /  / I think this should be correct!", looks[3]);
+            Assert.Contains("✓ Find seven clues to the stolen money box (on Business Street and Harbor Street) (7/7)", looks[4]);
+            Assert.DoesNotContain("exception", play.Log);
         }
     }
 }
