@@ -147,13 +147,14 @@ public class InteractScript : MonoBehaviour {
             {
                 questLog.Evidence();
                 // Once the last piece of evidence is counted, the item is unhighlighted instead of
-                // inspected.
+                // inspected, and its code is known so that it counts only once.
                 if(questLog.noofevidence != questLog.totalevidence)
                 {
                     whichObject.GetComponent<ItemTracker>().SetInspect();
                 } else
                 {
                     whichObject.GetComponent<ItemTracker>().HighlightOff();
+                    knownFacts.setFact(whichObject.GetComponent<ItemTracker>().whatAmI, true);
                 }
 
                 // Random.Range with ints excludes the upper bound, so this picks hm1 to hm3.

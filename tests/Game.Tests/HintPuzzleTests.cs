@@ -82,7 +82,7 @@ namespace Game.Tests
                 InventoryTests.Take("Lantern", "Bootprint", "BrassLid"), new[] { "key J", "wait 1", "look", "key J" }, InventoryTests.Go("harbor-street"),
                 InventoryTests.Take("BootNail", "ScrapeMarks", "CutRope"), new[] { "look", "click Answer1", "click Answer1", "click Answer1", "click Answer1",
                 "wait 1", "look", "click RestartPuzzle", "click Answer2", "click Answer1", "click Answer3", "click Answer2", "wait 1", "look",
-                "click DoneTab", "wait 1", "look" })));
+                "click CloseJournal", "click CutRope", "wait 12", "key J", "click DoneTab", "wait 1", "look" })));
             Assert.Contains("- Find seven clues to the stolen money box (on Business Street and Harbor Street) (4/7) *", looks[0]);
             Assert.Contains("text MandatoryHelp", looks[0]);
             Assert.Contains("text PuzzleText: Tobin's money box was taken...", looks[1]);
@@ -90,6 +90,7 @@ namespace Game.Tests
             Assert.Contains("text RestartPuzzleText: Try again", looks[2]);
             Assert.Contains("text PuzzleText: Tobin's money box was taken late at night by someone in muddy sea boots who carried it down to a boat "
                 + "in the harbor and on the way dropped the lid of the box. /  / I think this should be correct!", looks[3]);
+            // The last clue, looked at again, counts no more.
             Assert.Contains("✓ Find seven clues to the stolen money box (on Business Street and Harbor Street) (7/7)", looks[4]);
             Assert.DoesNotContain("exception", play.Log);
         }
