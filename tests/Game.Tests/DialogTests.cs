@@ -99,7 +99,7 @@ namespace Game.Tests
             Assert.Contains("text TopicText: 1:  Tell me about your roses.", first[2]);
 
             // Leaving saves the game; the next run continues it.
-            string[] second = Play.Looks(play.Run(Play.Commands(new[] { "wait 1", "click Continue", "wait 12", "key Space", "wait 3" }, Talk,
+            string[] second = Play.Looks(play.Run(Play.Commands(SaveTests.Continue, Talk,
                 new[] { "look", "click 1:  Tell me about your roses.", "wait 4", "look" })));
             Assert.Contains("text OpponentLine: Oh, good morning! I let myself in, I hope you don't mind.", second[0]);
             Assert.DoesNotContain("Who are you?", second[0]);

@@ -76,9 +76,9 @@ namespace Game.Tests
             play.Run(Play.Commands(Play.NewGame, InventoryTests.Go("home-kitchen"), InventoryTests.Go("home-livingroom"),
                 InventoryTests.Go("home-garden"), InventoryTests.Go("business-street"), InventoryTests.Go("business-policestation"),
                 new[] { "wait 8", "key Alpha3", "wait 4", "click IShouldGo", "wait 8", "click LeaveDialogue", "wait 1" },
-                InventoryTests.Go("business-street"), InventoryTests.Take("StallSign", "Lantern"), new[] { "key Escape", "click SaveGame", "click SaveYes" }));
+                InventoryTests.Go("business-street"), InventoryTests.Take("StallSign", "Lantern"), SaveTests.SaveFromPause));
             // The lantern again, which no longer counts, and the rest of the clues.
-            string[] looks = Play.Looks(play.Run(Play.Commands(new[] { "wait 1", "click Continue", "wait 12", "key Space", "wait 3" },
+            string[] looks = Play.Looks(play.Run(Play.Commands(SaveTests.Continue,
                 InventoryTests.Take("Lantern", "Bootprint", "BrassLid"), new[] { "key J", "wait 1", "look", "key J" }, InventoryTests.Go("harbor-street"),
                 InventoryTests.Take("BootNail", "ScrapeMarks", "CutRope"), new[] { "look", "click Answer1", "click Answer1", "click Answer1", "click Answer1",
                 "wait 1", "look", "click RestartPuzzle", "click Answer2", "click Answer1", "click Answer3", "click Answer2", "wait 1", "look",

@@ -110,9 +110,8 @@ namespace Game.Tests
             string[] open = { "key J", "wait 1", "look", "key J" };
             // Two wrappers, then in the kitchen the feed and the litter; saved there.
             play.Run(Play.Commands(InventoryTests.Start, InventoryTests.Take("Wrapper1", "Wrapper2"), InventoryTests.Go("home-kitchen"),
-                new[] { "click Cupboard", "wait 12", "click Container/Bird feed", "click CloseUIBG" }, InventoryTests.Take("KitchenLitter"),
-                new[] { "key Escape", "click SaveGame", "click SaveYes" }));
-            string[] looks = Play.Looks(play.Run(Play.Commands(new[] { "wait 1", "click Continue", "wait 12", "key Space", "wait 3" }, open,
+                new[] { "click Cupboard", "wait 12", "click Container/Bird feed", "click CloseUIBG" }, InventoryTests.Take("KitchenLitter"), SaveTests.SaveFromPause));
+            string[] looks = Play.Looks(play.Run(Play.Commands(SaveTests.Continue, open,
                 InventoryTests.Go("home-bedroom"), InventoryTests.Take("Wrapper3", "Wrapper4", "Wrapper5"), open,
                 InventoryTests.Go("home-kitchen"), InventoryTests.Go("home-livingroom"), InventoryTests.Go("home-garden"),
                 InventoryTests.Take("Goose"), new[] { "key J", "click DoneTab", "wait 1", "look" })));

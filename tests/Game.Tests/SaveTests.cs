@@ -8,7 +8,7 @@ namespace Game.Tests
     {
         internal static readonly string[] Continue = { "wait 1", "click Continue", "wait 12", "key Space", "wait 3" };
         static readonly string[] ToKitchen = { "click Backpack", "wait 4", "click Exit-home-kitchen", "wait 20", "key Space", "wait 3" };
-        static readonly string[] SaveFromPause = { "key Escape", "click SaveGame", "click SaveYes" };
+        internal static readonly string[] SaveFromPause = { "key Escape", "click SaveGame", "click SaveYes" };
 
         /// <summary>A save file as the desktop build names it: "Saves/xx.txt", in a folder Saves in the data folder.</summary>
         static string SaveFile(Play play, string name) => Path.Combine(play.Data, "Saves/" + name);
