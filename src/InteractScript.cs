@@ -161,8 +161,12 @@ public class InteractScript : MonoBehaviour {
                 audioManager.PlayPitchedSFX("voice/Prot/hm" + Random.Range(1, 4));
             } else if (whichObject.GetComponent<ItemTracker>().setsKnownFact == "TID" && !knownFacts.knownFacts.Contains(whichObject.GetComponent<ItemTracker>().whatAmI))
             {
-                questLog.TidyUp();
-                audioManager.PlayPitchedSFX("dish");
+                // Rubbish counts only once PickUp has taken it (and hidden it), not when the backpack is full.
+                if (!whichObject.activeSelf)
+                {
+                    questLog.TidyUp();
+                    audioManager.PlayPitchedSFX("dish");
+                }
             }
             else
             {

@@ -16,8 +16,11 @@ namespace UnityEngine.AI
         public const int AllAreas = -1;
         public static bool SamplePosition(Vector3 p, out NavMeshHit hit, float maxDistance, int areaMask)
         {
-            // The walkable ground of every area is the plane y = 0: the nearest point on it, if near enough.
-            hit = new NavMeshHit { position = new Vector3(p.x, 0, p.z), distance = Math.Abs(p.y), hit = Math.Abs(p.y) <= maxDistance };
+            // The walkable ground is the top of the colliders tagged "ground" (as MoveScript reads them):
+            // the point on it straight above or below p, if near enough.
+            RaycastHit g = Physics.RaycastAll(new Ray(p + Vector3.up * maxDistance, Vector3.up * -1), 2 * maxDistance, -1)
+                .FirstOrDefault(h => h.collider.gameObject.tag == "ground");
+            hit = new NavMeshHit { position = g.point, distance = Math.Abs(p.y - g.point.y), hit = g.collider != null };
             return hit.hit;
         }
     }

@@ -32,7 +32,7 @@ namespace Game.Tests
         {
             using Play play = new Play();
             string output = play.Run(Play.NewGame.Concat(Say("com_001", "1:  Come with me, Pebble.")).Concat(InventoryTests.Go("home-kitchen"))
-                .Concat(new[] { "look" }).Concat(Say("com_001", "1:  Stay here for a while.")).Concat(new[] { "click Ground", "wait 6", "look" })
+                .Concat(new[] { "look" }).Concat(Say("com_001", "1:  Stay here for a while.")).Concat(new[] { "click Ground -2 10", "wait 6", "look" })
                 .Concat(Say("com_001", "3:  Go home, Pebble.")).Concat(new[] { "wait 3", "look" }).Concat(InventoryTests.Go("home-bedroom")).Concat(new[] { "look" }).ToArray());
             string[] looks = LooksTests.Looks(output);
             Assert.Contains("scene: home-kitchen", looks[0]);

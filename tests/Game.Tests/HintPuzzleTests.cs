@@ -22,12 +22,12 @@ namespace Game.Tests
             Assert.Contains("text BubbleText: Ring, ring... Investigator speaking. Stuck? Let me look at your task list.", looks[0]);
             // The new game's tasks: breakfast, the goose and the tidy bedroom; not the verse, which is no task yet.
             Assert.Contains("text BubbleText: Breakfast first: the kitchen is next to your bedroom, and there is bread in it.", looks[1]);
-            Assert.Contains("text BubbleText: The goose wants feed, and the feed is kept in the garden shed.", looks[2]);
+            Assert.Contains("text BubbleText: The goose wants feed, and the feed is kept in the kitchen cupboard.", looks[2]);
             Assert.Contains("text BubbleText: The litter in your bedroom will not pick itself up.", looks[3]);
             Assert.Contains("text BubbleText: That is all for now. Call again if you get stuck!", looks[4]);
             Assert.DoesNotContain("BubbleText", looks[5]);
             Assert.Contains("text LeftPage: - Breakfast first: the kitchen is next to your bedroom, and there is bread in it. /  - The goose wants feed, "
-                + "and the feed is kept in the garden shed. /  - The litter in your bedroom will not pick itself up.", looks[6]);
+                + "and the feed is kept in the kitchen cupboard. /  - The litter in your bedroom will not pick itself up.", looks[6]);
             Assert.DoesNotContain("exception", play.Log);
         }
 

@@ -64,12 +64,15 @@ namespace Game.Tests
             using Play play = new Play();
             string[] looks = play.Run(Start.Concat(Take("Pyjamas")).Concat(Go("home-kitchen"))
                 .Concat(new[] { "click Cupboard", "wait 12", "click Bird feed", "click Family cookbook", "click Harbor leaflet", "click CloseUIBG" })
-                .Concat(Take("BreadRoll", "Ale", "Cloak", "KitchenLitter", "Apple1")).Concat(new[] { "click Apple2", "wait 3", "look", "key I", "wait 1", "look" }).ToArray())
+                .Concat(Take("BreadRoll", "Ale", "Cloak", "KitchenLitter", "Apple1")).Concat(new[] { "click Apple2", "wait 3", "look", "key I", "wait 1", "look", "key I" })
+                .Concat(Go("home-bedroom")).Concat(Take("Wrapper1")).Concat(new[] { "key J", "wait 1", "look" }).ToArray())
                 .Split("> look");
             Assert.Contains("I have no space in my backpack", looks[1]);
             string look = looks[2];
             Assert.DoesNotContain("NoInStack", look);
             Assert.Equal(9, look.Split('\n').Count(l => l.StartsWith("text ItemName:")));
+            // A wrapper left on the floor does not count toward tidying.
+            Assert.Contains("Tidy up the bedroom (0/5)", looks[3]);
         }
     }
 }

@@ -117,7 +117,7 @@ namespace Game.Tests
                 InventoryTests.Take("Goose"), new[] { "key J", "click DoneTab", "wait 1", "look" })));
             Assert.Contains("Tidy up the bedroom (2/5)", looks[0]);
             Assert.DoesNotContain("Tidy up the bedroom", looks[1]);
-            Assert.Contains("text LeftPage: ✓ Tidy up the bedroom (5/5) /  ✓ Feed the goose in the garden (the feed is in the garden shed)", looks[2]);
+            Assert.Contains("text LeftPage: ✓ Tidy up the bedroom (5/5) /  ✓ Feed the goose in the garden (the feed is in the kitchen cupboard)", looks[2]);
             Assert.DoesNotContain("exception", play.Log);
         }
 
