@@ -32,8 +32,8 @@ namespace Host
                 ContainerScript c = cupboard.Add<ContainerScript>();
                 c.whatAmI = "CPB";
                 c.typeOfContent = ContainerScript.ContainerEnum.Items;
-                c.myContent = new[] { "FEE", "CBK", "LEA", null, null, null, null, null, null, null, null, null };
-                c.currentItemStacks = new[] { 2, 1, 1, 0, 0, 0, 0, 0, 0, 0, 0, 0 };
+                c.myContent = new[] { "FEE", "CBK", "LEA", "SHK", null, null, null, null, null, null, null, null };
+                c.currentItemStacks = new[] { 2, 1, 1, 1, 0, 0, 0, 0, 0, 0, 0, 0 };
             });
         }
 

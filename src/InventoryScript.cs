@@ -428,6 +428,7 @@ public class InventoryScript : MonoBehaviour
         {
             currentContainer.RemoveItemInSlot(lastClickedButton.myPlaceInInventory, 1);
             hoverItem.gameObject.tag = "inventoryItem";
+            AddKey(lastClickedItem);
             CreateKeychain();
         }
     }

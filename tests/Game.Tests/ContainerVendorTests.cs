@@ -16,8 +16,11 @@ namespace Game.Tests
         public void TheCupboardKeepsWhatWasLeftInIt()
         {
             // Closed with the inventory key, the cupboard was neither saved nor let go of the player.
+            // Its emptied slots were left out of the save, so the apples came back in another slot, as one;
+            // and the shed key taken from it went nowhere.
             using Play play = new Play();
-            string look = Play.LastLook(play.Run(Kitchen.Concat(new[] { "click Cupboard", "wait 12", "click Container/Bird feed", "click Backpack/Bread roll", "key I", "wait 1" })
+            string look = Play.LastLook(play.Run(Kitchen.Concat(new[] { "click Cupboard", "wait 12", "click Container/Bird feed", "click Backpack/Bread roll",
+                "click Backpack/Apple", "click Backpack/Apple", "click Container/Family cookbook", "click Container/Shed key", "key I", "wait 1" })
                 .Concat(Go("home-bedroom")).Concat(Go("home-kitchen")).Concat(new[] { "click Cupboard", "wait 12", "look" }).ToArray()));
             string cupboard = look.Substring(look.IndexOf("text ContainerName: Cupboard"));
             string backpack = look.Substring(0, look.IndexOf("text ContainerName: Cupboard"));
@@ -25,6 +28,9 @@ namespace Game.Tests
             Assert.Contains("text ItemName: Bread roll", cupboard);
             Assert.Contains("text ItemName: Bird feed", backpack);
             Assert.DoesNotContain("Bread roll", backpack);
+            Assert.Contains("text ItemName: Apple\ntext NoInStack: 2", cupboard);
+            Assert.Contains("text ItemName: Shed key", backpack);
+            Assert.DoesNotContain("Shed key", cupboard);
         }
 
         [Fact]
