@@ -44,6 +44,19 @@ namespace Game.Tests
         }
 
         [Fact]
+        public void TheStallKeepsItsStockInItsSlots()
+        {
+            // The slot emptied by buying all the bird feed was left out of the save, so the ale came back as none.
+            using Play play = new Play();
+            string look = Play.LastLook(play.Run(Then("click Vendor/Bird feed", "click Vendor/Bird feed", "click Vendor/Bird feed", "click Buy", "click CloseUIBG", "wait 1")
+                .Concat(Go("home-garden")).Concat(Go("business-street")).Concat(new[] { "click npc_002", "wait 10", "key Alpha1", "wait 6", "look" }).ToArray()));
+            string stall = look.Substring(look.IndexOf("text VendorName:"));
+            Assert.DoesNotContain("Bird feed", stall);
+            Assert.Contains("text ItemName: Strong ale\ntext NoInStack: 2", stall);
+            Assert.Contains("text ItemName: Town map\ncursor", stall);
+        }
+
+        [Fact]
         public void TooLittleMoneyIsRefused()
         {
             using Play play = new Play();
