@@ -1329,11 +1329,21 @@ public class InventoryScript : MonoBehaviour
     }
 
     /// <summary>
-    /// Only the key's currentKeysList entry is removed. currentKeys is left as it is, and the
-    /// keychain is rebuilt from currentKeys.
+    /// The key leaves currentKeysList and its slot in currentKeys, and the keychain is rebuilt from
+    /// currentKeys.
     /// </summary>
     public void RemoveKey(string whatItem)
     {
+        int counter = 0;
+        foreach(string slot in currentKeys)
+        {
+            if(slot == whatItem)
+            {
+                currentKeys[counter] = string.Empty;
+                break;
+            }
+            counter++;
+        }
         currentKeysList.Remove(whatItem);
         inventoryButtonImage.sprite = (Sprite)Resources.Load("Items/" + whatItem, typeof(Sprite));
         
@@ -1392,7 +1402,7 @@ public class InventoryScript : MonoBehaviour
                 newItem.GetComponent<Image>().rectTransform.position = keysSlotImages[number].rectTransform.position;
                 string itemText = string.Empty;
                 itemTags.TryGetValue(thisItem, out itemText);
-                newItem.GetComponentInChildren<Text>().text = itemText;
+                newItem.GetComponentInChildren<Text>(true).text = itemText;
             }
             number++;
         }

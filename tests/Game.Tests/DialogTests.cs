@@ -52,6 +52,19 @@ namespace Game.Tests
         }
 
         [Fact]
+        public void ALineGivesAKeyAndAnotherTakesOneOffTheKeychain()
+        {
+            // "€HKY!" took the house key off the list but left it on the keychain (and its rebuild threw with the backpack closed).
+            using Play play = new Play();
+            string look = Play.LastLook(play.Run(Play.Commands(Play.NewGame, InventoryTests.Take("Backpack", "HouseKey"), Talk,
+                new[] { "click 1:  Who are you?", "wait 4", "click 3:  Do you have a key to our house?", "wait 4",
+                    "click 1:  Could you look after my key while I'm out?", "wait 4" }, WalkAway, new[] { "key I", "wait 1", "look" })));
+            Assert.Contains("text ItemName: Edda's key", look);
+            Assert.DoesNotContain("House key", look);
+            Assert.DoesNotContain("exception", play.Log);
+        }
+
+        [Fact]
         public void ChoicesShowWithATaskAnItemMoneyOrAnAreaAndLinesHandOverAndPay()
         {
             // Pebble's "¤AR1?" shows away from the bedroom; Ossian's "$AR3?" while breakfast is a task, "€APL!" with an
