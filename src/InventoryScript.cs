@@ -247,9 +247,9 @@ public class InventoryScript : MonoBehaviour
 
         // Deselect when the item is already marked and it is either a single item or its whole
         // stack is already selected.
-        if((markedInventoryItems.Contains(thisItem) && currentItemStacks[slotID] <= 1) || (markedInventoryItems.Contains(thisItem) && currentVendor.selectedAmountInStack[slotID] >= currentItemStacks[slotID]))
+        if((markedInventoryItems.Contains(thisItem) && currentItemStacks[slotID] <= 1) || (markedInventoryItems.Contains(thisItem) && currentVendor.selectedAmountInBackpack[slotID] >= currentItemStacks[slotID]))
         {
-            currentVendor.selectedAmountInStack[slotID] = 0;
+            currentVendor.selectedAmountInBackpack[slotID] = 0;
             markedInventoryItems.Remove(thisItem);
             thisItem.GetComponent<Image>().color = inventoryItemRestColor;
             totalPrice += -1 * (priceToSell * currentItemStacks[slotID]);
@@ -268,19 +268,19 @@ public class InventoryScript : MonoBehaviour
             // counter.
             if(currentItemStacks[slotID] != 1)
             {
-                currentVendor.selectedAmountInStack[slotID]++;
+                currentVendor.selectedAmountInBackpack[slotID]++;
                 Text[] texts = thisItem.GetComponentsInChildren<Text>();
                 foreach(Text text in texts)
                 {
                     if(text.gameObject.name == "NoSelected")
                     {
-                        text.text = currentVendor.selectedAmountInStack[slotID].ToString();
+                        text.text = currentVendor.selectedAmountInBackpack[slotID].ToString();
                     }
                 }
             }
             else
             {
-                currentVendor.selectedAmountInStack[slotID] = 1;
+                currentVendor.selectedAmountInBackpack[slotID] = 1;
             }
             if(!markedInventoryItems.Contains(thisItem))
             {
@@ -569,9 +569,9 @@ public class InventoryScript : MonoBehaviour
                     } 
                 }
 
-                if(currentVendor.selectedAmountInStack[slotID] > 1)
+                if(currentVendor.selectedAmountInBackpack[slotID] > 1)
                 {
-                    totalMoney += priceToSell * currentVendor.selectedAmountInStack[slotID];
+                    totalMoney += priceToSell * currentVendor.selectedAmountInBackpack[slotID];
                 }
                 else
                 {
@@ -580,10 +580,10 @@ public class InventoryScript : MonoBehaviour
 
                 // Removing an amount equal to or larger than the stack clears the slot, as
                 // RemoveItemInSlot does.
-                RemoveItemInSlot(thisObject.GetComponent<InventoryButton>().myPlaceInInventory, currentVendor.selectedAmountInStack[slotID]);
-                if(currentVendor.selectedAmountInStack[slotID] > 1)
+                RemoveItemInSlot(thisObject.GetComponent<InventoryButton>().myPlaceInInventory, currentVendor.selectedAmountInBackpack[slotID]);
+                if(currentVendor.selectedAmountInBackpack[slotID] > 1)
                 {
-                    currentVendor.AddItem(thisObject.GetComponent<InventoryButton>().myKey, currentVendor.selectedAmountInStack[slotID]);
+                    currentVendor.AddItem(thisObject.GetComponent<InventoryButton>().myKey, currentVendor.selectedAmountInBackpack[slotID]);
                 }
                 else
                 {

@@ -33,6 +33,8 @@ public class VendorScript : MonoBehaviour {
 	bool hasLoadedVendor = false;
 	InventoryButton[] allCurrentItemImages;
 	public int[] selectedAmountInStack;
+	// Units marked for sale, kept by backpack slot apart from the vendor's own slots above.
+	public int[] selectedAmountInBackpack;
 	public Dictionary<string, int> buyPrices;
 	public Dictionary<string, int> sellPrices;
 
@@ -60,6 +62,7 @@ public class VendorScript : MonoBehaviour {
 	}
 	public void ResetSelectedStack(){
 		selectedAmountInStack = new int[mySize];
+		selectedAmountInBackpack = new int[mySize];
 	}
 	
 	public void OpenMyContainer(){

@@ -36,9 +36,10 @@ namespace Game.Tests
         [Fact]
         public void BuyingChargesTheBuyPriceOfEachOneTaken()
         {
-            // Two apples marked in the stall's second slot were charged as one.
+            // Two apples marked in the stall's second slot were charged as one; the apple marked for sale in the
+            // backpack's second slot was counted with them.
             using Play play = new Play();
-            string look = Play.LastLook(play.Run(Then("click Vendor/Apple", "click Vendor/Apple", "click Buy", "look")));
+            string look = Play.LastLook(play.Run(Then("click Backpack/Apple", "click Vendor/Apple", "click Vendor/Apple", "click Buy", "look")));
             Assert.Contains("text Money: 16", look);
             Assert.Contains("text ItemName: Apple\ntext NoInStack: 4", look);
         }
