@@ -171,8 +171,11 @@ public class InventoryScript : MonoBehaviour
         }        
         else if (!vendorOpen && !containerOpen && outfitItems.Contains(lastClickedItem))
         {
-            SetNewClothes(lastClickedItem);
+            // The slot is freed first, so the outfit taken off fits in it; the backpack is then
+            // rebuilt with it.
             RemoveItem(lastClickedItem);
+            SetNewClothes(lastClickedItem);
+            CreateInventory();
         }        
         else if (guiScript.discardPopup.activeSelf)
         {
@@ -1534,6 +1537,11 @@ public class InventoryScript : MonoBehaviour
     /// </summary>
     private void SwitchDiscardItem(string whichItem)
     {
+        // One taken from a stack frees no slot, so a full backpack could not hold the surplus item.
+        if(!string.IsNullOrEmpty(surplusItem) && currentItemStacks[lastClickedButton.myPlaceInInventory] > 1 && freeInventorySlots <= 0 && !DoIHaveIt(surplusItem))
+        {
+            return;
+        }
         RemoveItemInSlot(lastClickedButton.myPlaceInInventory, 1);
         AddItem(surplusItem, 1);
         surplusItem = whichItem;

@@ -57,6 +57,27 @@ namespace Game.Tests
         }
 
         [Fact]
+        public void AFullBackpackLosesNothingToAnOutfitOrAGift()
+        {
+            // With all nine slots filled, the cloak taken off for the pyjamas found no room before the pyjamas left theirs,
+            // and the apple given was swapped for one of two bird feeds, which frees no slot, and was gone.
+            using Play play = new Play();
+            string[] looks = Play.Looks(play.Run(Play.Commands(Start, Take("Pyjamas", "Wrapper1"), Go("home-kitchen"),
+                new[] { "click Cupboard", "wait 12", "click Container/Bird feed", "click Container/Bird feed", "click Family cookbook", "click Harbor leaflet", "click CloseUIBG" },
+                Take("BreadRoll", "Ale", "Letter", "Cloak"), new[] { "key I", "wait 1", "click Travel cloak", "key I", "wait 1" }, Take("KitchenLitter"),
+                new[] { "key I", "wait 1", "click Striped pyjamas", "look", "key I", "wait 1" }, Go("home-bedroom"),
+                new[] { "click npc_001", "wait 10", "click 1:  Who are you?", "wait 4", "click 1:  Why are you in my bedroom?", "wait 4",
+                    "click IShouldGo", "wait 4", "click LeaveDialogue", "wait 3", "click Bird feed", "look", "click Bread roll", "look" })));
+            Assert.Contains("player shows: Outfit-PYJ\n", looks[0]);
+            Assert.Contains("text ItemName: Travel cloak", looks[0]);
+            Assert.Equal(9, looks[0].Split('\n').Count(l => l.StartsWith("text ItemName:")));
+            Assert.Contains("text ItemName: Bird feed\ntext NoInStack: 2", looks[1]);
+            Assert.Contains("image DiscardImage: APL", looks[1]);
+            Assert.Contains("text ItemName: Apple", looks[2]);
+            Assert.Contains("image DiscardImage: BRD", looks[2]);
+        }
+
+        [Fact]
         public void FullBackpackRefusesTheNextThing()
         {
             // Taking things in the world never counted the slots they filled, so with all nine
