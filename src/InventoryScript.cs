@@ -1487,8 +1487,8 @@ public class InventoryScript : MonoBehaviour
         if(currentVendor != null)
         {
             currentVendor.CloseVendor();
+            ResetSale();
         }
-        ResetSale();
     }
 
     /// <summary>
