@@ -378,12 +378,11 @@ public class ItemTracker : MonoBehaviour
     {
         if (soundEffects.Length > 0 && this.gameObject.GetComponent<Rigidbody>() != null)
         {
-            // Only positive velocity components are compared, so motion along negative axes never
-            // reaches minVelocity. The first qualifying contact only arms the flag, which keeps
-            // the spawn landing silent.
-            if (hasStoppedFirstSound && (this.gameObject.GetComponent<Rigidbody>().velocity.x > minVelocity
-                || this.gameObject.GetComponent<Rigidbody>().velocity.y > minVelocity
-                || this.gameObject.GetComponent<Rigidbody>().velocity.z > minVelocity))
+            // The speed along each axis, either way, is compared with minVelocity. The first
+            // qualifying contact only arms the flag, which keeps the spawn landing silent.
+            if (hasStoppedFirstSound && (System.Math.Abs(this.gameObject.GetComponent<Rigidbody>().velocity.x) > minVelocity
+                || System.Math.Abs(this.gameObject.GetComponent<Rigidbody>().velocity.y) > minVelocity
+                || System.Math.Abs(this.gameObject.GetComponent<Rigidbody>().velocity.z) > minVelocity))
             {
                 if (audioManager == null)
                 {
