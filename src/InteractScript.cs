@@ -306,11 +306,10 @@ public class InteractScript : MonoBehaviour {
 
                         if (whichObject.tag == "inventoryItem" && inventoryScript.vendorOpen) {
                             vendorScript.sellPrices.TryGetValue(whichObject.GetComponent<InventoryButton>().myKey, out thisPrice);
-                            // A sell price of 0 counts as missing; prices are loaded and the buy
-                            // price is used instead.
+                            // A sell price of 0 counts as missing; prices are loaded and read again.
                             if(thisPrice == 0) {
                                 vendorScript.GetPrices();
-                                vendorScript.buyPrices.TryGetValue(whichObject.GetComponent<InventoryButton>().myKey, out thisPrice);
+                                vendorScript.sellPrices.TryGetValue(whichObject.GetComponent<InventoryButton>().myKey, out thisPrice);
                             }
 
                             // Vendor labels read "- Name (price) -", a blank line, then the

@@ -179,9 +179,8 @@ public class ItemTracker : MonoBehaviour
 
         if (soundEffects.Length > 0)
         {
-            // Unlike the check above, this ignores essentialObject, so an essential pickable item
-            // stays silent without a backpack.
-            if (iAmMoney && numberOfCoinsInStack != 0 && essentials.hasWallet == false || (canBePickedUp && !iAmMoney && essentials.hasBackpack == false))
+            // As in the check above, an essential item is taken, and heard, without a backpack.
+            if (iAmMoney && numberOfCoinsInStack != 0 && essentials.hasWallet == false || (canBePickedUp && !iAmMoney && essentials.hasBackpack == false && essentialObject == null))
             {
                 //We don't play any sound if we have no place to take it in//
             }
