@@ -21,6 +21,7 @@ namespace Host
             {
                 ItemTracker mirror = Obj("Mirror", null, "item").At(-4, 1, 3).Box(1, 2, 0.2f).Add<ItemTracker>();
                 mirror.whatAmI = "MIR"; mirror.iAmMirror = true;
+                mirror.highlightObject = Obj("MirrorHighlight", mirror.transform); // marks it until it is looked at
 
                 // The dress mannequin wears the travel cloak; the cloak is taken off it and worn at once.
                 GameObject stand = Obj("DressMannequin", null, "mannequin").At(-6, 0, 0);

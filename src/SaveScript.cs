@@ -398,46 +398,51 @@ public class SaveScript : MonoBehaviour {
     }
 
     public void SaveObjectState (string thisObject, bool onOff) {
-        // The first state recorded for a name is kept, and later calls with the same name do not
-        // change the dictionary.
+        // A name already recorded takes the new state, and os.txt is written anew from the
+        // dictionary, one entry per name.
         if (!objectStates.ContainsKey(thisObject)) {
             objectStates.Add(thisObject, onOff);
+        } else {
+            objectStates[thisObject] = onOff;
         }
         if (settingsScript.isMobileBuild) {
-            string content = File.ReadAllText(Application.persistentDataPath + "Saves/os.txt");
+            string content = string.Empty;
             foreach (string state in objectStates.Keys) {
                 bool onOffOther;
                 objectStates.TryGetValue(state, out onOffOther);
                 if (onOffOther) {
-                    File.WriteAllText(Application.persistentDataPath + "Saves/os.txt", content + "+1" + state);
+                    content += "+1" + state;
                 } else {
-                    File.WriteAllText(Application.persistentDataPath + "Saves/os.txt", content + "+0" + state);
+                    content += "+0" + state;
                 }
             }
+            File.WriteAllText(Application.persistentDataPath + "Saves/os.txt", content);
             string abc = File.ReadAllText(Application.persistentDataPath + "Saves/os.txt");
         } else if (settingsScript.isOSXBuild) {
-            string content = File.ReadAllText("Saves/os.txt");
+            string content = string.Empty;
             foreach (string state in objectStates.Keys) {
                 bool onOffOther;
                 objectStates.TryGetValue(state, out onOffOther);
                 if (onOffOther) {
-                    File.WriteAllText("Saves/os.txt", content + "+1" + state);
+                    content += "+1" + state;
                 } else {
-                    File.WriteAllText("Saves/os.txt", content + "+0" + state);
+                    content += "+0" + state;
                 }
             }
+            File.WriteAllText("Saves/os.txt", content);
             string abc = File.ReadAllText("Saves/os.txt");
         } else {
-            string content = File.ReadAllText("Saves\\os.txt");
+            string content = string.Empty;
             foreach (string state in objectStates.Keys) {
                 bool onOffOther;
                 objectStates.TryGetValue(state, out onOffOther);
                 if (onOffOther) {
-                    File.WriteAllText("Saves\\os.txt", content + "+1" + state);
+                    content += "+1" + state;
                 } else {
-                    File.WriteAllText("Saves\\os.txt", content + "+0" + state);
+                    content += "+0" + state;
                 }
             }
+            File.WriteAllText("Saves\\os.txt", content);
             string abc = File.ReadAllText("Saves\\os.txt");
         }
     }

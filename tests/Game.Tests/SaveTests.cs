@@ -30,7 +30,7 @@ namespace Game.Tests
             using Play play = new Play();
             string first = play.Run(Play.Commands(new[] { "wait 1", "look" }, Play.NewGame,
                 new[] { "click Backpack", "wait 4", "click CoinPouch", "wait 4", "click Coins", "wait 5", "click Pyjamas", "wait 5",
-                    "click Mirror", "wait 1", "click CloseUIBG",
+                    "click Mirror", "wait 1", "click CloseUIBG", "click Mirror", "wait 1", "click CloseUIBG",
                     "key Escape", "click PauseSettings", "click General", "slide hintSlider 1", "click cameraOneToOne", "click CloseSettings" },
                 SaveFromPause));
             Assert.DoesNotContain("button Continue", first);
@@ -51,6 +51,8 @@ namespace Game.Tests
             Assert.Contains("toggle cameraOneToOne: on", looks[4]);
             // What was picked up and looked at is known again (the area saves it again when it is entered).
             Assert.Equal("BAGPURCOIPYJMIR", File.ReadAllText(SaveFile(play, "kf.txt")));
+            // What is gone is written once, however often it is looked at again (a second look wrote the last entry again).
+            Assert.Equal("+0Backpack+0CoinPouch+0Coins+0Pyjamas+0MirrorHighlight", File.ReadAllText(SaveFile(play, "os.txt")));
         }
 
         [Fact]
