@@ -109,6 +109,7 @@ public class SettingsMenuScript : MonoBehaviour {
 					lookingForKeyInput = false;
 					lookingForControllerInput = false;
 					reassignPanel.SetActive (false);
+					break;
 				}
 			}				
 		}
