@@ -116,9 +116,10 @@ public class SettingsMenuScript : MonoBehaviour {
 	}
 
 	/// <summary>
-	/// Parses the language list as "name+code" entries. Text before a '+' is the name, and the
-	/// chars after it (spaces skipped) up to the third one form the code. For example, "English+en
-	/// French+fr" gives en to English and fr to " French". Duplicate codes keep their first name.
+	/// Parses the language list as "+code name" entries, as the data files write their entries:
+	/// the two chars after a '+' form the code (a space among them is dropped), and the text up to
+	/// the next '+' is its name. For example, "+enEnglish+frFrench" gives English to en and French
+	/// to fr. Duplicate codes keep their first name.
 	/// </summary>
 	void GetLanguages(){
 		allLanguages = new Dictionary<string, string>();
