@@ -44,8 +44,10 @@ namespace Game.Tests
         public void VideoSettingsAreKept()
         {
             using Play play = new Play();
-            play.Run("wait 1", "click Settings", "click Video", "click fullscreenToggle", "click ResolutionNext", "click ApplyResolution",
+            string first = play.Run("wait 1", "click Settings", "click Video", "look", "click fullscreenToggle", "click ResolutionNext", "click ApplyResolution",
                 "slide qualitySlider 1", "slide vsyncSlider 0", "click CloseSettings");
+            // Opening the page shows the screen as it is (it applied the toggle's stale value first, leaving full screen).
+            Assert.Contains("toggle fullscreenToggle: on", Play.LastLook(first));
             string page = Play.LastLook(play.Run("wait 1", "click Settings", "click Video", "look"));
             Assert.Contains("toggle fullscreenToggle: off", page);
             Assert.Contains("text currentResolutionText: 1600 x 900 @ 60Hz", page);
