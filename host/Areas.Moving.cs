@@ -28,6 +28,9 @@ namespace Host
                 painting.whatAmI = "PNT";
                 painting.iAmViewableArt = true;
 
+                // A vase on the sill: tagged item, but with nothing to do (no ItemTracker), so a click on it goes unheard.
+                Obj("Vase", null, "item").At(7, 0.9f, -1).Box(0.3f, 0.5f, 0.3f);
+
                 // A radio on a low table: the player walks to the spot in front of its dial and switches it.
                 GameObject radio = Obj("Radio", null, "item").At(5, 0.4f, 6).Box(1.2f, 0.5f, 0.5f);
                 ItemTracker radioItem = radio.Add<ItemTracker>();

@@ -359,7 +359,8 @@ public class MoveScript : MonoBehaviour
                                     }
                                 }
 
-                                if (Input.GetMouseButtonDown(0))
+                                // An item without an ItemTracker has nothing to do, so a click on it is ignored.
+                                if (Input.GetMouseButtonDown(0) && (hit.collider.gameObject.tag != "item" || hit.collider.gameObject.GetComponent<ItemTracker>() != null))
                                 {
                                     // Items that can only be looked at are inspected from where
                                     // the player stands, without walking over. Clues, pickups,

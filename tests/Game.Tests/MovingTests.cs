@@ -41,17 +41,20 @@ namespace Game.Tests
             Assert.DoesNotContain("exception", play.Log);
         }
 
+        // MoveScript read the ItemTracker of a clicked item that has none (the vase) and threw.
         [Fact]
-        public void APaintingIsLookedAtWhereItHangs()
+        public void APaintingIsLookedAtWhereItHangsAndAVaseWithNothingToDoIsLeftAlone()
         {
             using Play play = new Play();
-            string[] looks = Run(play, "wait 1", "hover Painting", "look", "click Painting", "wait 0.5", "look", "click CloseArt", "look")
-                .Split("> look");
+            string[] looks = Run(play, "wait 1", "hover Painting", "look", "click Painting", "wait 0.5", "look", "click CloseArt", "look",
+                "click Vase", "wait 2", "look").Split("> look");
             Assert.Contains("text HoverText: Painting of the harbor", looks[1]);
             Assert.Contains("cursor: viewCursor", looks[1]);
             Assert.Contains("text ArtDesc: Boats in the harbor at dawn, painted by grandmother. The sea is very blue.", looks[2]);
             Assert.Contains("player: (0.0, 0.0, 0.0)", looks[2]);
             Assert.DoesNotContain("ArtDesc", looks[3]);
+            Assert.Contains("player: (0.0, 0.0, 0.0)", looks[4]);
+            Assert.DoesNotContain("exception", play.Log);
         }
 
         // CameraScript.FindPlayer placed the camera's z by buffery (8) instead of bufferz (10), so the
