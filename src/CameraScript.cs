@@ -189,7 +189,7 @@ public class CameraScript : MonoBehaviour
 
         if (player != null)
         {
-            gameObject.transform.rotation = new Quaternion(0, 0, 0, 0);
+            gameObject.transform.rotation = Quaternion.identity;
             gameObject.transform.position = mainCamera.transform.position;
 
             // Because the camera sits at roughly player minus the buffers, adding twice the
@@ -298,7 +298,7 @@ public class CameraScript : MonoBehaviour
 
     /// <summary>
     /// Run with StartCoroutine. It waits for any dialog to end, then the initial delay, then
-    /// focuses the actor for 5 seconds.
+    /// focuses the actor for focusTime seconds.
     /// </summary>
     public IEnumerator EventCameraMove (GameObject actor, float initialDelay, float focusTime)
     {
@@ -317,7 +317,7 @@ public class CameraScript : MonoBehaviour
         yield return new WaitForSeconds(initialDelay);
         focusActor = actor;
         inEventMove = true;
-        yield return new WaitForSeconds(5);
+        yield return new WaitForSeconds(focusTime);
         // The rotation is refreshed so the normal follow resumes facing the player.
         defaultRot = Quaternion.LookRotation(player.transform.position - mainCamera.transform.position);
 
