@@ -30,12 +30,12 @@ public class CloudScript : MonoBehaviour
 		}
 
 		if (this.goingRight) {
-			this.myImage.transform.localPosition = Vector3.Slerp (
+			this.myImage.transform.localPosition = Vector3.Lerp (
 				new Vector3 (this.transform.localPosition.x, this.transform.localPosition.y, this.transform.localPosition.z), 
 				new Vector3 (startPositionX + this.movementSize, this.transform.localPosition.y, this.transform.localPosition.z), 
 				this.moveSpeed);
 		} else if (this.goingRight == false) {
-			this.myImage.transform.localPosition = Vector3.Slerp (
+			this.myImage.transform.localPosition = Vector3.Lerp (
 				new Vector3 (this.transform.localPosition.x, this.transform.localPosition.y, this.transform.localPosition.z), 
 				new Vector3 (startPositionX - this.movementSize, this.transform.localPosition.y, this.transform.localPosition.z), 
 				this.moveSpeed);	
