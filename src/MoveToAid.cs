@@ -42,10 +42,10 @@ public class MoveToAid : MonoBehaviour
 
         if (settingsScript.isConsoleBuild)
         {
-            if (other.gameObject.tag == "Player")
+            if (other.gameObject.tag == "Player" && moveScript.currentMoveToObject == this.gameObject)
             {
-                // Cleared unconditionally, so leaving any aid zone drops the target even if
-                // another zone set it.
+                // Cleared only when this zone is the target, so leaving another aid zone keeps
+                // the one the player still stands in.
                 moveScript.currentMoveToObject = null;
             }
         }
