@@ -174,7 +174,8 @@ public class OnOffAtScenelaunch : MonoBehaviour
             moveScript.FindInteractables();
         }
 
-        if (clueLevelThatSetsMeOff != 0)
+        // The hint level only turns off an object that the rules above left on.
+        if (clueLevelThatSetsMeOff != 0 && gameObject.activeSelf)
         {
             if (settingsScript.hintLevel > clueLevelThatSetsMeOff - 1)
             {
