@@ -52,6 +52,7 @@ public class TramToot : MonoBehaviour {
 		slowdown = true;
 	}
 	void OnTriggerExit(Collider other){
+		slowdown = false;
 		speedup = true;
 	}
 }
