@@ -338,7 +338,7 @@ public class DialogScript : MonoBehaviour
                 // Moving down past the last option wraps to the first. With 3 options, index 2
                 // goes to 0.
                 selectedButton++;
-                if(selectedButton >= counter)
+                if(selectedButton >= numberOfChoices)
                 {
                     selectedButton = 0;
                 }
@@ -350,8 +350,8 @@ public class DialogScript : MonoBehaviour
                 selectedButton--;
                 if (selectedButton == -1)
                 {
-                    // Moving up from the first option wraps to the last, counter - 1.
-                    selectedButton = counter -1;
+                    // Moving up from the first option wraps to the last, numberOfChoices - 1.
+                    selectedButton = numberOfChoices -1;
                 }
                 topicButtons[selectedButton].GetComponent<Button>().Select();
                 waitForConsoleButtonInput = true;
