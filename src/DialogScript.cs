@@ -400,7 +400,7 @@ public class DialogScript : MonoBehaviour
             currentSpeechBubble.transform.position = new Vector2(currentSpeechBubble.transform.position.x, Screen.height - currentSpeechBubble.GetComponentInChildren<Image>().rectTransform.sizeDelta.y / 1.8f);
 
         }
-        else if (currentSpeechBubble.transform.position.x > (Screen.width - (currentSpeechBubble.GetComponentInChildren<Image>().rectTransform.sizeDelta.y / 1.8f)))
+        else if (currentSpeechBubble.transform.position.x > (Screen.width - (currentSpeechBubble.GetComponentInChildren<Image>().rectTransform.sizeDelta.x / 1.8f)))
         {
             currentSpeechBubble.transform.position = new Vector2(Screen.width - currentSpeechBubble.GetComponentInChildren<Image>().rectTransform.sizeDelta.x / 1.8f, currentSpeechBubble.transform.position.y);
         }
