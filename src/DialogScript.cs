@@ -1412,10 +1412,10 @@ public class DialogScript : MonoBehaviour
                 }
                 //This might be the most useful conditional, and the most movable to a new system. Check if we currently have a pet or not, and if not see if we're in the right area
                 //to acquire the pet, the pet is local to where we are
-                else if (_choice.text.Contains("/"))
+                else if (new[] { "/FOL", "/NFO", "/NPC", "/PRO", "/DRU" }.Any(tag => _choice.text.Contains(tag)))
                 {
                     // Looks for slash tags anywhere in the choice text, except in its last 4
-                    // characters.
+                    // characters. A plain slash without a tag is shown as normal text below.
                     while (place < _choice.text.Length - 4)
                     {
                         if (_choice.text.Substring(place, 1) == "/")
