@@ -1725,13 +1725,13 @@ public class DialogScript : MonoBehaviour
         {
             foreach (KeyValuePair<int, string> entry in allOptions)
             {
-                if (entry.Value == topicButtons[whichNumber].gameObject.GetComponentInChildren<Text>().text.Substring(4,topicButtons[whichNumber].gameObject.GetComponentInChildren<Text>().text.Length - 4))
+                if (entry.Value == topicButtons[whichNumber].gameObject.GetComponentInChildren<Text>().text.Substring(topicButtons[whichNumber].gameObject.GetComponentInChildren<Text>().text.IndexOf(":  ") + 3))
                 {
                     thisChoice = entry.Key;
                 }
             }
             currentDialog.ChooseChoiceIndex(thisChoice);
-            AddLineToDictionary(topicButtons[whichNumber].gameObject.GetComponentInChildren<Text>().text.Substring(4, topicButtons[whichNumber].gameObject.GetComponentInChildren<Text>().text.Length - 4));
+            AddLineToDictionary(topicButtons[whichNumber].gameObject.GetComponentInChildren<Text>().text.Substring(topicButtons[whichNumber].gameObject.GetComponentInChildren<Text>().text.IndexOf(":  ") + 3));
             // Options are cleared before the next line is read, because reading it can start
             // building new ones.
             RemoveTopics();
@@ -1743,13 +1743,13 @@ public class DialogScript : MonoBehaviour
     {
         foreach (KeyValuePair<int, string> entry in allOptions)
         {
-            if (entry.Value == go.GetComponentInChildren<Text>().text.Substring(4, go.GetComponentInChildren<Text>().text.Length - 4))
+            if (entry.Value == go.GetComponentInChildren<Text>().text.Substring(go.GetComponentInChildren<Text>().text.IndexOf(":  ") + 3))
             {
                 thisChoice = entry.Key;
             }
         }
         currentDialog.ChooseChoiceIndex(thisChoice);
-        AddLineToDictionary(go.GetComponentInChildren<Text>().text.Substring(4, go.GetComponentInChildren<Text>().text.Length - 4));
+        AddLineToDictionary(go.GetComponentInChildren<Text>().text.Substring(go.GetComponentInChildren<Text>().text.IndexOf(":  ") + 3));
         // The word count starts again for each choice, so the voice-over length follows only the
         // next NPC reply.
         NPCnoOfWords = 0;
