@@ -64,7 +64,9 @@ namespace Game.Tests
                 new[] { "click npc_004", "wait 12", "look", "click 2:  Is there anything for breakfast?", "wait 6",
                     "click 2:  Take an apple for your lunch box.", "wait 6", "look" }, leave,
                 InventoryTests.Go("home-livingroom"), InventoryTests.Go("home-garden"), InventoryTests.Go("business-street"),
-                new[] { "click npc_002", "wait 10", "look", "click 5:  Could you bring a loaf to our door every morning?", "wait 6", "look", "key I", "wait 1", "look" }));
+                new[] { "click npc_002", "wait 10", "look", "click 5:  Could you bring a loaf to our door every morning?", "wait 6", "look",
+                    "key Alpha0", "wait 6", "look", "click 8:  Are your apples from around here?", "wait 6", "look",
+                    "click 10:  Is the bird feed for the goose?", "wait 6", "look", "key I", "wait 1", "look" }));
             string[] looks = Play.Looks(output);
             Assert.DoesNotContain("Do you miss your basket", looks[0]);
             Assert.Contains("text TopicText: 5:  Do you miss your basket, Pebble?", looks[1]);
@@ -79,8 +81,13 @@ namespace Game.Tests
             Assert.DoesNotContain("short of coins", looks[4]);
             // "£0000015!" paid 15 of the 20 coins.
             Assert.Contains("text TopicText: 5:  I'm a bit short of coins today.", looks[5]);
-            Assert.Contains("text Money: 5\n", looks[6]);
-            Assert.DoesNotContain("text ItemName: Apple", looks[6]);
+            // A choice with a plain slash shows as written; the tenth, by the 0 key or by click, gets its own answer.
+            Assert.Contains("text TopicText: 9:  Do you sell half/whole loaves?\nbutton TopicButton(Clone)\ntext TopicText: 10:  Is the bird feed", looks[5]);
+            Assert.Contains("text OpponentLine: For the ducks! That goose gets enough as it is.", looks[6]);
+            Assert.Contains("text OpponentLine: From the orchard up the lane, picked this morning.", looks[7]);
+            Assert.Contains("text OpponentLine: For the ducks! That goose gets enough as it is.", looks[8]);
+            Assert.Contains("text Money: 5\n", looks[9]);
+            Assert.DoesNotContain("text ItemName: Apple", looks[9]);
             Assert.DoesNotContain("exception", play.Log);
         }
 
