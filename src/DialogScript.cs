@@ -1031,7 +1031,7 @@ public class DialogScript : MonoBehaviour
                     if(currentLine.Substring(place, 1) == " ")
                     {
                         // Words are counted by spaces, so "Well met, traveller" counts 2. The
-                        // count is not reset here; ChooseTopic resets it.
+                        // count is not reset here; ChooseTopic and TopicByNumber reset it.
                         NPCnoOfWords++;
                     }
                 }
@@ -1732,6 +1732,7 @@ public class DialogScript : MonoBehaviour
             }
             currentDialog.ChooseChoiceIndex(thisChoice);
             AddLineToDictionary(topicButtons[whichNumber].gameObject.GetComponentInChildren<Text>().text.Substring(topicButtons[whichNumber].gameObject.GetComponentInChildren<Text>().text.IndexOf(":  ") + 3));
+            NPCnoOfWords = 0;
             // Options are cleared before the next line is read, because reading it can start
             // building new ones.
             RemoveTopics();
