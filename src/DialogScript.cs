@@ -1737,6 +1737,7 @@ public class DialogScript : MonoBehaviour
             // building new ones.
             RemoveTopics();
             GetNextLine();
+            didJustClothesComment = false;
         }
     }
     //mouse controls
