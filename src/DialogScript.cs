@@ -338,7 +338,7 @@ public class DialogScript : MonoBehaviour
                 // Moving down past the last option wraps to the first. With 3 options, index 2
                 // goes to 0.
                 selectedButton++;
-                if(selectedButton >= counter)
+                if(selectedButton >= numberOfChoices)
                 {
                     selectedButton = 0;
                 }
@@ -350,8 +350,8 @@ public class DialogScript : MonoBehaviour
                 selectedButton--;
                 if (selectedButton == -1)
                 {
-                    // Moving up from the first option wraps to the last, counter - 1.
-                    selectedButton = counter -1;
+                    // Moving up from the first option wraps to the last, numberOfChoices - 1.
+                    selectedButton = numberOfChoices -1;
                 }
                 topicButtons[selectedButton].GetComponent<Button>().Select();
                 waitForConsoleButtonInput = true;
@@ -400,7 +400,7 @@ public class DialogScript : MonoBehaviour
             currentSpeechBubble.transform.position = new Vector2(currentSpeechBubble.transform.position.x, Screen.height - currentSpeechBubble.GetComponentInChildren<Image>().rectTransform.sizeDelta.y / 1.8f);
 
         }
-        else if (currentSpeechBubble.transform.position.x > (Screen.width - (currentSpeechBubble.GetComponentInChildren<Image>().rectTransform.sizeDelta.y / 1.8f)))
+        else if (currentSpeechBubble.transform.position.x > (Screen.width - (currentSpeechBubble.GetComponentInChildren<Image>().rectTransform.sizeDelta.x / 1.8f)))
         {
             currentSpeechBubble.transform.position = new Vector2(Screen.width - currentSpeechBubble.GetComponentInChildren<Image>().rectTransform.sizeDelta.x / 1.8f, currentSpeechBubble.transform.position.y);
         }
@@ -1031,7 +1031,7 @@ public class DialogScript : MonoBehaviour
                     if(currentLine.Substring(place, 1) == " ")
                     {
                         // Words are counted by spaces, so "Well met, traveller" counts 2. The
-                        // count is not reset here; ChooseTopic resets it.
+                        // count is not reset here; ChooseTopic and TopicByNumber reset it.
                         NPCnoOfWords++;
                     }
                 }
@@ -1412,10 +1412,10 @@ public class DialogScript : MonoBehaviour
                 }
                 //This might be the most useful conditional, and the most movable to a new system. Check if we currently have a pet or not, and if not see if we're in the right area
                 //to acquire the pet, the pet is local to where we are
-                else if (_choice.text.Contains("/"))
+                else if (new[] { "/FOL", "/NFO", "/NPC", "/PRO", "/DRU" }.Any(tag => _choice.text.Contains(tag)))
                 {
                     // Looks for slash tags anywhere in the choice text, except in its last 4
-                    // characters.
+                    // characters. A plain slash without a tag is shown as normal text below.
                     while (place < _choice.text.Length - 4)
                     {
                         if (_choice.text.Substring(place, 1) == "/")
@@ -1725,17 +1725,19 @@ public class DialogScript : MonoBehaviour
         {
             foreach (KeyValuePair<int, string> entry in allOptions)
             {
-                if (entry.Value == topicButtons[whichNumber].gameObject.GetComponentInChildren<Text>().text.Substring(4,topicButtons[whichNumber].gameObject.GetComponentInChildren<Text>().text.Length - 4))
+                if (entry.Value == topicButtons[whichNumber].gameObject.GetComponentInChildren<Text>().text.Substring(topicButtons[whichNumber].gameObject.GetComponentInChildren<Text>().text.IndexOf(":  ") + 3))
                 {
                     thisChoice = entry.Key;
                 }
             }
             currentDialog.ChooseChoiceIndex(thisChoice);
-            AddLineToDictionary(topicButtons[whichNumber].gameObject.GetComponentInChildren<Text>().text.Substring(4, topicButtons[whichNumber].gameObject.GetComponentInChildren<Text>().text.Length - 4));
+            AddLineToDictionary(topicButtons[whichNumber].gameObject.GetComponentInChildren<Text>().text.Substring(topicButtons[whichNumber].gameObject.GetComponentInChildren<Text>().text.IndexOf(":  ") + 3));
+            NPCnoOfWords = 0;
             // Options are cleared before the next line is read, because reading it can start
             // building new ones.
             RemoveTopics();
             GetNextLine();
+            didJustClothesComment = false;
         }
     }
     //mouse controls
@@ -1743,13 +1745,13 @@ public class DialogScript : MonoBehaviour
     {
         foreach (KeyValuePair<int, string> entry in allOptions)
         {
-            if (entry.Value == go.GetComponentInChildren<Text>().text.Substring(4, go.GetComponentInChildren<Text>().text.Length - 4))
+            if (entry.Value == go.GetComponentInChildren<Text>().text.Substring(go.GetComponentInChildren<Text>().text.IndexOf(":  ") + 3))
             {
                 thisChoice = entry.Key;
             }
         }
         currentDialog.ChooseChoiceIndex(thisChoice);
-        AddLineToDictionary(go.GetComponentInChildren<Text>().text.Substring(4, go.GetComponentInChildren<Text>().text.Length - 4));
+        AddLineToDictionary(go.GetComponentInChildren<Text>().text.Substring(go.GetComponentInChildren<Text>().text.IndexOf(":  ") + 3));
         // The word count starts again for each choice, so the voice-over length follows only the
         // next NPC reply.
         NPCnoOfWords = 0;
