@@ -221,7 +221,8 @@ namespace UnityEngine
         internal bool awoken, started;
 
         public Coroutine StartCoroutine(IEnumerator routine) => Engine.StartRoutine(this, routine);
-        public void StopCoroutine(IEnumerator e) { foreach (Engine.Routine r in routines) if (r.stack.Count > 0 && r.stack.First() == e) r.stopped = true; }
+        /// <summary>Stops the routine that was started with this enumerator (the bottom of its stack), also while it waits in a nested one.</summary>
+        public void StopCoroutine(IEnumerator e) { foreach (Engine.Routine r in routines) if (r.stack.Count > 0 && r.stack.Last() == e) r.stopped = true; }
         public void StopAllCoroutines() { foreach (Engine.Routine r in routines) r.stopped = true; }
 
         public static void print(object message) => Debug.Log(message);
