@@ -322,7 +322,7 @@ public class EventScript : MonoBehaviour
             {
                 npcActor.shoutKeyList.Add(npcText);
             }
-            StartCoroutine(npcActor.SetShouts());
+            npcActor.RestartShouting();
             hasCreatedList = true;              
         }
     }
@@ -421,7 +421,8 @@ public class EventScript : MonoBehaviour
                 // coroutine on them.
                 if (actor.activeSelf && !actor.GetComponent<NPCtracker>().dialogueIsRunning)
                 {
-                    StartCoroutine(actor.GetComponent<NPCtracker>().SetNPCDialogues(firstNPC));
+                    actor.GetComponent<NPCtracker>().dialogueRoutine = actor.GetComponent<NPCtracker>().SetNPCDialogues(firstNPC);
+                    StartCoroutine(actor.GetComponent<NPCtracker>().dialogueRoutine);
                     previousSpeaker = firstNPC.gameObject;
                 }
             }
@@ -555,9 +556,8 @@ public class EventScript : MonoBehaviour
     // Destroys bubble gameObject and sets .cs to used = false so another NPC can use it
     public void ClearMonologue(GameObject actor)
     {
-        // StopCoroutine with a fresh enumerator does not match the running instance, so only the
-        // list clearing and bubble removal take effect.
-        StopCoroutine(actor.GetComponent<NPCtracker>().SetShouts());
+        // The shouts run on the NPC (RestartShouting), so they are stopped there.
+        actor.GetComponent<NPCtracker>().StopCoroutine(actor.GetComponent<NPCtracker>().shoutRoutine);
         actor.GetComponent<NPCtracker>().shoutKeyList.Clear();
         if(actor.GetComponent<NPCtracker>().speechBubble != null && bubbles != null)
         {
@@ -575,7 +575,7 @@ public class EventScript : MonoBehaviour
     // Destroys bublle gameObject and sets .cs to used = false so another NPC can use it
     public void ClearDialogue(GameObject actor)
     {
-        StopCoroutine(actor.GetComponent<NPCtracker>().SetNPCDialogues(actor.GetComponent<NPCtracker>()));
+        StopCoroutine(actor.GetComponent<NPCtracker>().dialogueRoutine);
         actor.GetComponent<NPCtracker>().myDialogues.Clear();
         actor.GetComponent<NPCtracker>().keyList.Clear();
         if (actor.GetComponent<NPCtracker>().speechBubble != null && bubbles != null)

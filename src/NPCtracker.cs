@@ -86,6 +86,9 @@ public class NPCtracker : MonoBehaviour
     public bool hasBeenShown = false;
     [HideInInspector]
     public bool dialogueIsRunning = false;
+    /// <summary>The running shout and dialogue coroutines, kept so that they can be stopped.</summary>
+    public IEnumerator shoutRoutine;
+    public IEnumerator dialogueRoutine;
 
 
     [HeaderAttribute(" ")]
@@ -265,9 +268,17 @@ public class NPCtracker : MonoBehaviour
             }
         }
 
-        if (myEvent != null && (!myEvent.inRange || this.gameObject.activeSelf == false))
+        // Stopped shouts are cleared with their bubble, so the event loads them again when the
+        // player comes back.
+        if (myEvent != null && shoutRoutine != null && (!myEvent.inRange || this.gameObject.activeSelf == false))
         {
-            StopCoroutine(SetShouts());
+            StopCoroutine(shoutRoutine);
+            shoutRoutine = null;
+            shoutKeyList.Clear();
+            if (speechBubble != null)
+            {
+                Destroy(speechBubble);
+            }
         }
 
 
@@ -729,7 +740,8 @@ public class NPCtracker : MonoBehaviour
 
     public void RestartShouting()
     {
-        StartCoroutine(SetShouts());
+        shoutRoutine = SetShouts();
+        StartCoroutine(shoutRoutine);
     }
 
     /// <summary>

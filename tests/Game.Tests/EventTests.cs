@@ -66,6 +66,15 @@ namespace Game.Tests
         }
 
         [Fact]
+        public void WalkingAwayFromTheBrotherEndsHisShouts()
+        {
+            using Play play = new Play();
+            string[] looks = Run(play, "click BrotherEvent", "wait 8", "look", "click Ground -2 -9", "wait 6", "look").Split("> look");
+            Assert.Contains("text BubbleText: Choo choo! The morning train is leaving!", looks[1]);
+            Assert.DoesNotContain("BubbleText", looks[2]);
+        }
+
+        [Fact]
         public void ARemarkWaitsForItsTaskOrFactAndTheGooseStopsThePlayerWhileTheCameraLooksAtIt()
         {
             using Play play = new Play();
