@@ -55,6 +55,8 @@ namespace Host
                 // He walks to the table; after a word with the player he goes off through the living-room door.
                 NPCtracker brother = Looks.Person("npc_004", "Ossian", NPCtracker.RaceAndGender.human_M, -4, 6);
                 brother.shouldMove = brother.shouldMoveOnStart = true;
+                // His animator is not set in the scene: the script finds it on him.
+                brother.myAnimator = null;
                 brother.currentTarget = Looks.MovePoint("TablePoint", 2, 4, false);
                 brother.exitPoint = Looks.MovePoint("DoorPoint", 8, 11, true);
                 // A second cat: asked along while Pebble is, it makes the player choose between them. Its back is

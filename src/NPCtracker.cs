@@ -181,8 +181,8 @@ public class NPCtracker : MonoBehaviour
         {
             if (shouldMoveOnStart)
             {
-                // Runs before myAgent is fetched below; MoveToTarget fetches the agent itself for
-                // this reason.
+                // Runs before myAgent and myAnimator are fetched below; MoveToTarget fetches them
+                // itself for this reason.
                 MoveToTarget();
                 print("1");
             }
@@ -482,6 +482,10 @@ public class NPCtracker : MonoBehaviour
             if(myAgent == null)
             {
                 myAgent = this.gameObject.GetComponent<NavMeshAgent>();
+            }
+            if (myAnimator == null)
+            {
+                myAnimator = this.gameObject.GetComponentInChildren<Animator>();
             }
 
             // Random walkers that also talk only wander after their monologue or dialogue has been

@@ -81,6 +81,7 @@ namespace Game.Tests
             string[] looks = LooksTests.Looks(output);
             Assert.Contains("figure npc_004: (2.0, 0.0, 4.0)", looks[0]);
             Assert.Contains("figure npc_004: (8.0, 0.0, 11.0)", looks[1]);
+            Assert.DoesNotContain("exception", play.Log);
         }
     }
 }
