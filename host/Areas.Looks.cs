@@ -92,6 +92,8 @@ namespace Host
                 NPCtracker officer = Looks.Person("npc_005", "Constable Ivy", NPCtracker.RaceAndGender.human_F, 4, 2);
                 officer.shouldMove = officer.shouldInteractWithPlayer = officer.shouldMoveBeforeInteract = officer.shouldInteractOnce = true;
                 officer.currentTarget = Looks.MovePoint("DoorPoint", -7, 8.5f, false);
+                // She stops half a step short of the point.
+                officer.GetComponent<NavMeshAgent>().stoppingDistance = 0.5f;
             });
         }
 

@@ -326,9 +326,8 @@ public class NPCtracker : MonoBehaviour
                     SetTarget();
                 }
 
-                // Exact Vector3 equality, so it only fires when the agent sits on the destination
-                // to within Unity's vector tolerance.
-                if(myAgent.destination == this.gameObject.transform.position)
+                // Reached once the agent has come as close as it goes (its stopping distance).
+                if(!myAgent.pathPending && myAgent.remainingDistance <= myAgent.stoppingDistance)
                 {
                     //destination reached..
                     pointReached = true;

@@ -36,6 +36,8 @@ namespace UnityEngine.AI
         public Vector3 velocity { get; set; }
         public Vector3 destination { get => has ? dest : transform.position; set => SetDestination(value); }
         public bool isOnNavMesh => enabled && gameObject.activeInHierarchy;
+        /// <summary>Paths are found at once, so none is ever pending.</summary>
+        public bool pathPending => false;
         public float remainingDistance => has ? Flat(dest - transform.position).magnitude : 0f;
 
         static Vector3 Flat(Vector3 v) => new Vector3(v.x, 0, v.z);
