@@ -71,6 +71,10 @@ namespace Host
                 NPCtracker mum = Actor("npc_010", 4, 2, 90, NPCtracker.RaceAndGender.human_F, new Color(0.8f, 0.4f, 0.3f));
                 mum.talkIsDialogue = true;
                 NPCtracker dad = Actor("npc_011", 6, 2, -90, NPCtracker.RaceAndGender.human_M, new Color(0.3f, 0.5f, 0.8f));
+                // They step up to each other; she talks once she is there.
+                mum.shouldMove = mum.shouldMoveFirst = dad.shouldMove = true;
+                mum.gameObject.Add<UnityEngine.AI.NavMeshAgent>(); mum.currentTarget = Looks.MovePoint("MumsPlace", 4.5f, 2, false);
+                dad.gameObject.Add<UnityEngine.AI.NavMeshAgent>(); dad.currentTarget = Looks.MovePoint("DadsPlace", 5.5f, 2, false);
                 GameObject door = Obj("PorchDoor").At(9.5f, 1, 2);
                 EventItem porch = door.Add<EventItem>();
                 porch.itemKey = "DOR"; porch.soundEffect = "dooropen"; porch.reverseSoundEffect = "doorclose";

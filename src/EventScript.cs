@@ -657,10 +657,9 @@ public class EventScript : MonoBehaviour
                     // Multiple checks to avoid errors
                     if(npcActor.GetComponent<NPCtracker>().shouldMove && !npcActor.GetComponent<NPCtracker>().shouldMoveAfterDialogue)
                     {
-                        // This overwrites walkingNPC, so only the last moving NPC is watched by
-                        // Update.
-                        walkingNPC = npcActor;
-                        walkingNPC.GetComponent<NPCtracker>().MoveToTarget();
+                        // walkingNPC is left to a move-first dialogue NPC, whose dialogue Update loads
+                        // on arrival.
+                        npcActor.GetComponent<NPCtracker>().MoveToTarget();
                     }
                     if(npcActor.GetComponent<NPCtracker>().shouldInteractWithPlayer && npcActor.GetComponent<NPCtracker>().shouldMoveBeforeInteract)
                     {
