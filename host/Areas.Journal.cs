@@ -4,7 +4,7 @@
 // remarks (events that wait for a task or a fact, and the one that rings the journal's alert) by the goose,
 // by the bread in the kitchen and in the harbor street; and the living room: the family at
 // breakfast (an event with two people talking, and a door that stands open while the player is near), the
-// small brother shouting (an event whose fact puts his toy train on the rug), a trigger that sets the task
+// small brother and sister shouting (an event whose fact puts his toy train on the rug), a trigger that sets the task
 // of greeting them, a family photo and two books on the table; and the seven clues to the stolen money box
 // (the CLU task) on the business and harbor streets.
 using UnityEngine;
@@ -91,15 +91,17 @@ namespace Host
                 SetTaskTrigger greeted = family.Add<SetTaskTrigger>();
                 greeted.whichTask = "HEL"; greeted.endsTask = true;
 
-                // The brother shouts once; after that (fact BRO) his toy train lies on the rug.
+                // The brother and his sister shout once; after that (fact BRO) his toy train lies on the rug.
                 NPCtracker boy = Actor("npc_012", -5, -4, 90, NPCtracker.RaceAndGender.human_M, new Color(0.9f, 0.8f, 0.2f));
                 boy.talkIsMonologue = true;
+                NPCtracker sister = Actor("npc_013", -4, -2, 180, NPCtracker.RaceAndGender.human_F, new Color(0.9f, 0.5f, 0.7f));
+                sister.talkIsMonologue = true;
                 GameObject train = Obj("ToyTrain", null, "item").At(-4, 0.2f, -7).Box(0.8f, 0.4f, 0.4f);
                 train.Add<ItemTracker>().whatAmI = "TOY";
                 OnOffAtScenelaunch onRug = train.Add<OnOffAtScenelaunch>();
                 onRug.setStateDependingOn = OnOffAtScenelaunch.TypeOfOnOff.onWhenKnownFact; onRug.primaryTag = "BRO";
                 GameObject playing = Obj("BrotherEvent", null, "trigger").At(-5, 1, -3).Box(4, 2, 4, true);
-                EventScript shouting = Event(playing, boy);
+                EventScript shouting = Event(playing, boy, sister);
                 shouting.typeOfEvent = EventScript.EventEnum.StopWhenShown;
                 shouting.eventKey = "BRO";
                 playing.Add<EventStarterContinuous>();

@@ -279,8 +279,8 @@ public class EventScript : MonoBehaviour
     // Opens shouts if TalkMonologue was ticked for NPC
     public void GetShouts(NPCtracker npcActor)
     {
-        // hasCreatedList makes this run once per EventScript, so only the first talking NPC's
-        // shouts are loaded.
+        // hasCreatedList makes this run once until EventDefault asks again for an NPC whose shouts
+        // are not loaded.
         if(npcActor.gameObject.activeSelf && !hasCreatedList)
         {
             if (settingsScript == null)
@@ -300,15 +300,15 @@ public class EventScript : MonoBehaviour
                 // and consider it a good practice to NEVER touch that file in Emacs, as emacs has something wrong with line breaks
                 if (letter == '+')
                 {
-                    // Text before the first '+' is skipped because shoutKeyIndex is still 0.
-                    // npcText is a shared field and is not reset first, so leftover text from an
-                    // earlier parse can carry in.
+                    // Text before the first '+' is skipped because shoutKeyIndex is still 0; it is
+                    // emptied here, as is leftover text from an earlier parse in the shared npcText.
                     if (npcText != string.Empty && shoutKeyIndex != 0)
                     {
                         npcActor.shoutKeyList.Add(npcText);
                         npcText = string.Empty;
                         newLine = true;
                     }
+                    npcText = string.Empty;
                     shoutKeyIndex++;
                 }
                 else if (letter != '\n')
@@ -631,6 +631,7 @@ public class EventScript : MonoBehaviour
                         {
                             if (npc.talkIsMonologue)
                             {
+                                hasCreatedList = false;
                                 GetShouts(npcActor.GetComponent<NPCtracker>());
                             }
                             if (npc.talkIsDialogue && !npc.dialogueIsRunning)

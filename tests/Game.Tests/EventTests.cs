@@ -58,6 +58,8 @@ namespace Game.Tests
                 "hover ToyTrain", "look", "click Ground -2 -9", "wait 4", "click BrotherEvent", "wait 4", "look").Split("> look");
             Assert.Contains("! no active object named ToyTrain", looks[0]);
             Assert.Contains("text BubbleText: Choo choo! The morning train is leaving!", looks[1]);
+            // His sister in the same event shouts too, her own line only.
+            Assert.Contains("text BubbleText: Wait for me, I want to be the driver!", looks[1]);
             Assert.Contains("text BubbleText: All aboard for the rug station!", looks[2]);
             Assert.Contains("text HoverText: Toy train", looks[3]);
             Assert.DoesNotContain("BubbleText", looks[3]);
