@@ -346,9 +346,8 @@ public class NPCtracker : MonoBehaviour
                     //create a new destination if object doesn't move
                     if (perviousLocation == this.gameObject.transform.position)
                     {
-                        // Counts frames, not seconds: two unchanged frames in a row already exceed
-                        // 0.1 and trigger a new random target.
-                        inTheSameLocationTime++;
+                        // A tenth of a second standing still triggers a new random target.
+                        inTheSameLocationTime += Time.deltaTime;
                         if (inTheSameLocationTime > 0.1f)
                         {
                             SetRandomTarget();

@@ -131,7 +131,15 @@ public class VoiceOver : MonoBehaviour
         foreach (AudioClip ac in allClips)
         {
 
-            currentRoll = UnityEngine.Random.Range(1, 75);//Roll a random number each syllable. We don't want to play the same syllable twice in a row.
+            // pet_Cat has clips 1..13 only, as in PlayVO.
+            if(whichRaceAndGender =="pet_Cat")
+            {
+                currentRoll = UnityEngine.Random.Range(1, 14);//Roll a random number each syllable. We don't want to play the same syllable twice in a row.
+            }
+            else
+            {
+                currentRoll = UnityEngine.Random.Range(1, 75);//Roll a random number each syllable. We don't want to play the same syllable twice in a row.
+            }
             if (currentRoll != pastRoll && audioManager != null && thisSource != null)
             {
                 audioManager.PlayVO(thisSource, "voice/"+whichRaceAndGender+"/"+currentRoll.ToString());//Call a function in AudioManager that is tailored to playing voiceover audio clips.
