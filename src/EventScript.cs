@@ -279,8 +279,8 @@ public class EventScript : MonoBehaviour
     // Opens shouts if TalkMonologue was ticked for NPC
     public void GetShouts(NPCtracker npcActor)
     {
-        // hasCreatedList makes this run once per EventScript, so only the first talking NPC's
-        // shouts are loaded.
+        // hasCreatedList makes this run once until EventDefault asks again for an NPC whose shouts
+        // are not loaded.
         if(npcActor.gameObject.activeSelf && !hasCreatedList)
         {
             if (settingsScript == null)
@@ -300,15 +300,15 @@ public class EventScript : MonoBehaviour
                 // and consider it a good practice to NEVER touch that file in Emacs, as emacs has something wrong with line breaks
                 if (letter == '+')
                 {
-                    // Text before the first '+' is skipped because shoutKeyIndex is still 0.
-                    // npcText is a shared field and is not reset first, so leftover text from an
-                    // earlier parse can carry in.
+                    // Text before the first '+' is skipped because shoutKeyIndex is still 0; it is
+                    // emptied here, as is leftover text from an earlier parse in the shared npcText.
                     if (npcText != string.Empty && shoutKeyIndex != 0)
                     {
                         npcActor.shoutKeyList.Add(npcText);
                         npcText = string.Empty;
                         newLine = true;
                     }
+                    npcText = string.Empty;
                     shoutKeyIndex++;
                 }
                 else if (letter != '\n')
@@ -322,7 +322,7 @@ public class EventScript : MonoBehaviour
             {
                 npcActor.shoutKeyList.Add(npcText);
             }
-            StartCoroutine(npcActor.SetShouts());
+            npcActor.RestartShouting();
             hasCreatedList = true;              
         }
     }
@@ -421,7 +421,8 @@ public class EventScript : MonoBehaviour
                 // coroutine on them.
                 if (actor.activeSelf && !actor.GetComponent<NPCtracker>().dialogueIsRunning)
                 {
-                    StartCoroutine(actor.GetComponent<NPCtracker>().SetNPCDialogues(firstNPC));
+                    actor.GetComponent<NPCtracker>().dialogueRoutine = actor.GetComponent<NPCtracker>().SetNPCDialogues(firstNPC);
+                    StartCoroutine(actor.GetComponent<NPCtracker>().dialogueRoutine);
                     previousSpeaker = firstNPC.gameObject;
                 }
             }
@@ -555,9 +556,8 @@ public class EventScript : MonoBehaviour
     // Destroys bubble gameObject and sets .cs to used = false so another NPC can use it
     public void ClearMonologue(GameObject actor)
     {
-        // StopCoroutine with a fresh enumerator does not match the running instance, so only the
-        // list clearing and bubble removal take effect.
-        StopCoroutine(actor.GetComponent<NPCtracker>().SetShouts());
+        // The shouts run on the NPC (RestartShouting), so they are stopped there.
+        actor.GetComponent<NPCtracker>().StopCoroutine(actor.GetComponent<NPCtracker>().shoutRoutine);
         actor.GetComponent<NPCtracker>().shoutKeyList.Clear();
         if(actor.GetComponent<NPCtracker>().speechBubble != null && bubbles != null)
         {
@@ -575,7 +575,7 @@ public class EventScript : MonoBehaviour
     // Destroys bublle gameObject and sets .cs to used = false so another NPC can use it
     public void ClearDialogue(GameObject actor)
     {
-        StopCoroutine(actor.GetComponent<NPCtracker>().SetNPCDialogues(actor.GetComponent<NPCtracker>()));
+        StopCoroutine(actor.GetComponent<NPCtracker>().dialogueRoutine);
         actor.GetComponent<NPCtracker>().myDialogues.Clear();
         actor.GetComponent<NPCtracker>().keyList.Clear();
         if (actor.GetComponent<NPCtracker>().speechBubble != null && bubbles != null)
@@ -631,6 +631,7 @@ public class EventScript : MonoBehaviour
                         {
                             if (npc.talkIsMonologue)
                             {
+                                hasCreatedList = false;
                                 GetShouts(npcActor.GetComponent<NPCtracker>());
                             }
                             if (npc.talkIsDialogue && !npc.dialogueIsRunning)
@@ -657,10 +658,9 @@ public class EventScript : MonoBehaviour
                     // Multiple checks to avoid errors
                     if(npcActor.GetComponent<NPCtracker>().shouldMove && !npcActor.GetComponent<NPCtracker>().shouldMoveAfterDialogue)
                     {
-                        // This overwrites walkingNPC, so only the last moving NPC is watched by
-                        // Update.
-                        walkingNPC = npcActor;
-                        walkingNPC.GetComponent<NPCtracker>().MoveToTarget();
+                        // walkingNPC is left to a move-first dialogue NPC, whose dialogue Update loads
+                        // on arrival.
+                        npcActor.GetComponent<NPCtracker>().MoveToTarget();
                     }
                     if(npcActor.GetComponent<NPCtracker>().shouldInteractWithPlayer && npcActor.GetComponent<NPCtracker>().shouldMoveBeforeInteract)
                     {

@@ -86,6 +86,9 @@ public class NPCtracker : MonoBehaviour
     public bool hasBeenShown = false;
     [HideInInspector]
     public bool dialogueIsRunning = false;
+    /// <summary>The running shout and dialogue coroutines, kept so that they can be stopped.</summary>
+    public IEnumerator shoutRoutine;
+    public IEnumerator dialogueRoutine;
 
 
     [HeaderAttribute(" ")]
@@ -178,8 +181,8 @@ public class NPCtracker : MonoBehaviour
         {
             if (shouldMoveOnStart)
             {
-                // Runs before myAgent is fetched below; MoveToTarget fetches the agent itself for
-                // this reason.
+                // Runs before myAgent and myAnimator are fetched below; MoveToTarget fetches them
+                // itself for this reason.
                 MoveToTarget();
                 print("1");
             }
@@ -265,9 +268,17 @@ public class NPCtracker : MonoBehaviour
             }
         }
 
-        if (myEvent != null && (!myEvent.inRange || this.gameObject.activeSelf == false))
+        // Stopped shouts are cleared with their bubble, so the event loads them again when the
+        // player comes back.
+        if (myEvent != null && shoutRoutine != null && (!myEvent.inRange || this.gameObject.activeSelf == false))
         {
-            StopCoroutine(SetShouts());
+            StopCoroutine(shoutRoutine);
+            shoutRoutine = null;
+            shoutKeyList.Clear();
+            if (speechBubble != null)
+            {
+                Destroy(speechBubble);
+            }
         }
 
 
@@ -315,9 +326,8 @@ public class NPCtracker : MonoBehaviour
                     SetTarget();
                 }
 
-                // Exact Vector3 equality, so it only fires when the agent sits on the destination
-                // to within Unity's vector tolerance.
-                if(myAgent.destination == this.gameObject.transform.position)
+                // Reached once the agent has come as close as it goes (its stopping distance).
+                if(!myAgent.pathPending && myAgent.remainingDistance <= myAgent.stoppingDistance)
                 {
                     //destination reached..
                     pointReached = true;
@@ -336,9 +346,8 @@ public class NPCtracker : MonoBehaviour
                     //create a new destination if object doesn't move
                     if (perviousLocation == this.gameObject.transform.position)
                     {
-                        // Counts frames, not seconds: two unchanged frames in a row already exceed
-                        // 0.1 and trigger a new random target.
-                        inTheSameLocationTime++;
+                        // A tenth of a second standing still triggers a new random target.
+                        inTheSameLocationTime += Time.deltaTime;
                         if (inTheSameLocationTime > 0.1f)
                         {
                             SetRandomTarget();
@@ -471,6 +480,10 @@ public class NPCtracker : MonoBehaviour
             if(myAgent == null)
             {
                 myAgent = this.gameObject.GetComponent<NavMeshAgent>();
+            }
+            if (myAnimator == null)
+            {
+                myAnimator = this.gameObject.GetComponentInChildren<Animator>();
             }
 
             // Random walkers that also talk only wander after their monologue or dialogue has been
@@ -729,7 +742,8 @@ public class NPCtracker : MonoBehaviour
 
     public void RestartShouting()
     {
-        StartCoroutine(SetShouts());
+        shoutRoutine = SetShouts();
+        StartCoroutine(shoutRoutine);
     }
 
     /// <summary>
