@@ -379,9 +379,9 @@ public class ItemTracker : MonoBehaviour
         {
             // The speed along each axis, either way, is compared with minVelocity. The first
             // qualifying contact only arms the flag, which keeps the spawn landing silent.
-            if (hasStoppedFirstSound && (System.Math.Abs(this.gameObject.GetComponent<Rigidbody>().velocity.x) > minVelocity
-                || System.Math.Abs(this.gameObject.GetComponent<Rigidbody>().velocity.y) > minVelocity
-                || System.Math.Abs(this.gameObject.GetComponent<Rigidbody>().velocity.z) > minVelocity))
+            if (hasStoppedFirstSound && (Mathf.Abs(this.gameObject.GetComponent<Rigidbody>().velocity.x) > minVelocity
+                || Mathf.Abs(this.gameObject.GetComponent<Rigidbody>().velocity.y) > minVelocity
+                || Mathf.Abs(this.gameObject.GetComponent<Rigidbody>().velocity.z) > minVelocity))
             {
                 if (audioManager == null)
                 {
