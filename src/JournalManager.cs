@@ -618,8 +618,8 @@ public class JournalManager : MonoBehaviour
         logOpen = false;
         currentCurrentTaskPage = 1;
         SetFlipsOnOff();
-        // SetFlipsOnOff runs before the coroutine rewrites the log, so the right flip button
-        // reflects the previous thereAreMoreTasks.
+        // setToDo sets the flip buttons again once it has rewritten the log, so the right flip
+        // button follows this tab's thereAreMoreTasks.
         StartCoroutine(setToDo());
 
     }
@@ -640,6 +640,7 @@ public class JournalManager : MonoBehaviour
             mandatoryHelp.SetActive(false);
         }
         WriteCurrentTaskLog();
+        SetFlipsOnOff();
     }
 
     public void Done()
@@ -671,6 +672,7 @@ public class JournalManager : MonoBehaviour
         notesLeft.gameObject.SetActive(false);
         quizPage.SetActive(false);
         WriteDoneTaskLog();
+        SetFlipsOnOff();
         mandatoryHelp.SetActive(false);
     }
 
