@@ -78,7 +78,7 @@ public class AudioManager : MonoBehaviour
             if (fadeOutTime <= 0)
             {
                 fadeOutMusic = false;
-                fadeOutTime = 0;
+                fadeOutTime = 1f;
             }
         }
     }
@@ -223,9 +223,9 @@ public class AudioManager : MonoBehaviour
         {
             FindSources();
         }
-        // This uses whichever ambience source FindObjectsOfType returned first. An empty list
-        // throws before the null check is reached.
-        if (ambienceSources[0] != null)
+        // This uses whichever ambience source FindObjectsOfType returned first. With none in the
+        // scene, nothing is played.
+        if (ambienceSources.Count > 0 && ambienceSources[0] != null)
         {
             ambienceSources[0].volume = ambienceVolume * masterVolume;
             ambienceSources[0].Stop();
