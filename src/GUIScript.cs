@@ -590,9 +590,11 @@ public class GUIScript : MonoBehaviour {
                 saveGamePopup.SetActive(false);
             }
 
-            // SetEndEpisodePopup plays the "paper" sound and checks for achievements on every
-            // CloseAll, even when the popup was already hidden.
-            SetEndEpisodePopup(false);
+            // SetEndEpisodePopup plays the "paper" sound and checks for achievements, so it runs
+            // only when the popup is open.
+            if (endEpisodePopup.activeSelf) {
+                SetEndEpisodePopup(false);
+            }
 
             interactScript.SetCursor("standard");
         }
@@ -1171,8 +1173,8 @@ public class GUIScript : MonoBehaviour {
         }
 
         foreach (KeyValuePair<string, string> area in areaInventory.areaTagScene) {
-            // The area tag is taken from the saved scene, not from the level that was just chosen.
-            if (area.Value == saveScript.activeScene) {
+            // The area tag is taken from the level that was just chosen.
+            if (area.Value == moveScript.nextLevel) {
                 currentTag = area.Key;
                 break;
             }
@@ -1392,9 +1394,7 @@ public class GUIScript : MonoBehaviour {
             leftBookText.text = string.Empty;
         }
 
-        // This branch tests the rightBookText component, not rightString. So a null rightString is
-        // assigned as it is, while the left page is checked on the string itself.
-        if(rightBookText != null)
+        if(rightString != null)
         {
             rightBookText.text = rightString;
         } else
