@@ -89,15 +89,15 @@ namespace Game.Tests
             Assert.Equal(4, Entries(looks[3], "RightPage"));
         }
 
+        static readonly string[] FontSize20 = { "key Escape", "click PauseSettings", "click General", "slide fontSlider 20", "click CloseSettings" };
+
         // JournalManager.WriteCurrentTaskLog (and WriteDoneTaskLog) took n+1 tasks on the left page and let
         // the right page of one spread overlap the left page of the next, so a task showed twice.
         [Fact]
         public void ATaskPageHoldsAsManyTasksAsTheFontSizeAllows()
         {
             using Play play = new Play();
-            string look = Play.LastLook(play.Run(NewGame.Concat(new[] {
-                "key Escape", "click PauseSettings", "click General", "slide fontSlider 20", "click CloseSettings",
-                "key J", "wait 1", "look" }).ToArray()));
+            string look = Play.LastLook(play.Run(NewGame.Concat(FontSize20).Concat(new[] { "key J", "wait 1", "look" }).ToArray()));
             // Two tasks to a page at font size 20.
             Assert.Equal(2, Entries(look, "LeftPage"));
             Assert.Contains("text RightPage: - Tidy up the bedroom (0/5)", look);
@@ -131,7 +131,7 @@ namespace Game.Tests
             string output = play.Run(Play.Commands(InventoryTests.Start, askEdda, journal, InventoryTests.Go("home-kitchen"), InventoryTests.Take("Letter"), journal,
                 InventoryTests.Go("home-livingroom"), InventoryTests.Go("home-garden"), InventoryTests.Go("business-street"), InventoryTests.Take("PostBoxForTheLetter"), new[] { "key I", "wait 1", "look", "key I" }, journal,
                 InventoryTests.Go("home-garden"), InventoryTests.Go("home-livingroom"), InventoryTests.Go("home-kitchen"), InventoryTests.Go("home-bedroom"),
-                askEdda, new[] { "key J", "click DoneTab", "wait 1", "look" }));
+                askEdda, new[] { "key J", "click DoneTab", "wait 1", "look", "key J" }, FontSize20, new[] { "key J", "click DoneTab", "wait 1", "look" }));
             string[] looks = Play.Looks(output);
             Assert.Contains("- Fetch Edda's letter (she left it on the kitchen table)", looks[0]);
             Assert.Contains("- Post Edda's letter (the post box is on Business Street)", looks[1]);
@@ -145,6 +145,9 @@ namespace Game.Tests
             Assert.Contains("task_done LE1=1\n", output);
             Assert.Contains("task_done LE2=2\n", output);
             Assert.Contains("task_done LE3=3\n", output);
+            // Two done tasks to a page at font size 20: the third goes on the right page, once.
+            Assert.Contains("text LeftPage: ✓ Fetch Edda's letter (she left it on the kitchen table) /  ✓ Post Edda's letter (the post box is on Business Street)\n", looks[5]);
+            Assert.Contains("text RightPage: ✓ Tell Edda that her letter is on its way", looks[5]);
 
             // Holding the letter already, Edda's request starts the post at once.
             using Play holding = new Play();
