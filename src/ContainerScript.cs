@@ -189,8 +189,8 @@ public class ContainerScript : MonoBehaviour
 			}
 			string containerSaveData = saveScript.LoadContainerContent (this.whatAmI);
 			row = 0;
-			int row2 = 0;
-			int row3 = 0;
+			int itemSlot = 0;
+			int stackSlot = 0;
 			int thisStack;
 			bool hasHitSpaceYet = false;
 			while (row < containerSaveData.Length) {
@@ -202,24 +202,24 @@ public class ContainerScript : MonoBehaviour
 					if (row < containerSaveData.Length) {
 						if (containerSaveData.Substring (row + 1, 1) == "+") { //single digit
 							int.TryParse (containerSaveData.Substring (row, 1), out thisStack);
-							this.currentItemStacks [row3] = thisStack;
+							this.currentItemStacks [stackSlot] = thisStack;
 
 							row += 2;
-							row3++;
+							stackSlot++;
 						} else if (row < containerSaveData.Length - 1) { //double digit
 							int.TryParse (containerSaveData.Substring (row, 2), out thisStack);
-							this.currentItemStacks [row3] = thisStack;
+							this.currentItemStacks [stackSlot] = thisStack;
 
 							row += 3;
-							row3++;
+							stackSlot++;
 						}
 					} else {
 						break;
 					}
 				} else {
-					this.myContent [row2] = containerSaveData.Substring (row, 3).Trim ();
+					this.myContent [itemSlot] = containerSaveData.Substring (row, 3).Trim ();
 					row += 3;
-					row2++;
+					itemSlot++;
 				}
 			}
 
@@ -268,9 +268,9 @@ public class ContainerScript : MonoBehaviour
 					this.containerSlots = inventoryScript.containerSlots;
 				}
 				this.newItem.GetComponent<Image> ().rectTransform.position = this.containerSlots[stackNo].rectTransform.position; //set position of new object to its slot                   
-				string thisText2 = String.Empty;
-				this.inventoryScript.itemTags.TryGetValue (thisItem, out thisText2);
-				this.newItem.GetComponentInChildren<Text> ().text = thisText2;
+				string itemName = String.Empty;
+				this.inventoryScript.itemTags.TryGetValue (thisItem, out itemName);
+				this.newItem.GetComponentInChildren<Text> ().text = itemName;
 
 				occupiedSlots++;
 			}           
