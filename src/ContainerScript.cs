@@ -245,7 +245,7 @@ public class ContainerScript : MonoBehaviour
 
 		foreach (string thisItem in this.myContent) { 
 			if (thisItem != String.Empty && thisItem != null) {
-				this.newItem = Instantiate (inventoryScript.inventoryImage, guiScript.container.transform) as GameObject; //create item image
+				this.newItem = Instantiate (inventoryScript.inventoryImage, guiScript.container.transform); //create item image
 
 
 				this.newItem.tag = "convenItem";

@@ -253,7 +253,7 @@ public class VendorScript : MonoBehaviour {
 		foreach (string item in myItems){
 			if (item != string.Empty && item != null){
 				
-				newItem = Instantiate(inventoryScript.inventoryImage, guiScript.vendor.transform) as GameObject;
+				newItem = Instantiate(inventoryScript.inventoryImage, guiScript.vendor.transform);
 				//position in relation to slot
 				newItem.tag = "convenItem";
 				inventoryScript.allItems.TryGetValue(item, out thisSprite);
