@@ -293,16 +293,14 @@ public class VendorScript : MonoBehaviour {
 		buyPrices.Clear();
 		sellPrices.Clear();
 		int priceInt;
-		TextAsset buyPriceList = Resources.Load("Items/item_value_buy") as TextAsset;
+		TextAsset priceList = Resources.Load("Items/item_value_buy") as TextAsset;
 		int itemLetterCount = 0;
 		int itemCount = 0;
 		string scanningText = string.Empty;
 		string itemText = string.Empty;
 		bool isInItem = false;
-		char currentChar;
-		foreach (var character in buyPriceList.text){
-			currentChar = character;
-			if (currentChar.ToString() == "+"){
+		foreach (var character in priceList.text){
+			if (character.ToString() == "+"){
 				isInItem = true;
 				// An entry is stored when the next "+" arrives; the last one is stored after the
 				// loop.
@@ -317,8 +315,8 @@ public class VendorScript : MonoBehaviour {
 				itemLetterCount = 0;
 			}
 			if (isInItem){
-				if (currentChar.ToString() != "+" && currentChar.ToString() != " "){
-					itemText += currentChar.ToString();
+				if (character.ToString() != "+" && character.ToString() != " "){
+					itemText += character.ToString();
 				}
 				// itemLetterCount is reset on "+", so the key window is the "+" plus four
 				// characters, such as "+ABC " giving key ABC.
@@ -326,7 +324,7 @@ public class VendorScript : MonoBehaviour {
 					isInItem = false;
 				}
 			} else {
-				scanningText += currentChar.ToString();
+				scanningText += character.ToString();
 			}
 			itemLetterCount++;
 		}
@@ -337,15 +335,14 @@ public class VendorScript : MonoBehaviour {
 		
 		
 		
-		buyPriceList = Resources.Load("Items/item_value_sell") as TextAsset;
+		priceList = Resources.Load("Items/item_value_sell") as TextAsset;
 		itemLetterCount = 0;
 		itemCount = 0;
 		scanningText = string.Empty;
 		itemText = string.Empty;
 		isInItem = false;
-		foreach (var character in buyPriceList.text){
-			currentChar = character;
-			if (currentChar.ToString() == "+"){
+		foreach (var character in priceList.text){
+			if (character.ToString() == "+"){
 				isInItem = true;
 				if (itemCount != 0){
 					int.TryParse(scanningText, out priceInt);
@@ -357,14 +354,14 @@ public class VendorScript : MonoBehaviour {
 				itemLetterCount = 0;
 			}
 			if (isInItem){
-				if (currentChar.ToString() != "+" && currentChar.ToString() != " "){
-					itemText += currentChar.ToString();
+				if (character.ToString() != "+" && character.ToString() != " "){
+					itemText += character.ToString();
 				}
 				if (itemLetterCount >= 4){
 					isInItem = false;
 				}
 			} else {
-				scanningText += currentChar.ToString();
+				scanningText += character.ToString();
 			}
 			itemLetterCount++;
 		}
