@@ -704,7 +704,7 @@ public class InventoryScript : MonoBehaviour
         int counter = 0;
         int amountOfWords = 0;
         string word = string.Empty;
-        string value = string.Empty;
+        string itemID = string.Empty;
         bool isItemID = false;
 
         //Read all the text letter by letter
@@ -717,17 +717,17 @@ public class InventoryScript : MonoBehaviour
                 // We're done with this word, so it's time to save it in the dictionaries and then load its picture from a file.
                 if(amountOfWords != 0)
                 {
-                    itemTags.Add(value, word);
-                    if(!allItems.ContainsKey(value))
+                    itemTags.Add(itemID, word);
+                    if(!allItems.ContainsKey(itemID))
                     {
                         // Sprites are only added, never removed, so a language change keeps the
                         // already loaded pictures.
-                        allItems.Add(value, (Sprite)Resources.Load("Items/" + value, typeof(Sprite)));
+                        allItems.Add(itemID, (Sprite)Resources.Load("Items/" + itemID, typeof(Sprite)));
                     }                    
                 }
                 amountOfWords++;
                 word = string.Empty;
-                value = string.Empty;
+                itemID = string.Empty;
                 counter = 0;                
             }
 
@@ -735,7 +735,7 @@ public class InventoryScript : MonoBehaviour
             {
                 if(letter.ToString() != "+" && letter.ToString() != " ")
                 {
-                    value += letter.ToString();
+                    itemID += letter.ToString();
                 }
 
                 // The counter is reset to 0 on the '+', so characters 1 to 4 after it belong to
@@ -752,14 +752,14 @@ public class InventoryScript : MonoBehaviour
             counter++;
         }
         // At the end, when there's no more text, we have to do this or the last word won't be sent.
-        itemTags.Add(value, word); 
+        itemTags.Add(itemID, word); 
         
         //Get the text descriptions. 
         fetchedItemList = Resources.Load("Localization/itemdesc_" + FindObjectOfType<SettingsScript>().currentLanguage) as TextAsset;
         counter = 0;
         amountOfWords = 0;
         word = string.Empty;
-        value = string.Empty;
+        itemID = string.Empty;
         isItemID = false;
 
         foreach(char letter in fetchedItemList.text)
@@ -769,14 +769,14 @@ public class InventoryScript : MonoBehaviour
                 isItemID = true;
                 // Unlike names, a repeated description id is ignored here, but the final add after
                 // the loop would still throw on a repeat.
-                if(amountOfWords != 0 && !itemDescriptions.ContainsKey(value))
+                if(amountOfWords != 0 && !itemDescriptions.ContainsKey(itemID))
                 {
-                    itemDescriptions.Add(value, word);
+                    itemDescriptions.Add(itemID, word);
                 }
 
                 amountOfWords++;
                 word = string.Empty;
-                value = string.Empty;
+                itemID = string.Empty;
                 counter = 0;                
             }
 
@@ -784,7 +784,7 @@ public class InventoryScript : MonoBehaviour
             {
                 if(letter.ToString() != "+" && letter.ToString() != " ")
                 {
-                    value += letter.ToString();
+                    itemID += letter.ToString();
                 }
 
                 if(counter >= 4)
@@ -798,7 +798,7 @@ public class InventoryScript : MonoBehaviour
             }
             counter++;
         }
-        itemDescriptions.Add(value, word); 
+        itemDescriptions.Add(itemID, word); 
 
         //Get what items can be ate, drank, kept on the keyring or put on.
         GetEdibleItems();
