@@ -50,7 +50,7 @@ public class InventoryScript : MonoBehaviour
     public int totalPrice;
     public Image playerImage;
     Sprite thisSprite;
-    int number;
+    int slotNumber;
     int column;
     int row;
     private string givenItem, foundItem;
@@ -1263,7 +1263,7 @@ public class InventoryScript : MonoBehaviour
                 Destroy(thisImage.gameObject);
             } 
         }
-        number = 0;
+        slotNumber = 0;
         occupiedSlots = 0;
         foreach (string thisItem in currentInventoryItems)
         {
@@ -1275,27 +1275,27 @@ public class InventoryScript : MonoBehaviour
                 
                 newItem.GetComponent<Image>().sprite = thisSprite; 
                 newItem.GetComponent<InventoryButton>().myKey = thisItem; 
-                newItem.GetComponent<InventoryButton>().myPlaceInInventory = number;
+                newItem.GetComponent<InventoryButton>().myPlaceInInventory = slotNumber;
                 Text[] texts = newItem.GetComponentsInChildren<Text>();
                 foreach(Text text in texts)
                 {
-                    if(text.gameObject.name == "NoInStack" && currentItemStacks[number] > 1)
+                    if(text.gameObject.name == "NoInStack" && currentItemStacks[slotNumber] > 1)
                     {
-                        text.text = currentItemStacks[number].ToString();
+                        text.text = currentItemStacks[slotNumber].ToString();
                     }
                     else
                     {
                         text.text = string.Empty;
                     }
                 }
-                newItem.GetComponent<Image>().rectTransform.position = inventorySlotImages[number].rectTransform.position;
+                newItem.GetComponent<Image>().rectTransform.position = inventorySlotImages[slotNumber].rectTransform.position;
                 
                 string itemText = string.Empty;
                 itemTags.TryGetValue(thisItem, out itemText);
                 newItem.GetComponentInChildren<Text>(true).text = itemText;
                 occupiedSlots++;
             }
-            number++;
+            slotNumber++;
         }
         freeInventorySlots = backpackSize - occupiedSlots;
         SetMoneyText();
@@ -1385,7 +1385,7 @@ public class InventoryScript : MonoBehaviour
                 Destroy(thisImage.gameObject);
             } 
         }
-        number = 0;
+        slotNumber = 0;
         foreach (string thisItem in currentKeys)
         {
             if(thisItem != string.Empty && thisItem != null)
@@ -1402,12 +1402,12 @@ public class InventoryScript : MonoBehaviour
                     text.text = string.Empty;
                 }
                 
-                newItem.GetComponent<Image>().rectTransform.position = keysSlotImages[number].rectTransform.position;
+                newItem.GetComponent<Image>().rectTransform.position = keysSlotImages[slotNumber].rectTransform.position;
                 string itemText = string.Empty;
                 itemTags.TryGetValue(thisItem, out itemText);
                 newItem.GetComponentInChildren<Text>(true).text = itemText;
             }
-            number++;
+            slotNumber++;
         }
     }
 
