@@ -655,9 +655,8 @@ public class InventoryScript : MonoBehaviour
     //Set all materials of mannequins
     public void SetMaterials()
     {
-        GameObject[] array = new GameObject[999]; 
-        array = FindObjectsOfType<GameObject>(); 
-        foreach (GameObject item in array)
+        GameObject[] allObjects = FindObjectsOfType<GameObject>(); 
+        foreach (GameObject item in allObjects)
         {
             if (item.tag == "mannequin")
             {
