@@ -254,8 +254,8 @@ public class ContainerScript : MonoBehaviour
 				this.newItem.GetComponent<InventoryButton> ().myKey = thisItem;
 				this.newItem.GetComponent<InventoryButton> ().myPlaceInInventory = stackNo;
 					
-				Text[] hasText = this.newItem.GetComponentsInChildren<Text> (); //sets text for how many stacks
-				foreach (Text thisText in hasText) {
+				Text[] texts = this.newItem.GetComponentsInChildren<Text> (); //sets text for how many stacks
+				foreach (Text thisText in texts) {
 					if (thisText.gameObject.name == "NoInStack" && this.currentItemStacks[stackNo] > 1) {
 						thisText.text = this.currentItemStacks [stackNo].ToString ();
 					} else {
