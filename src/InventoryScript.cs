@@ -50,7 +50,7 @@ public class InventoryScript : MonoBehaviour
     public int totalPrice;
     public Image playerImage;
     Sprite thisSprite;
-    int number;
+    int slotNumber;
     int column;
     int row;
     private string givenItem, foundItem;
@@ -655,9 +655,8 @@ public class InventoryScript : MonoBehaviour
     //Set all materials of mannequins
     public void SetMaterials()
     {
-        GameObject[] array = new GameObject[999]; 
-        array = FindObjectsOfType<GameObject>(); 
-        foreach (GameObject item in array)
+        GameObject[] allObjects = FindObjectsOfType<GameObject>(); 
+        foreach (GameObject item in allObjects)
         {
             if (item.tag == "mannequin")
             {
@@ -704,7 +703,7 @@ public class InventoryScript : MonoBehaviour
         int counter = 0;
         int amountOfWords = 0;
         string word = string.Empty;
-        string value = string.Empty;
+        string itemID = string.Empty;
         bool isItemID = false;
 
         //Read all the text letter by letter
@@ -717,17 +716,17 @@ public class InventoryScript : MonoBehaviour
                 // We're done with this word, so it's time to save it in the dictionaries and then load its picture from a file.
                 if(amountOfWords != 0)
                 {
-                    itemTags.Add(value, word);
-                    if(!allItems.ContainsKey(value))
+                    itemTags.Add(itemID, word);
+                    if(!allItems.ContainsKey(itemID))
                     {
                         // Sprites are only added, never removed, so a language change keeps the
                         // already loaded pictures.
-                        allItems.Add(value, (Sprite)Resources.Load("Items/" + value, typeof(Sprite)));
+                        allItems.Add(itemID, (Sprite)Resources.Load("Items/" + itemID, typeof(Sprite)));
                     }                    
                 }
                 amountOfWords++;
                 word = string.Empty;
-                value = string.Empty;
+                itemID = string.Empty;
                 counter = 0;                
             }
 
@@ -735,7 +734,7 @@ public class InventoryScript : MonoBehaviour
             {
                 if(letter.ToString() != "+" && letter.ToString() != " ")
                 {
-                    value += letter.ToString();
+                    itemID += letter.ToString();
                 }
 
                 // The counter is reset to 0 on the '+', so characters 1 to 4 after it belong to
@@ -752,14 +751,14 @@ public class InventoryScript : MonoBehaviour
             counter++;
         }
         // At the end, when there's no more text, we have to do this or the last word won't be sent.
-        itemTags.Add(value, word); 
+        itemTags.Add(itemID, word); 
         
         //Get the text descriptions. 
         fetchedItemList = Resources.Load("Localization/itemdesc_" + FindObjectOfType<SettingsScript>().currentLanguage) as TextAsset;
         counter = 0;
         amountOfWords = 0;
         word = string.Empty;
-        value = string.Empty;
+        itemID = string.Empty;
         isItemID = false;
 
         foreach(char letter in fetchedItemList.text)
@@ -769,14 +768,14 @@ public class InventoryScript : MonoBehaviour
                 isItemID = true;
                 // Unlike names, a repeated description id is ignored here, but the final add after
                 // the loop would still throw on a repeat.
-                if(amountOfWords != 0 && !itemDescriptions.ContainsKey(value))
+                if(amountOfWords != 0 && !itemDescriptions.ContainsKey(itemID))
                 {
-                    itemDescriptions.Add(value, word);
+                    itemDescriptions.Add(itemID, word);
                 }
 
                 amountOfWords++;
                 word = string.Empty;
-                value = string.Empty;
+                itemID = string.Empty;
                 counter = 0;                
             }
 
@@ -784,7 +783,7 @@ public class InventoryScript : MonoBehaviour
             {
                 if(letter.ToString() != "+" && letter.ToString() != " ")
                 {
-                    value += letter.ToString();
+                    itemID += letter.ToString();
                 }
 
                 if(counter >= 4)
@@ -798,7 +797,7 @@ public class InventoryScript : MonoBehaviour
             }
             counter++;
         }
-        itemDescriptions.Add(value, word); 
+        itemDescriptions.Add(itemID, word); 
 
         //Get what items can be ate, drank, kept on the keyring or put on.
         GetEdibleItems();
@@ -1263,7 +1262,7 @@ public class InventoryScript : MonoBehaviour
                 Destroy(thisImage.gameObject);
             } 
         }
-        number = 0;
+        slotNumber = 0;
         occupiedSlots = 0;
         foreach (string thisItem in currentInventoryItems)
         {
@@ -1275,27 +1274,27 @@ public class InventoryScript : MonoBehaviour
                 
                 newItem.GetComponent<Image>().sprite = thisSprite; 
                 newItem.GetComponent<InventoryButton>().myKey = thisItem; 
-                newItem.GetComponent<InventoryButton>().myPlaceInInventory = number;
+                newItem.GetComponent<InventoryButton>().myPlaceInInventory = slotNumber;
                 Text[] texts = newItem.GetComponentsInChildren<Text>();
                 foreach(Text text in texts)
                 {
-                    if(text.gameObject.name == "NoInStack" && currentItemStacks[number] > 1)
+                    if(text.gameObject.name == "NoInStack" && currentItemStacks[slotNumber] > 1)
                     {
-                        text.text = currentItemStacks[number].ToString();
+                        text.text = currentItemStacks[slotNumber].ToString();
                     }
                     else
                     {
                         text.text = string.Empty;
                     }
                 }
-                newItem.GetComponent<Image>().rectTransform.position = inventorySlotImages[number].rectTransform.position;
+                newItem.GetComponent<Image>().rectTransform.position = inventorySlotImages[slotNumber].rectTransform.position;
                 
                 string itemText = string.Empty;
                 itemTags.TryGetValue(thisItem, out itemText);
                 newItem.GetComponentInChildren<Text>(true).text = itemText;
                 occupiedSlots++;
             }
-            number++;
+            slotNumber++;
         }
         freeInventorySlots = backpackSize - occupiedSlots;
         SetMoneyText();
@@ -1385,7 +1384,7 @@ public class InventoryScript : MonoBehaviour
                 Destroy(thisImage.gameObject);
             } 
         }
-        number = 0;
+        slotNumber = 0;
         foreach (string thisItem in currentKeys)
         {
             if(thisItem != string.Empty && thisItem != null)
@@ -1402,12 +1401,12 @@ public class InventoryScript : MonoBehaviour
                     text.text = string.Empty;
                 }
                 
-                newItem.GetComponent<Image>().rectTransform.position = keysSlotImages[number].rectTransform.position;
+                newItem.GetComponent<Image>().rectTransform.position = keysSlotImages[slotNumber].rectTransform.position;
                 string itemText = string.Empty;
                 itemTags.TryGetValue(thisItem, out itemText);
                 newItem.GetComponentInChildren<Text>(true).text = itemText;
             }
-            number++;
+            slotNumber++;
         }
     }
 
