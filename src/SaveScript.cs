@@ -385,7 +385,7 @@ public class SaveScript : MonoBehaviour {
     public void CheckObjectState () {
         // FindObjectsOfType returns only active objects, so an object stored as active stays
         // hidden if it is inactive when this runs.
-        GameObject[] allObjects = FindObjectsOfType<GameObject>() as GameObject[];
+        GameObject[] allObjects = FindObjectsOfType<GameObject>();
         // States are matched by GameObject name, so every object that shares a name receives the
         // same state.
         foreach(GameObject thisObject in allObjects) {
@@ -499,13 +499,13 @@ public class SaveScript : MonoBehaviour {
         // Only files inside dia and conven are deleted, and the folders themselves remain for the
         // next save.
         if (Directory.Exists(diaSaveFile)) {
-            DirectoryInfo diaFile = new DirectoryInfo(diaSaveFile) as DirectoryInfo;
+            DirectoryInfo diaFile = new DirectoryInfo(diaSaveFile);
             foreach(FileInfo thisFile in diaFile.GetFiles()) {
                 thisFile.Delete();
             }
         }
         if (Directory.Exists(convenSaveFile)) {
-            DirectoryInfo convenFile = new DirectoryInfo(convenSaveFile) as DirectoryInfo;
+            DirectoryInfo convenFile = new DirectoryInfo(convenSaveFile);
             foreach(FileInfo thisFile in convenFile.GetFiles()) {
                 thisFile.Delete();
             }
