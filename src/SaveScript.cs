@@ -484,29 +484,29 @@ public class SaveScript : MonoBehaviour {
         puzzleScript.RemovePuzzle();
         essentialItems.ClearEssentialItems();
         companionTracker.RemoveCompanion();
-        string diaSaveFile = string.Empty;
-        string convenSaveFile = string.Empty;
+        string diaSaveFolder = string.Empty;
+        string convenSaveFolder = string.Empty;
         if (settingsScript.isMobileBuild) {
-            diaSaveFile = Application.persistentDataPath + "Saves/dia/";
-            convenSaveFile = Application.persistentDataPath + "Saves/conven/";
+            diaSaveFolder = Application.persistentDataPath + "Saves/dia/";
+            convenSaveFolder = Application.persistentDataPath + "Saves/conven/";
         } else if (settingsScript.isOSXBuild) {
-            diaSaveFile = "Saves/dia/";
-            convenSaveFile = "Saves/conven/";
+            diaSaveFolder = "Saves/dia/";
+            convenSaveFolder = "Saves/conven/";
         } else {
-            diaSaveFile = "Saves\\dia\\";
-            convenSaveFile = "Saves\\conven\\";
+            diaSaveFolder = "Saves\\dia\\";
+            convenSaveFolder = "Saves\\conven\\";
         }
         // Only files inside dia and conven are deleted, and the folders themselves remain for the
         // next save.
-        if (Directory.Exists(diaSaveFile)) {
-            DirectoryInfo diaFile = new DirectoryInfo(diaSaveFile);
-            foreach(FileInfo thisFile in diaFile.GetFiles()) {
+        if (Directory.Exists(diaSaveFolder)) {
+            DirectoryInfo diaFolder = new DirectoryInfo(diaSaveFolder);
+            foreach(FileInfo thisFile in diaFolder.GetFiles()) {
                 thisFile.Delete();
             }
         }
-        if (Directory.Exists(convenSaveFile)) {
-            DirectoryInfo convenFile = new DirectoryInfo(convenSaveFile);
-            foreach(FileInfo thisFile in convenFile.GetFiles()) {
+        if (Directory.Exists(convenSaveFolder)) {
+            DirectoryInfo convenFolder = new DirectoryInfo(convenSaveFolder);
+            foreach(FileInfo thisFile in convenFolder.GetFiles()) {
                 thisFile.Delete();
             }
         }
