@@ -417,7 +417,6 @@ public class SaveScript : MonoBehaviour {
                 }
             }
             File.WriteAllText(Application.persistentDataPath + "Saves/os.txt", content);
-            string abc = File.ReadAllText(Application.persistentDataPath + "Saves/os.txt");
         } else if (settingsScript.isOSXBuild) {
             string content = string.Empty;
             foreach (string state in objectStates.Keys) {
@@ -430,7 +429,6 @@ public class SaveScript : MonoBehaviour {
                 }
             }
             File.WriteAllText("Saves/os.txt", content);
-            string abc = File.ReadAllText("Saves/os.txt");
         } else {
             string content = string.Empty;
             foreach (string state in objectStates.Keys) {
@@ -443,7 +441,6 @@ public class SaveScript : MonoBehaviour {
                 }
             }
             File.WriteAllText("Saves\\os.txt", content);
-            string abc = File.ReadAllText("Saves\\os.txt");
         }
     }
 
