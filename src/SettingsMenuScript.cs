@@ -222,7 +222,7 @@ public class SettingsMenuScript : MonoBehaviour {
 	}
 		
 	public void GetHintLevel(){
-		hintSlider.value = (float)settingsScript.hintLevel;
+		hintSlider.value = settingsScript.hintLevel;
 		// The slider range must stay within hintTexts (0–2) or this index throws.
 		hintNameText.text = hintTexts[(int)hintSlider.value];
 	}
@@ -297,7 +297,7 @@ public class SettingsMenuScript : MonoBehaviour {
 		if(settingsScript == null){
 			FindScripts ();
 		}
-		fontSlider.value = (float)settingsScript.fontSize;
+		fontSlider.value = settingsScript.fontSize;
 	}
 
 	/// <summary>
@@ -440,7 +440,7 @@ public class SettingsMenuScript : MonoBehaviour {
 		GetResolutions ();
 		// Mobile forces quality level 1 and leaves the slider and label untouched.
 		if(!settingsScript.isMobileBuild){
-			qualitySlider.value = (float)QualitySettings.GetQualityLevel ();
+			qualitySlider.value = QualitySettings.GetQualityLevel ();
 		}else{
 			settingsScript.SetQuality (1);
 		}
@@ -519,7 +519,7 @@ print ("Changing quality");
 	}
 
 	void GetVsync(){
-		vsyncSlider.value = (float)QualitySettings.vSyncCount;
+		vsyncSlider.value = QualitySettings.vSyncCount;
 		vsyncNameText.text = vsyncSlider.value.ToString ();
 	}
 
