@@ -71,7 +71,7 @@ public class SettingsMenuScript : MonoBehaviour {
 	bool lookingForKeyInput;
 	bool lookingForControllerInput;
 	string currentLookingForInput;
-	string currentlanguage;
+	string currentLanguageName;
 
 
 	void Start(){
@@ -356,10 +356,10 @@ public class SettingsMenuScript : MonoBehaviour {
 		if(settingsScript == null){
 			FindScripts ();
 		}
-		currentlanguage = string.Empty;
+		currentLanguageName = string.Empty;
 		// An unknown language code leaves the label null.
-		allLanguages.TryGetValue (settingsScript.currentLanguage, out currentlanguage);
-		currentLanguageText.text = currentlanguage;
+		allLanguages.TryGetValue (settingsScript.currentLanguage, out currentLanguageName);
+		currentLanguageText.text = currentLanguageName;
 	}
 
 	/// <summary>
@@ -369,7 +369,7 @@ public class SettingsMenuScript : MonoBehaviour {
 	public void ChangeLanguage(bool increaseDecrease){
 		int currentKeyNumber = 0;
 		foreach(KeyValuePair<string,string> language in allLanguages){
-			if(language.Value == currentlanguage){
+			if(language.Value == currentLanguageName){
 				break;
 			}
 			currentKeyNumber ++;
@@ -390,7 +390,7 @@ public class SettingsMenuScript : MonoBehaviour {
 		int checkKeyNumber = 0;
 		foreach(KeyValuePair<string,string> language in allLanguages){
 			if(checkKeyNumber == currentKeyNumber){
-				currentlanguage = language.Value;
+				currentLanguageName = language.Value;
 				settingsScript.ChangeLanguage (language.Key);
 				break;
 			}
