@@ -31,14 +31,14 @@ public class AnalyticsScript : MonoBehaviour
     }
 
 
-    public void TaskDone (string whichone, int totalAmount)
+    public void TaskDone (string whichTask, int totalAmount)
     {
-        Dictionary<string, object> whichScene = new Dictionary<string, object>()
+        Dictionary<string, object> taskTotal = new Dictionary<string, object>()
         {
-            { whichone, totalAmount }
+            { whichTask, totalAmount }
         };
 
         // The single parameter is named after the task and carries its total.
-        AnalyticsEvent.Custom("task_done", whichScene);
+        AnalyticsEvent.Custom("task_done", taskTotal);
     }
 }
