@@ -385,7 +385,7 @@ public class SaveScript : MonoBehaviour {
     public void CheckObjectState () {
         // FindObjectsOfType returns only active objects, so an object stored as active stays
         // hidden if it is inactive when this runs.
-        GameObject[] allObjects = FindObjectsOfType<GameObject>() as GameObject[];
+        GameObject[] allObjects = FindObjectsOfType<GameObject>();
         // States are matched by GameObject name, so every object that shares a name receives the
         // same state.
         foreach(GameObject thisObject in allObjects) {
@@ -417,7 +417,6 @@ public class SaveScript : MonoBehaviour {
                 }
             }
             File.WriteAllText(Application.persistentDataPath + "Saves/os.txt", content);
-            string abc = File.ReadAllText(Application.persistentDataPath + "Saves/os.txt");
         } else if (settingsScript.isOSXBuild) {
             string content = string.Empty;
             foreach (string state in objectStates.Keys) {
@@ -430,7 +429,6 @@ public class SaveScript : MonoBehaviour {
                 }
             }
             File.WriteAllText("Saves/os.txt", content);
-            string abc = File.ReadAllText("Saves/os.txt");
         } else {
             string content = string.Empty;
             foreach (string state in objectStates.Keys) {
@@ -443,7 +441,6 @@ public class SaveScript : MonoBehaviour {
                 }
             }
             File.WriteAllText("Saves\\os.txt", content);
-            string abc = File.ReadAllText("Saves\\os.txt");
         }
     }
 
@@ -484,29 +481,29 @@ public class SaveScript : MonoBehaviour {
         puzzleScript.RemovePuzzle();
         essentialItems.ClearEssentialItems();
         companionTracker.RemoveCompanion();
-        string diaSaveFile = string.Empty;
-        string convenSaveFile = string.Empty;
+        string diaSaveFolder = string.Empty;
+        string convenSaveFolder = string.Empty;
         if (settingsScript.isMobileBuild) {
-            diaSaveFile = Application.persistentDataPath + "Saves/dia/";
-            convenSaveFile = Application.persistentDataPath + "Saves/conven/";
+            diaSaveFolder = Application.persistentDataPath + "Saves/dia/";
+            convenSaveFolder = Application.persistentDataPath + "Saves/conven/";
         } else if (settingsScript.isOSXBuild) {
-            diaSaveFile = "Saves/dia/";
-            convenSaveFile = "Saves/conven/";
+            diaSaveFolder = "Saves/dia/";
+            convenSaveFolder = "Saves/conven/";
         } else {
-            diaSaveFile = "Saves\\dia\\";
-            convenSaveFile = "Saves\\conven\\";
+            diaSaveFolder = "Saves\\dia\\";
+            convenSaveFolder = "Saves\\conven\\";
         }
         // Only files inside dia and conven are deleted, and the folders themselves remain for the
         // next save.
-        if (Directory.Exists(diaSaveFile)) {
-            DirectoryInfo diaFile = new DirectoryInfo(diaSaveFile) as DirectoryInfo;
-            foreach(FileInfo thisFile in diaFile.GetFiles()) {
+        if (Directory.Exists(diaSaveFolder)) {
+            DirectoryInfo diaFolder = new DirectoryInfo(diaSaveFolder);
+            foreach(FileInfo thisFile in diaFolder.GetFiles()) {
                 thisFile.Delete();
             }
         }
-        if (Directory.Exists(convenSaveFile)) {
-            DirectoryInfo convenFile = new DirectoryInfo(convenSaveFile) as DirectoryInfo;
-            foreach(FileInfo thisFile in convenFile.GetFiles()) {
+        if (Directory.Exists(convenSaveFolder)) {
+            DirectoryInfo convenFolder = new DirectoryInfo(convenSaveFolder);
+            foreach(FileInfo thisFile in convenFolder.GetFiles()) {
                 thisFile.Delete();
             }
         }

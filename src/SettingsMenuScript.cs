@@ -71,7 +71,7 @@ public class SettingsMenuScript : MonoBehaviour {
 	bool lookingForKeyInput;
 	bool lookingForControllerInput;
 	string currentLookingForInput;
-	string currentlanguage;
+	string currentLanguageName;
 
 
 	void Start(){
@@ -222,7 +222,7 @@ public class SettingsMenuScript : MonoBehaviour {
 	}
 		
 	public void GetHintLevel(){
-		hintSlider.value = (float)settingsScript.hintLevel;
+		hintSlider.value = settingsScript.hintLevel;
 		// The slider range must stay within hintTexts (0–2) or this index throws.
 		hintNameText.text = hintTexts[(int)hintSlider.value];
 	}
@@ -297,7 +297,7 @@ public class SettingsMenuScript : MonoBehaviour {
 		if(settingsScript == null){
 			FindScripts ();
 		}
-		fontSlider.value = (float)settingsScript.fontSize;
+		fontSlider.value = settingsScript.fontSize;
 	}
 
 	/// <summary>
@@ -356,10 +356,10 @@ public class SettingsMenuScript : MonoBehaviour {
 		if(settingsScript == null){
 			FindScripts ();
 		}
-		currentlanguage = string.Empty;
+		currentLanguageName = string.Empty;
 		// An unknown language code leaves the label null.
-		allLanguages.TryGetValue (settingsScript.currentLanguage, out currentlanguage);
-		currentLanguageText.text = currentlanguage;
+		allLanguages.TryGetValue (settingsScript.currentLanguage, out currentLanguageName);
+		currentLanguageText.text = currentLanguageName;
 	}
 
 	/// <summary>
@@ -369,7 +369,7 @@ public class SettingsMenuScript : MonoBehaviour {
 	public void ChangeLanguage(bool increaseDecrease){
 		int currentKeyNumber = 0;
 		foreach(KeyValuePair<string,string> language in allLanguages){
-			if(language.Value == currentlanguage){
+			if(language.Value == currentLanguageName){
 				break;
 			}
 			currentKeyNumber ++;
@@ -390,7 +390,7 @@ public class SettingsMenuScript : MonoBehaviour {
 		int checkKeyNumber = 0;
 		foreach(KeyValuePair<string,string> language in allLanguages){
 			if(checkKeyNumber == currentKeyNumber){
-				currentlanguage = language.Value;
+				currentLanguageName = language.Value;
 				settingsScript.ChangeLanguage (language.Key);
 				break;
 			}
@@ -440,7 +440,7 @@ public class SettingsMenuScript : MonoBehaviour {
 		GetResolutions ();
 		// Mobile forces quality level 1 and leaves the slider and label untouched.
 		if(!settingsScript.isMobileBuild){
-			qualitySlider.value = (float)QualitySettings.GetQualityLevel ();
+			qualitySlider.value = QualitySettings.GetQualityLevel ();
 		}else{
 			settingsScript.SetQuality (1);
 		}
@@ -519,7 +519,7 @@ print ("Changing quality");
 	}
 
 	void GetVsync(){
-		vsyncSlider.value = (float)QualitySettings.vSyncCount;
+		vsyncSlider.value = QualitySettings.vSyncCount;
 		vsyncNameText.text = vsyncSlider.value.ToString ();
 	}
 
