@@ -69,7 +69,7 @@ public class HintSystem : MonoBehaviour {
         // Initiates the current hints array.
         currentHints = new string[99];
         // Next free slot in currentHints, and also the number of hints collected so far.
-        int _temp = 0;
+        int _hintCount = 0;
 
         // Checks for each hint if the quest is in the player's quest log. If it is, then the hint is added to the current hints list.
         foreach (KeyValuePair<string, string> _thisKeyValuePair in allHints)
@@ -80,8 +80,8 @@ public class HintSystem : MonoBehaviour {
             {
                 // The array holds 99 slots, so a hundredth matching quest would throw
                 // IndexOutOfRangeException.
-                currentHints[_temp] = _thisKeyValuePair.Value;
-                _temp += 1;
+                currentHints[_hintCount] = _thisKeyValuePair.Value;
+                _hintCount += 1;
             }
         }
 
@@ -101,13 +101,13 @@ public class HintSystem : MonoBehaviour {
         hintBubbleBorder = Instantiate(dialogScript.bubbleBorder, guiScript.allGUI.transform);
 
         // Set the starting text for the hint bubble and never show the empty text.
-        string _tempTheText;
+        string _bubbleText;
         // Key "000" holds the opening line; if it is absent the out value is null and Substring
         // throws.
-        allHints.TryGetValue("000", out _tempTheText);
+        allHints.TryGetValue("000", out _bubbleText);
         // Drops the last character of each stored text, so every stored entry carries one trailing
         // character that must not be shown.
-        hintBubble.GetComponentInChildren<Text>().text = _tempTheText.Substring(0, _tempTheText.Length - 1);
+        hintBubble.GetComponentInChildren<Text>().text = _bubbleText.Substring(0, _bubbleText.Length - 1);
 
         // Wait before going to the next line.
         yield return new WaitForSeconds(hintWaitTime);
@@ -129,8 +129,8 @@ public class HintSystem : MonoBehaviour {
         }
 
         // Set the closing line of dialog and wait for a while.
-        allHints.TryGetValue("999", out _tempTheText);
-        hintBubble.GetComponentInChildren<Text>().text = _tempTheText.Substring(0, _tempTheText.Length - 1);
+        allHints.TryGetValue("999", out _bubbleText);
+        hintBubble.GetComponentInChildren<Text>().text = _bubbleText.Substring(0, _bubbleText.Length - 1);
         yield return new WaitForSeconds(hintWaitTime);
 
         // Exit from hints.
