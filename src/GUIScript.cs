@@ -548,8 +548,7 @@ public class GUIScript : MonoBehaviour {
             // The reference is not cleared here. It goes null once Unity finishes destroying the
             // object, at the end of the frame.
             if (currentSettingsMenu != null) {
-                GameObject del = currentSettingsMenu;
-                Destroy(del);
+                Destroy(currentSettingsMenu);
             }
 
             if (container.activeSelf) {
