@@ -992,30 +992,30 @@ public class GUIScript : MonoBehaviour {
         // TextAsset exists, textfile is null and the read of textfile.text below throws.
         TextAsset textfile = Resources.Load("Localization/ui_" + settingsScript.currentLanguage) as TextAsset;
 
-        char charachter;
+        char character;
 
         int charCounter = 0;
-        int replicaCounter = 0;
+        int entryCounter = 0;
         string currentText = string.Empty;
 
         string captionText = textfile.text;
         for (int i = 0; i < captionText.Length; i++)
         {
-            charachter = captionText[i];
+            character = captionText[i];
             // A '+' starts a new entry. Text before the first '+' is dropped, because nothing is
-            // added while replicaCounter is 0. Example: "x+Pause+Quit" gives ["Pause", "Quit"].
-            if(charachter.ToString() == "+")
+            // added while entryCounter is 0. Example: "x+Pause+Quit" gives ["Pause", "Quit"].
+            if(character.ToString() == "+")
             {
-                if(replicaCounter != 0)
+                if(entryCounter != 0)
                 {
                     allGUITexts.Add(currentText);
                 }
-                replicaCounter++;
+                entryCounter++;
                 currentText = string.Empty;
                 charCounter = 0;
             } else
             {
-                currentText += charachter.ToString();
+                currentText += character.ToString();
             }
             charCounter++;
         }
