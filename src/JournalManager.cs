@@ -189,11 +189,8 @@ public class JournalManager : MonoBehaviour
         bool thisIsMandatory = false;
         bool inBrackets = false;
         // loop through all the lines in the textfile in turn
-        char thischar;
-        string thistask = fetchedTaskList.text;
-        foreach (char simbol in thistask)
+        foreach (char thischar in fetchedTaskList.text)
         {
-            thischar = simbol;
             // check for the plus sign at the start of every line, that means a new entry in the quest list
             if (thischar.ToString() == "+" || thischar.ToString() == "*")
             {
@@ -526,11 +523,9 @@ public class JournalManager : MonoBehaviour
     {
         // add the strikethrough into each character of a string
         string strikethrough = string.Empty;
-        char characterToStrikeThrough;
         foreach (char character in s)
         {
-            characterToStrikeThrough = character;
-            strikethrough = strikethrough + characterToStrikeThrough + '\u0336';
+            strikethrough = strikethrough + character + '\u0336';
         }
         return strikethrough;
     }
