@@ -36,8 +36,8 @@ public class AreaInventory : MonoBehaviour
         int counter = 0;
         int firstCounter = 0;
 
-        string newDialogText = "";
-        string newDialogTag = "";
+        string newAreaText = "";
+        string newAreaTag = "";
 
         bool tag = false;
 
@@ -50,11 +50,11 @@ public class AreaInventory : MonoBehaviour
                 // The first '+' only opens an entry, because nothing has been collected before it.
                 if (firstCounter != 0)
                 {
-                    areaTagName.Add(newDialogTag, newDialogText);
+                    areaTagName.Add(newAreaTag, newAreaText);
                 }
                 firstCounter++;
-                newDialogText = "";
-                newDialogTag = "";
+                newAreaText = "";
+                newAreaTag = "";
                 counter = 0;
             }
             else if (c.ToString() != "\n")
@@ -63,7 +63,7 @@ public class AreaInventory : MonoBehaviour
                 {
                     if (c.ToString() != "+" && c.ToString() != " ")
                     {
-                        newDialogTag += c.ToString();
+                        newAreaTag += c.ToString();
                     }
 
                     if (counter == 3)
@@ -74,20 +74,20 @@ public class AreaInventory : MonoBehaviour
                 else
                 {
 
-                    newDialogText += c.ToString();
+                    newAreaText += c.ToString();
                 }
                 counter++;
             }
         }
-        areaTagName.Add(newDialogTag, newDialogText);
+        areaTagName.Add(newAreaTag, newAreaText);
 
         fetchedAreaList = Resources.Load("Items/areacodes") as TextAsset;
 
         counter = 0;
         firstCounter = 0;
 
-        newDialogText = "";
-        newDialogTag = "";
+        newAreaText = "";
+        newAreaTag = "";
 
         tag = false;
 
@@ -100,11 +100,11 @@ public class AreaInventory : MonoBehaviour
                 {
                     // The last character of each text is cut off before storing. An entry with
                     // empty text makes Substring throw.
-                    areaTagScene.Add(newDialogTag, newDialogText.Substring(0, newDialogText.Length - 1));
+                    areaTagScene.Add(newAreaTag, newAreaText.Substring(0, newAreaText.Length - 1));
                 }
                 firstCounter++;
-                newDialogText = "";
-                newDialogTag = "";
+                newAreaText = "";
+                newAreaTag = "";
                 counter = 0;
             }
             else if (c.ToString() != "\n")
@@ -113,7 +113,7 @@ public class AreaInventory : MonoBehaviour
                 {
                     if (c.ToString() != "+" && c.ToString() != " ")
                     {
-                        newDialogTag += c.ToString();
+                        newAreaTag += c.ToString();
                     }
 
                     if (counter == 3)
@@ -124,13 +124,13 @@ public class AreaInventory : MonoBehaviour
                 else
                 {
 
-                    newDialogText += c.ToString();
+                    newAreaText += c.ToString();
                 }
                 counter++;
             }
         }
         // The final entry is stored without trimming.
-        areaTagScene.Add(newDialogTag, newDialogText);
+        areaTagScene.Add(newAreaTag, newAreaText);
     }
 
     public bool CheckIfIsCurrentScene (string checkAgainst)
