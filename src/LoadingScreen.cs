@@ -103,7 +103,7 @@ public class LoadingScreen : MonoBehaviour {
         fetchedTriviaList = Resources.Load<TextAsset>("Localization/trivia_"+ FindObjectOfType<SettingsScript>().currentLanguage);
         int i = 0;
         int count = 0;
-        string helperString = string.Empty;
+        string triviaEntry = string.Empty;
         // Entries are separated by '+': text before the first '+' is dropped, and text after the
         // last '+' is never added, so the file must end with '+'.
         foreach (char cr in fetchedTriviaList.text)
@@ -112,14 +112,14 @@ public class LoadingScreen : MonoBehaviour {
             {
                 // The first '+' only opens an entry, so nothing is added for it.
                 if(count !=0)
-                    triviaTexts.Add(helperString);
+                    triviaTexts.Add(triviaEntry);
                 count++;
-                helperString = string.Empty;
+                triviaEntry = string.Empty;
                 i = 0;
             }
 
             if (cr.ToString() != "+")
-                helperString += cr.ToString();
+                triviaEntry += cr.ToString();
 
             i++;
         }
