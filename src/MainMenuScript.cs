@@ -102,7 +102,7 @@ public class MainMenuScript : MonoBehaviour
     {
         // A new panel is created on every call; CloseEpisode only restores the buttons and does
         // not remove it.
-        GameObject episodePanel = Instantiate(episodePanelPrefab, gameObject.transform);
+        Instantiate(episodePanelPrefab, gameObject.transform);
         settingsMenu.SetActive(false);
         buttonsPanel.SetActive(false);
     }
