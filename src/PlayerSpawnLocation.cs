@@ -82,10 +82,10 @@ public class PlayerSpawnLocation : MonoBehaviour
         FindObjectOfType<CharacterCustomization>().SetClothes();
         StartCoroutine(FindObjectOfType<CompanionTracker>().SpawnCompanion());
         FindObjectOfType<SaveScript>().CheckObjectState();
-        StateChanger[] aLL_Scripts = FindObjectsOfType<StateChanger>();
-        foreach (StateChanger statescript in aLL_Scripts)
+        StateChanger[] stateChangers = FindObjectsOfType<StateChanger>();
+        foreach (StateChanger stateChanger in stateChangers)
         {
-            statescript.FadeInScene();
+            stateChanger.FadeInScene();
         }
         ItemTracker[] allItems = FindObjectsOfType<ItemTracker>();
         foreach(ItemTracker itemTracker in allItems)
