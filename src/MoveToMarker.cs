@@ -28,10 +28,10 @@ public class MoveToMarker : MonoBehaviour
     /// Plays the fade animation every frame until the object is destroyed after the given number of
     /// seconds.
     /// </summary>
-    public void GoDie(float speed)
+    public void GoDie(float delay)
     {
-        totalTime = speed;
+        totalTime = delay;
         timeToDie = true;
-        Destroy(this.gameObject, speed);
+        Destroy(this.gameObject, delay);
     }
 }
