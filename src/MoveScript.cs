@@ -262,7 +262,7 @@ public class MoveScript : MonoBehaviour
                         // Hover and click handling only run when the pointer ray hits something
                         // within 1000 units and no menu, log, inventory, map, popup or settings
                         // screen is open.
-                        if (Physics.Raycast(ray, out hit, 1000) && !inEventStop && !containerVendorOpen && !guiScript.logMenu.activeSelf && !guiScript.inventoryMenu.activeSelf && !guiScript.endEpisodePopup.activeSelf && !guiScript.mapGUI.activeSelf && !(bool)FindObjectOfType<SettingsMenuScript>() && !menuOpen && !stopFromWalking)
+                        if (Physics.Raycast(ray, out hit, 1000) && !inEventStop && !containerVendorOpen && !guiScript.logMenu.activeSelf && !guiScript.inventoryMenu.activeSelf && !guiScript.endEpisodePopup.activeSelf && !guiScript.mapGUI.activeSelf && !FindObjectOfType<SettingsMenuScript>() && !menuOpen && !stopFromWalking)
                         {
 
                             if (hit.collider.gameObject.tag == "ground" || hit.collider.gameObject.tag == "trigger" || hit.collider.gameObject.tag == "movetoaid")
