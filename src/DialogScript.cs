@@ -454,7 +454,7 @@ public class DialogScript : MonoBehaviour
         }
         // The file name depends on the current language, for example "Localization/characterdesc_"
         // followed by the language code.
-        TextAsset txtAsset = (TextAsset)Resources.Load("Localization/characterdesc_" + FindObjectOfType<SettingsScript>().currentLanguage) as TextAsset;
+        TextAsset txtAsset = Resources.Load("Localization/characterdesc_" + FindObjectOfType<SettingsScript>().currentLanguage) as TextAsset;
         int place = 0;
         int counter = 0;
         string text = string.Empty;
