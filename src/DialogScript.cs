@@ -427,9 +427,9 @@ public class DialogScript : MonoBehaviour
         }
 
         //find camera of scene
-        Camera[] uiCameras;
-        uiCameras = FindObjectsOfType<Camera>();
-        foreach (Camera cam in uiCameras)
+        Camera[] allCameras;
+        allCameras = FindObjectsOfType<Camera>();
+        foreach (Camera cam in allCameras)
         {
 			//don't bother with cameras that are not the main camera
             if (cam.gameObject.GetComponent<MainCamera>() != null)
