@@ -329,7 +329,7 @@ public class EventScript : MonoBehaviour
 
     // First checks if NPC is set to Dialogue, then if npcDialogue file has not yet been opened
     // This is to make sure dialoge file is not opened mid dialogute, thus overwriting previous myDialogues dictionary contents
-    public void GetNames(NPCtracker firstName)
+    public void GetNames(NPCtracker firstNPC)
     {
         if (settingsScript == null)
         {
@@ -338,7 +338,7 @@ public class EventScript : MonoBehaviour
 
         if(npcDialogues == null)
         {
-            GetDialogue(firstName);
+            GetDialogue(firstNPC);
         }
     }
 
