@@ -28,8 +28,8 @@ public class SpeechTracker : MonoBehaviour {
 	}
 	void FindScripts(){
 		// If several cameras carry MainCamera, the last one found wins.
-		Camera[] mainCameraList = FindObjectsOfType<Camera>();
-		foreach (Camera thisCamera in mainCameraList){
+		Camera[] allCameras = FindObjectsOfType<Camera>();
+		foreach (Camera thisCamera in allCameras){
 			if (thisCamera.gameObject.GetComponent<MainCamera>() != null){
 				mainCamera = thisCamera;
 			}
