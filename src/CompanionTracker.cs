@@ -43,9 +43,9 @@ public class CompanionTracker : MonoBehaviour
 
 		//remove the current pet starting
 		PetScript[] allPetScripts = FindObjectsOfType<PetScript> ();
-		foreach (PetScript tracker in allPetScripts) {
-			if (tracker.iAmHome == false || tracker.iAmHome && tracker.gameObject.name == currentCompanion) {
-				Destroy (tracker.gameObject);
+		foreach (PetScript pet in allPetScripts) {
+			if (pet.iAmHome == false || pet.iAmHome && pet.gameObject.name == currentCompanion) {
+				Destroy (pet.gameObject);
 			}
 		} 
 
@@ -126,9 +126,9 @@ public class CompanionTracker : MonoBehaviour
 
 	public void RemoveHomePet() {
 		var allPets = FindObjectsOfType<PetScript>();
-		foreach (PetScript tracker in allPets) {
-			if (tracker.iAmHome && tracker.gameObject.name == newCompanion) {
-				tracker.GoAway (false);
+		foreach (PetScript pet in allPets) {
+			if (pet.iAmHome && pet.gameObject.name == newCompanion) {
+				pet.GoAway (false);
 			}		
 		}
 	}
